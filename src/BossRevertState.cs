@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Boss state that plays the "Revert" clip on entry; nothing else changes.
+/// </summary>
+public class BossRevertState : CharacterStateRoot
+{
+    public BossRevertState(){}
+
+    public override void OnEnter(System.Action callback)
+    {
+        base.OnEnter(callback);
+
+        string sTemp = "Revert";
+        TK2DHelper.PlayAnimation(gameObject, sTemp);
+    }
+
+    public override void OnLeave(System.Action callback)
+    {
+        base.OnLeave(callback);
+    }
+
+}

@@ -1,0 +1,44 @@
+public enum GP_GamesActivityResultCodes
+{
+	// Most of the ResultCodes are aliases for Activity's activity
+	// result codes plus a reasonable (hopefully) offset
+	RESULT_OK				= -1,
+	RESULT_CANCELED			=  0,
+	RESULT_FIRST_USER		=  1,
+	/// <summary>
+	/// Service codes start at 10001, well clear of the base codes -1, 0 and 1.
+	/// </summary>
+	RESULT_RECONNECT_REQUIRED = 10001,
+	RESULT_SIGN_IN_FAILED	= 10002,
+	RESULT_LICENSE_FAILED	= 10003,
+	RESULT_APP_MISCONFIGURED= 10004,
+
+
+
+	RESULT_LEFT_ROOM		= 10005,
+	RESULT_NETWORK_FAILURE  = 10006,
+	RESULT_SEND_REQUEST_FAILED = 10007,
+	RESULT_INVALID_ROOM		= 10008
+
+	
+}
+
+public enum GP_AppStateStatusCodes {
+	STATUS_OK = 0,
+	STATUS_INTERNAL_ERROR = 1,
+	STATUS_CLIENT_RECONNECT_REQUIRED = 2,
+	STATUS_NETWORK_ERROR_STALE_DATA = 3,
+	STATUS_NETWORK_ERROR_NO_DATA = 4,
+	STATUS_NETWORK_ERROR_OPERATION_DEFERRED = 5,
+	STATUS_NETWORK_ERROR_OPERATION_FAILED = 6,
+	STATUS_DEVELOPER_ERROR = 7,
+	STATUS_INTERRUPTED = 14,
+	STATUS_TIMEOUT = 15,
+	/// <summary>
+	/// 0x7d0 is 2000, so these four write and key codes are 2000 through 2003.
+	/// </summary>
+	STATUS_WRITE_OUT_OF_DATE_VERSION = 0x7d0,
+	STATUS_WRITE_SIZE_EXCEEDED = 0x7d1,
+	STATUS_STATE_KEY_NOT_FOUND = 0x7d2,
+	STATUS_STATE_KEY_LIMIT_EXCEEDED = 0x7d3
+}

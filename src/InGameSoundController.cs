@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class InGameSoundController : MonoBehaviour
+{
+	void Start ()
+	{
+	}
+}

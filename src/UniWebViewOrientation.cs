@@ -1,0 +1,9 @@
+using UnityEngine;
+
+#if UNITY_IPHONE
+#endif
+
+public enum UniWebViewOrientation {
+    Portrait,
+    LandScape
+};
