@@ -214,7 +214,7 @@ public class BarricadeManager : ObjectPoolBase<BarricadeManager>
             tk2dSpriteAnimator barricadeObj = ActvieList[i].GetComponent<tk2dSpriteAnimator>();
             if (barricadeObj)
             {
-                if (state == AnimationState.STOP)
+                if (state == AnimationState.PAUSE)
                 {
                     barricadeObj.Stop();
                 }

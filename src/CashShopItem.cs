@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using NetworkPacketProtocol;
-using HutongGames.PlayMaker;
 
 
 /// <summary>

@@ -13,6 +13,7 @@ public class DataManager : UnitySingleton<DataManager>
         StuffGetPlay = 2,
         BossStagePlay = 3,
         None = 4,
+        GoCharShop = 5,
     }
 
     public SelectResultButtonState resultButtonState = SelectResultButtonState.None;

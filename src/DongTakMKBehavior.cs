@@ -192,10 +192,10 @@ public class DongTakMKBehavior : BossBehavior
     {
         base.InitFsm();
 
-        FSM.AddState(CharacterStates.STATE_DONGTAKMK_BIGFISTATTACK, RootCharacterState<DongTakMKBigFistAttackState>(gameObject.AddComponent<DongTakMKBigFistAttackState>()));
-        FSM.AddState(CharacterStates.STATE_DONGTAKMK_LAZER, RootCharacterState<DongTakMKLazerAttackState>(gameObject.AddComponent<DongTakMKLazerAttackState>()));
-        FSM.AddState(CharacterStates.STATE_DONGTAKMK_ROCKETATTACK, RootCharacterState<DongTakMKRocketAttackState>(gameObject.AddComponent<DongTakMKRocketAttackState>()));
-        FSM.AddState(CharacterStates.STATE_BOSS_DIE, RootCharacterState<DongTakMKDieState>(gameObject.AddComponent<DongTakMKDieState>()));
+        FSM.AddState(CharacterStates.STATE_DONGTAKMK_BIGFISTATTACK, RootCharacterState(gameObject.AddComponent<DongTakMKBigFistAttackState>()));
+        FSM.AddState(CharacterStates.STATE_DONGTAKMK_LAZER, RootCharacterState(gameObject.AddComponent<DongTakMKLazerAttackState>()));
+        FSM.AddState(CharacterStates.STATE_DONGTAKMK_ROCKETATTACK, RootCharacterState(gameObject.AddComponent<DongTakMKRocketAttackState>()));
+        FSM.AddState(CharacterStates.STATE_BOSS_DIE, RootCharacterState(gameObject.AddComponent<DongTakMKDieState>()));
 
         playerStates.Add(CharacterStates.STATE_DONGTAKMK_BIGFISTATTACK);
         playerStates.Add(CharacterStates.STATE_DONGTAKMK_LAZER);
@@ -753,7 +753,7 @@ public class DongTakMKBehavior : BossBehavior
         {
             int lazerDamage = GETStatInfo.GETAttackDamage();
             
-            EffectDamageBase explosion = UnitySingleton<EffectManager>.instance.ShowDamageEffect("Public_NewExplosion");
+            EffectDamageBase explosion = UnitySingleton<EffectManager>.instance.ShowDamageEffect("Public_NewExplosion", Vector3.zero);
             explosion.SetDamage(lazerDamage, true);
             tk2dSprite exlposionSprite = explosion.GetComponent<tk2dSprite>();
 

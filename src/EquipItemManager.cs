@@ -38,7 +38,7 @@ public class EquipItemManager : UnitySingleton<EquipItemManager>
     /// multipliers, element bonuses and booster multipliers scale the summed total. For example,
     /// health 100 + 50 with IncreaseHPTimes 1.5 gives 225, then the 1.1 element bonus gives 247.
     /// </summary>
-    public void UpdateEquipInfo(StatusCalcType statCalcType = StatusCalcType.Normal)
+    public void UpdateEquipInfo(StatusCalcType statCalcType = StatusCalcType.BASE)
     {
         PCStat playerStatus = Singleton<PlayerAccountManager>.instance.GetPlayerBaseStatus;
         playerStatus = SetWeaponStatus(playerStatus);

@@ -1,6 +1,5 @@
 using UnityEngine;
 using LANVAREX;
-using AssemblyCSharp;
 
 /// <summary>
 /// Damage display whose follow target is the child named "InfinityTimeText" instead of the pivot.

@@ -63,7 +63,7 @@ public class InventoryController : Singleton<InventoryController>
 		itemComponent.SetItemDisable(isDisable);
 	}
 
-	public void SetSelectorActivate(GameObject parent, bool isActivate, System.Action callBack = null)
+	public void SetSelectorActivate(GameObject parent = null, bool isActivate = false, System.Action callBack = null)
 	{
 		if (parent != null)
 		{

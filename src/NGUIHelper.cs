@@ -193,7 +193,7 @@ public class NGUIHelper : Singleton<NGUIHelper>
     /// An existing listener is never rebound: with isActionUse the action is invoked once
     /// immediately instead. Clearing the local action has no effect outside this call.
     /// </summary>
-    public void UIEventListenerConfirm(GameObject go, UIEventListener.VoidDelegate action, bool isActionUse)
+    public void UIEventListenerConfirm(GameObject go, UIEventListener.VoidDelegate action, bool isActionUse = false)
     {
         if (go.GetComponent<UIEventListener>())
         {

@@ -278,7 +278,7 @@ public class NetworkManager : UnitySingleton<NetworkManager>
         else
             UnitySingleton<UIManager>.instance.ShowPanel(UI_PANEL.LITTLE_LOADING_PANEL, false);
         
-        string json_data = JsonFx.Json.XJsonHelper.Serialize(packetInfo);
+        string json_data = XJsonHelper.Serialize(packetInfo);
         Debug.Log("Send Url is = " + url);
         Debug.Log("Send Key is = " + sendKey);
         Debug.Log("Send Data is = " + json_data);
@@ -341,7 +341,7 @@ public class NetworkManager : UnitySingleton<NetworkManager>
             
             string decryptedText = EDCrypt.DecryptedAES(wwwText);
 
-            LANVAREX.NetworkPacketProtocol.json_recv_base recv_result = JsonFx.Json.XJsonHelper.Deserialize<LANVAREX.NetworkPacketProtocol.json_recv_base>(decryptedText);
+            NetworkPacketProtocol.json_recv_base recv_result = XJsonHelper.Deserialize<NetworkPacketProtocol.json_recv_base>(decryptedText);
 
             // If the decrypted text does not deserialize, no handler runs and the callback is
             // never invoked. Only the logs record the reply.

@@ -236,7 +236,7 @@ public class PlayerPrefsSecure
 	public static string Encrypt(string ClearText)
 	{ 
 		byte[] clearTextBytes = Encoding.UTF8.GetBytes(ClearText);
-		SymmetricAlgorithm rijn = SymmetricAlgorithm.Create(); 
+		SymmetricAlgorithm rijn = Aes.Create(); 
 		MemoryStream ms = new MemoryStream();
 		byte[] vectbyte = Encoding.ASCII.GetBytes("d642d1f9d642d1f9");
 		byte[] bytesincr = Encoding.ASCII.GetBytes(Key);
@@ -255,7 +255,7 @@ public class PlayerPrefsSecure
 	{
 			byte[] encryptedTextBytes = Convert.FromBase64String(EncryptedText);
 			MemoryStream ms = new MemoryStream();
-			SymmetricAlgorithm rijn = SymmetricAlgorithm.Create();
+			SymmetricAlgorithm rijn = Aes.Create();
 			byte[] vectbyte = Encoding.ASCII.GetBytes("d642d1f9d642d1f9");
 			byte[] bytesincr = Encoding.ASCII.GetBytes(Key);
 			// set the private key

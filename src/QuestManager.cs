@@ -167,6 +167,16 @@ public class GlobalQuestBase
 
 public class QuestManager : Singleton<QuestManager>
 {
+    // Quest table ids of the barricade quests. Each quest comes as a pair 13 ids apart (ACM, then
+    // PMM), like the ids the other GlobalQueckCheck callers pass.
+    public struct QuestKey
+    {
+        public const int item_BarricadeCrush_ACM = 24000010;
+        public const int item_BarricadeCrush__PMM = 24000023;
+        public const int item_BarricadeBoom_ACM = 24000011;
+        public const int item_BarricadeBoom__PMM = 24000024;
+    }
+
     // Quest 해금 조건
     private Dictionary<Quest_Type, LocalQuestBase> m_QuestDictionary;
 

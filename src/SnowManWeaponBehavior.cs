@@ -1,4 +1,5 @@
 using UnityEngine;
+using LANVAREX;
 
 /// <summary>
 /// Weapon child of the snowman boss; on a grab it holds the player and applies damage per animation

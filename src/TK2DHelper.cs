@@ -550,7 +550,7 @@ public class TK2DHelper : UnitySingleton<TK2DHelper>
     }
   }
 
-  public void TK2DCameraController(TK2DCameraSwitch cameraSwitchType, float waitTime)
+  public void TK2DCameraController(TK2DCameraSwitch cameraSwitchType, float waitTime = 0.0f)
   {
     if ((Object) UnitySingleton<InGamePlayManager>.instance.GETCamera == (Object) null)
       return;

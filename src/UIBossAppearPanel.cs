@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using LANVAREX;
-using AssemblyCSharp;
 
 /// <summary>
 /// Boss entrance: walls bounce in, the boss sprite flashes, then the name shakes and everything

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using AssemblyCSharp;
 using System.Collections.Generic;
 using System;
 using LANVAREX;

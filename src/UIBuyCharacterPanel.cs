@@ -334,7 +334,7 @@ public class UIBuyCharacterPanel : UIPanelBase
         UnitySingleton<DataManager>.instance.GETGameMode = GameMode.Experience;
         
         // With no selection, the previous trial character is kept.
-        if (SelectCharacterType != PlayerCharacterType.Null)
+        if (SelectCharacterType != PlayerCharacterType.None)
         {
             Singleton<PlayerAccountManager>.instance.ExperienceSelectChar = SelectCharacterType;
         }

@@ -2307,7 +2307,7 @@ public class UIGameResultPanel : UIPanelBase
 
 				if( isSuccess == true && CustomPlayerPrefs.GetIntData(LANVAREX.TutorialKey.TutorialAllClear) == 1 && CustomPlayerPrefs.GetBoolData(LANVAREX.DataKey.HalloweenEventing) == true && DataManager.instance.GETGameMode != LANVAREX.GameMode.Experience )
 				{
-					NetworkTableController.instance.HalloweenEventPumpkinAcquisition( DataManager.instance.GETGameMode, InGamePlayManager.instance.GETPumpkinCount );
+					NetworkTableController.instance.HalloweenEventPumpkinAcquisition( DataManager.instance.GETGameMode, InGamePlayManager.instance.GETPumpkinCount, null );
 				}
 			}
 			

@@ -22,7 +22,7 @@ public class UIInfinityState : UIStateBase
 		base.OnEnter( callback );
 		// GETSelectProb must be set before any bundle name is built, because the background and
 		// all four Infinity bundles are formatted from it.
-		if (UnitySingleton<DataManager>.instance.GETInfinityDifficulty == (int)StageDifficulty.Normal)
+		if (UnitySingleton<DataManager>.instance.GETInfinityDifficulty == (int)InfinityWarDifficulty.Normal)
 		{
 			// Normal uses the stored daily number for normal. Every other difficulty falls through
 			// to the hard key.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PlayerAccountData;
 using System;
 using System.Collections.Generic;
 using LANVAREX;
@@ -826,13 +825,11 @@ public class UILobbyPanelNew : UIPanelBase
         List<SkillInfo> skillInfo = UnitySingleton<DataManager>.instance.GetSkillInfo();
         for (int i = 0; i < skillInfo.Count; i++)
         {
-            // The key is written as "{characterId}_{level}" with a "_Confirm" suffix; this only
-            // lines up with NewMarkFlush if the NewMarkController key formats give the same
-            // strings.
-            if (CustomPlayerPrefs.GetBoolData(
-                Singleton<PlayerAccountManager>.instance.GETCharacterID + "_" + skillInfo[i].CharacterLevel))
+            // Uses the NewMarkController keys, the ones NewMarkFlush reads.
+            if (CustomPlayerPrefs.GetBoolData(string.Format(NewMarkController.NewMarkSkillInfo.SkillSealOffKey,
+                Singleton<PlayerAccountManager>.instance.GETCharacterID, skillInfo[i].CharacterLevel)))
             {
-                string key = string.Format("{0}_{1}_Confirm",
+                string key = string.Format(NewMarkController.NewMarkSkillInfo.SkillSealOffConfirmKey,
                     Singleton<PlayerAccountManager>.instance.GETCharacterID, skillInfo[i].CharacterLevel);
 
                 if (!CustomPlayerPrefs.GetBoolData(key))

@@ -34,7 +34,9 @@ public class UIPopUpPanel : UIPanelBase
         CashShop,
         GoodsLack,
         Network,
-        None
+        None,
+        Cancel,
+        Force
     }
 
     public UIButton OKButton;

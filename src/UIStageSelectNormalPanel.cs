@@ -45,7 +45,7 @@ public class UIStageSelectNormalPanel : UIPanelBase
     public override void Init()
     {
         base.Init();
-        if (UnitySingleton<DataManager>.instance.resultButtonState == DataManager.SelectResultButtonState.CurrentRetry)
+        if (UnitySingleton<DataManager>.instance.resultButtonState == DataManager.SelectResultButtonState.Replay)
         {
             SetRankingShow(UnitySingleton<DataManager>.instance.GETStageClearIndex);
         }

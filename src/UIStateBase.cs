@@ -2,6 +2,7 @@
 /// UIStateManager에서 사용하는 상태 패턴 스테이트 틀
 /// </summary>
 using UnityEngine;
+using LANVAREX;
 using System.Collections;
 
 public class UIStateBase : FSM.BaseState<UIStateManager>

@@ -49,6 +49,7 @@ public class UIStateManager : UnitySingleton<UIStateManager>
         STATE_MAPNAME,
         STATE_LOADING,
         STATE_STAGESELECT,
+        STATE_NONE = -1,
     }
 
     protected override void Init()

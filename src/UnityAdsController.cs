@@ -86,7 +86,7 @@ public class UnityAdsController : UnitySingleton<UnityAdsController>
     /// Refreshes the server's coin and timer data first; the timer is set up only when that call
     /// returns RET_OK. A null callBack keeps any callback stored earlier.
     /// </summary>
-    public void RunTimer(string type, UILabel targetNameLabel, UILabel targetRemainLabel, UISprite targetImage, System.Action callBack = null)
+    public void RunTimer(string type, UILabel targetNameLabel, UILabel targetRemainLabel, UISprite targetImage = null, System.Action callBack = null)
     {
         if (callBack != null)
         {

@@ -319,7 +319,7 @@ public sealed class UtilManager : UnitySingleton<UtilManager>
     /// <summary>
     /// Returns true as soon as any element is null or empty.
     /// </summary>
-    public static bool StringNullCheck(string[] targetStrings)
+    public static bool StringNullCheck(params string[] targetStrings)
     {
         for(int i=0; i<targetStrings.Length;i++)
         {

@@ -12,7 +12,7 @@ public class XMLReader : MonoBehaviour
   /// </summary>
   public static XmlDocument LoadXML(string filePath)
   {
-    TextAsset textAsset = UnitySingleton<ResourceManager>.instance.LoadPrefabSpecial<TextAsset>(filePath, (Transform) null, new Vector3(), new Vector3()) as TextAsset;
+    TextAsset textAsset = UnitySingleton<ResourceManager>.instance.LoadPrefabSpecial<TextAsset>(filePath, (GameObject) null, new Vector3(), new Vector3()) as TextAsset;
     MemoryStream input = new MemoryStream(textAsset.bytes);
     XmlReader reader = XmlReader.Create((Stream) input);
     XmlDocument xmlDocument = new XmlDocument();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using LANVAREX;
 using System.Collections.Generic;
 
 /// <summary>

@@ -7,32 +7,32 @@ using JsonFx.Json;
 
 namespace LANVAREX {
 	/// <summary>
-	/// Layer indices are read once, on first use of the type; NameToLayer returns -1 for a layer
-	/// name missing from the project settings.
+	/// Layer indices, constant so that switches can use them as case labels: Default is layer 0 and
+	/// the game's layers take the user slots from 8 up, in this order (the layer name follows each).
 	/// </summary>
 	public struct LayerNumber
 	{
-		public static int PCBodyLayer = LayerMask.NameToLayer("PCBody");
-		public static int PCWeapoLayer = LayerMask.NameToLayer("PCWeapon");
-		public static int NPCBodyLayer = LayerMask.NameToLayer("NPCBody");
-		public static int NPCWeaponLayer = LayerMask.NameToLayer("NPCWeapon");
-		public static int PCGEffectLayer = LayerMask.NameToLayer("PCEFFECTAttack");
-		public static int	NPCGEffectLayer = LayerMask.NameToLayer("NPCEFFECTAttack");
-		public static int CommonEffectLayer = LayerMask.NameToLayer("CommonEffectAttack");
-		public static int PCGroundLayer = LayerMask.NameToLayer("PCGround");
-		public static int NPCGroundLayer = LayerMask.NameToLayer("NPCGround");
-		public static int GroundLayer = LayerMask.NameToLayer("Ground");
-		public static int	BARRICADELayer = LayerMask.NameToLayer("BARRICADE");
-		public static int NPCBARRICADELayer = LayerMask.NameToLayer("NPCBARRICADE");
-		public static int FLOWGroupLayer = LayerMask.NameToLayer("FLOWGroup");
-		public static int DefaultLayer = LayerMask.NameToLayer("Default");
-		public static int ITEMLayer = LayerMask.NameToLayer("ITEM");
-		public static int BOSSFLOWGroupLayer1 = LayerMask.NameToLayer("BOSSFLOWGroup1");
-		public static int BOSSFLOWGroupLayer2 = LayerMask.NameToLayer("BOSSFLOWGroup2");
-		public static int HORSEDieLayer = LayerMask.NameToLayer("HORSEDIE");
-		public static int NPC_SKILL = LayerMask.NameToLayer("NPC_SKILL");
-		public static int SKILL_FLOWGroup = LayerMask.NameToLayer("SKILL_FLOWGroup");
-		public static int SKILL_ATTACK = LayerMask.NameToLayer("SKILL_ATTACK");
+		public const int PCBodyLayer = 8; // "PCBody"
+		public const int PCWeapoLayer = 9; // "PCWeapon"
+		public const int NPCBodyLayer = 10; // "NPCBody"
+		public const int NPCWeaponLayer = 11; // "NPCWeapon"
+		public const int PCGEffectLayer = 12; // "PCEFFECTAttack"
+		public const int	NPCGEffectLayer = 13; // "NPCEFFECTAttack"
+		public const int CommonEffectLayer = 14; // "CommonEffectAttack"
+		public const int PCGroundLayer = 15; // "PCGround"
+		public const int NPCGroundLayer = 16; // "NPCGround"
+		public const int GroundLayer = 17; // "Ground"
+		public const int	BARRICADELayer = 18; // "BARRICADE"
+		public const int NPCBARRICADELayer = 19; // "NPCBARRICADE"
+		public const int FLOWGroupLayer = 20; // "FLOWGroup"
+		public const int DefaultLayer = 0; // "Default"
+		public const int ITEMLayer = 21; // "ITEM"
+		public const int BOSSFLOWGroupLayer1 = 22; // "BOSSFLOWGroup1"
+		public const int BOSSFLOWGroupLayer2 = 23; // "BOSSFLOWGroup2"
+		public const int HORSEDieLayer = 24; // "HORSEDIE"
+		public const int NPC_SKILL = 25; // "NPC_SKILL"
+		public const int SKILL_FLOWGroup = 26; // "SKILL_FLOWGroup"
+		public const int SKILL_ATTACK = 27; // "SKILL_ATTACK"
 	};
 	[Serializable]
 	public struct StageSelectDisplayStageInfo

@@ -202,8 +202,9 @@ namespace LANVAREX
     {
         /// <summary>
         /// Base server address; it ends in a slash so request paths can be appended directly.
+        /// The GAME_SERVER_URL setting, when present, takes the place of the written address.
         /// </summary>
-        public static readonly string IpAddress                     = "http://game-server01.example/";
+        public static readonly string IpAddress                     = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://game-server01.example/";
     }
 
     public struct NetworkCDNUrl

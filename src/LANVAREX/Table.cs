@@ -145,7 +145,10 @@ namespace LANVAREX
     public enum StageSelectType // 몬스터 스테이지의 종류는 (몬스터, 보스)
     {
         MONSTER_MAP,
-        BOSS_MAP
+        BOSS_MAP,
+        StageSelect_Episode1,
+        StageSelect_Episode2,
+        StageSelect_Special
     }
 
     /// <summary>
@@ -173,11 +176,6 @@ namespace LANVAREX
         public string InfoText;     // 부가 정보 텍스트
         public string SpriteName;   // 스킬 이미지 이름
         public bool isEffectAttack;
-    }
-
-    public enum BossDialogPlayingState
-    {
-        Stop, Start, Boss
     }
 
     public enum EquipBuyType

@@ -1,9 +1,0 @@
-using UnityEngine;
-
-#if UNITY_IPHONE
-#endif
-
-public enum UniWebViewOrientation {
-    Portrait,
-    LandScape
-};
