@@ -15,6 +15,8 @@ public class UIPanel : UIRect
     public Vector2 clipOffset { get { return mClipOffset; } set { mClipOffset = value; } }
     public void Refresh() { }
     public void SetDirty() { }
+
+    internal override string ScreenText() { return mAlpha < 1f ? "panel alpha " + mAlpha.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) : "panel"; }
 }
 
 public class UIRoot : MonoBehaviour { }

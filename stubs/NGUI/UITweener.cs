@@ -23,13 +23,23 @@ public class EventDelegate
     {
         if (mCallback != null) { mCallback(); return true; }
         if (target == null || string.IsNullOrEmpty(methodName)) return false;
-        MethodInfo m = null;
-        for (System.Type t = target.GetType(); t != null && m == null; t = t.BaseType)
-            m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
-        if (m == null) { Debug.LogError("EventDelegate: " + target.GetType().Name + " has no method " + methodName); return false; }
-        try { m.Invoke(target, null); }
+        // Prefab data can only point at an object, so a target without the method hands on to the object's component that has it.
+        MonoBehaviour receiver = target;
+        MethodInfo m = Find(target.GetType());
+        foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+            if (m == null && (m = Find(mb.GetType())) != null) receiver = mb;
+        if (m == null) { Debug.LogError("EventDelegate: " + target.name + " has no method " + methodName); return false; }
+        try { m.Invoke(receiver, null); }
         catch (TargetInvocationException e) { throw e.InnerException ?? e; }
         return true;
+    }
+
+    MethodInfo Find(System.Type type)
+    {
+        MethodInfo m = null;
+        for (System.Type t = type; t != null && m == null; t = t.BaseType)
+            m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+        return m;
     }
 
     public static void Execute(List<EventDelegate> list)

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's widgets (UIRect, UIWidget, UILabel, UIBasicSprite, UISprite, UITexture, UIAtlas; NGUI not available): they keep their state and draw nothing.
-// In all NGUI stand-ins [HideInInspector] on a reference keeps the prefab loader from giving it a blank child when data leaves it unset.
+// [HideInInspector] on a reference that only the stand-in uses keeps the prefab loader from giving it a blank child when data leaves it unset.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -135,7 +135,7 @@ public class UIToggle : UIWidgetContainer
 {
     public static UIToggle current;
     public int group;
-    [HideInInspector] public UIWidget activeSprite;
+    public UIWidget activeSprite;
     public bool startsActive;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     bool mValue, mStarted;
@@ -169,7 +169,7 @@ public class UIToggle : UIWidgetContainer
 public class UIProgressBar : UIWidgetContainer
 {
     public static UIProgressBar current;
-    [SerializeField, HideInInspector] protected UIWidget mFG, mBG;
+    [SerializeField] protected UIWidget mFG, mBG;
     [SerializeField] protected float mValue = 1f;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
