@@ -184,18 +184,21 @@ namespace LANVAREX
     /// </summary>
     public struct NetworkEventUrl
     {
-        public static readonly string PromiseUrl                    = "http://game.example/client/agreements.tb";
+        // The GAME_SERVER_URL setting, when present, takes the place of the written web address.
+        static readonly string WebHost                              = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://game.example/";
 
-        public static readonly string IosNoticeUrl                  = "http://game.example/client/startup.tb?os=ios";
-        public static readonly string IosBannerUrl                  = "http://game.example/client/events.tb?os=ios";
+        public static readonly string PromiseUrl                    = WebHost + "client/agreements.tb";
 
-        public static readonly string AndroidNoticeUrl              = "http://game.example/client/startup.tb?os=android";
-        public static readonly string AndroidBannerUrl              = "http://game.example/client/events.tb?os=android";
+        public static readonly string IosNoticeUrl                  = WebHost + "client/startup.tb?os=ios";
+        public static readonly string IosBannerUrl                  = WebHost + "client/events.tb?os=ios";
 
-        public static readonly string spaceCreateSupportUrl         = "http://game.example/client/365event.tb";
-        public static readonly string CustomerUrl                   = "http://game.example/client/supports.tb";
-        public static readonly string CouponInputUrl                = "http://game.example/client/coupon.tb";
-        public static readonly string InviteCodeInputUrl            = "http://game.example/client/invitation.tb";
+        public static readonly string AndroidNoticeUrl              = WebHost + "client/startup.tb?os=android";
+        public static readonly string AndroidBannerUrl              = WebHost + "client/events.tb?os=android";
+
+        public static readonly string spaceCreateSupportUrl         = WebHost + "client/365event.tb";
+        public static readonly string CustomerUrl                   = WebHost + "client/supports.tb";
+        public static readonly string CouponInputUrl                = WebHost + "client/coupon.tb";
+        public static readonly string InviteCodeInputUrl            = WebHost + "client/invitation.tb";
     }
 
     public struct NetworkUrl

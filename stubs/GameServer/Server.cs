@@ -95,7 +95,7 @@ namespace GameServer
             string path = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath.TrimStart('/'));
             byte[] body = path.EndsWith(".php")
                 ? Encoding.UTF8.GetBytes(Api(path.Substring(0, path.Length - 4), ReadField(ctx.Request)))
-                : Cdn(path);
+                : path.StartsWith("client/") ? Page(path) : Cdn(path);
             if (body == null)
             {
                 Log("GameServer 404: " + path);
@@ -223,6 +223,12 @@ namespace GameServer
             if (part[1] == "AssetBundleResources" && file.EndsWith(".unity3d") && names.Contains(file.Substring(0, file.Length - 8)))
                 return Pack(file.Substring(0, file.Length - 8));
             return null;
+        }
+
+        // The web pages (NetworkEventUrl): the banner list (none) and a plain page for the others.
+        static byte[] Page(string path)
+        {
+            return Encoding.UTF8.GetBytes(path == "client/events.tb" ? "[]" : "<html><body>" + path.Substring(7) + "</body></html>");
         }
 
         static byte[] Rows(JToken row)

@@ -41,6 +41,7 @@ namespace UnityEngine
             Time.Reset();
             Resources.Reset();
             Application.Reset();
+            Input.Reset();
             PlayerPrefs.Open(prefsFile);
         }
 
@@ -121,6 +122,9 @@ namespace UnityEngine
             g?.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
             return g != null;
         }
+
+        // A device key held down (true) or let go (false), seen by the game from the next frame (the Android back key is Escape).
+        public static void Key(KeyCode key, bool down) { Input.SetKey(key, down); }
 
         // The active object with that name, or at that path ("Panel/Button"; a leading '/' starts at a root object).
         public static GameObject FindActive(string nameOrPath)

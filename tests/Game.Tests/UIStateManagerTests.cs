@@ -7,7 +7,7 @@ using Xunit;
 // UITitlePanel and UILittleLoadingPanel (Assets/Resources).
 public class UIStateManagerTests
 {
-    [Fact(Skip = "waits for Assets/Resources UIRoot (with a UICamera child), UITitlePanel, UILittleLoadingPanel")]
+    [Fact]
     public void TitleGoesToTheLobby()
     {
         string prefs = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".json");

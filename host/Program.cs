@@ -1,0 +1,48 @@
+// Stands in for the Unity player's start: loads scene 0 (the intro panel), runs frames and reads typed commands.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+public static class Program
+{
+    // Scene 0 holds only the intro panel, the same prefab UIManager shows for the intro state.
+    public const string Scene0 = "UIIntroPanel";
+    // Frames run after each tap, press, release or back, so that it takes effect (6 frames).
+    const float Settle = 0.1f;
+
+    public static void Main()
+    {
+        // The player loads the game's scripts (Unity's Assembly-CSharp) before scene 0 names their components.
+        System.Reflection.Assembly.Load("Game");
+        EngineHost.Reset();
+        EngineHost.LoadScene(Scene0);
+        EngineHost.Run(Settle);
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            int space = line.IndexOf(' ');
+            string command = space < 0 ? line : line.Substring(0, space), arg = space < 0 ? "" : line.Substring(space + 1).Trim();
+            Console.WriteLine("> " + line);
+            bool found = true;
+            switch (command)
+            {
+                case "tap": found = EngineHost.Tap(arg); break;
+                case "press": found = EngineHost.Press(arg); break;
+                case "release": found = EngineHost.Release(arg); break;
+                case "back": EngineHost.Key(KeyCode.Escape, true); EngineHost.Frame(); EngineHost.Key(KeyCode.Escape, false); break;
+                case "wait":
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) EngineHost.Run(seconds);
+                    else Console.WriteLine("wait needs seconds, e.g. wait 5");
+                    continue;
+                case "screen": Console.Write(EngineHost.Screen()); continue;
+                case "quit": Application.Quit(); continue;
+                default: Console.WriteLine("commands: tap <name or path>, press <name>, release <name>, wait <seconds>, screen, back, quit"); continue;
+            }
+            if (!found) Console.WriteLine("no active object: " + arg);
+            EngineHost.Run(Settle);
+        }
+        Application.Quit();
+    }
+}
