@@ -31,6 +31,7 @@ public static class Program
                 case "tap": found = EngineHost.Tap(arg); break;
                 case "press": found = EngineHost.Press(arg); break;
                 case "release": found = EngineHost.Release(arg); break;
+                case "type": found = Type(arg); break;
                 case "back": EngineHost.Key(KeyCode.Escape, true); EngineHost.Frame(); EngineHost.Key(KeyCode.Escape, false); break;
                 case "wait":
                     if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) EngineHost.Run(seconds);
@@ -38,11 +39,23 @@ public static class Program
                     continue;
                 case "screen": Console.Write(EngineHost.Screen()); continue;
                 case "quit": Application.Quit(); continue;
-                default: Console.WriteLine("commands: tap <name or path>, press <name>, release <name>, wait <seconds>, screen, back, quit"); continue;
+                default: Console.WriteLine("commands: tap <name or path>, press <name>, release <name>, type <input name or path> <text>, wait <seconds>, screen, back, quit"); continue;
             }
             if (!found) Console.WriteLine("no active object: " + arg);
             EngineHost.Run(Settle);
         }
         Application.Quit();
+    }
+
+    // Text typed into an NGUI input on the device keyboard: the value it leaves (the label shows it), then the keyboard's Done (Submit).
+    static bool Type(string arg)
+    {
+        int space = arg.IndexOf(' ');
+        GameObject g = EngineHost.FindActive(space < 0 ? arg : arg.Substring(0, space));
+        UIInput input = g != null ? g.GetComponent<UIInput>() : null;
+        if (input == null) return false;
+        input.value = space < 0 ? "" : arg.Substring(space + 1);
+        input.Submit();
+        return true;
     }
 }

@@ -25,7 +25,7 @@ namespace GameServer
         public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
         public string RecordFile { get; private set; }
         public string AssetsRoot { get; private set; }
-        public Record Record { get; private set; }
+        public Record Record { get; set; }
         public Action<string> Log = Console.WriteLine;
 
         public static int FreePort()

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+// The shared start for job tests: one server stand-in per test process (GAME_SERVER_URL is read once, by
+// LANVAREX.NetworkUrl's static fields), a fresh record and fresh prefs per test, and taps through the title as a user.
+//   string prefs = Play.Start();                      // fresh record + prefs, scene 0 loaded
+//   try { Play.NewUserToLobby("Hero"); ... } finally { Play.End(prefs); }
+static class Play
+{
+    public static readonly GameServer.Server Server = new GameServer.Server();
+    // The server's log lines (one per request), cleared by Start.
+    public static readonly List<string> ServerLog = new List<string>();
+    // The steps ToLobby tapped on its way (download popup, notice, cartoon skip), cleared by Start and Restart.
+    public static readonly List<string> Tapped = new List<string>();
+
+    // Runs when the test assembly loads, before any test touches a game type.
+    [ModuleInitializer]
+    internal static void Init()
+    {
+        Server.Log = line => { lock (ServerLog) ServerLog.Add(line); };
+        Server.Start(0, Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".json"));
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+        // As the player does: the game's scripts are loaded before scene 0 names their components.
+        System.Reflection.Assembly.Load("Game");
+    }
+
+    // A fresh server record and fresh prefs, then scene 0 (the intro panel). Returns the prefs file for Restart and End.
+    public static string Start()
+    {
+        Server.Record = new GameServer.Record();
+        lock (ServerLog) ServerLog.Clear();
+        Tapped.Clear();
+        return Scene0.Start();
+    }
+
+    // The same device started again: the engine reset with the same prefs, scene 0 loaded.
+    public static void Restart(string prefs)
+    {
+        Tapped.Clear();
+        EngineHost.Reset(prefs);
+        EngineHost.LoadScene("UIIntroPanel");
+    }
+
+    public static void End(string prefs)
+    {
+        Scene0.End(prefs);
+    }
+
+    public static UIStateManager.UI_STATE State
+    {
+        get { return UnitySingleton<UIStateManager>.instance.GETCurrentState(); }
+    }
+
+    // Runs frames until cond holds; fails the test (with the screen) when it does not within maxSeconds of game time.
+    public static void Until(Func<bool> cond, float maxSeconds = 30f, string what = null)
+    {
+        if (!EngineHost.RunUntil(cond, maxSeconds))
+            Assert.Fail("not reached" + (what == null ? "" : ": " + what) + "\n" + EngineHost.Screen() + string.Join("\n", EngineHost.Errors));
+    }
+
+    // Waits (up to maxSeconds) until the object of that name or path takes taps, taps it, then runs 0.1 s of frames.
+    public static void Tap(string nameOrPath, float maxSeconds = 10f)
+    {
+        Until(() => Takes(nameOrPath), maxSeconds, nameOrPath);
+        Assert.True(EngineHost.Tap(nameOrPath));
+        EngineHost.Run(0.1f);
+    }
+
+    // Types text into the active UIInput of that name or path, as host's `type` does.
+    public static void Type(string nameOrPath, string text, float maxSeconds = 10f)
+    {
+        Until(() => EngineHost.FindActive(nameOrPath) != null, maxSeconds, nameOrPath);
+        UIInput input = EngineHost.FindActive(nameOrPath).GetComponent<UIInput>();
+        Assert.NotNull(input);
+        input.value = text;
+        input.Submit();
+        EngineHost.Run(0.1f);
+    }
+
+    public static bool Shows(string nameOrPath)
+    {
+        return EngineHost.FindActive(nameOrPath) != null;
+    }
+
+    // The object shows and takes taps (its screen line has "[tap]").
+    public static bool Takes(string nameOrPath)
+    {
+        string name = nameOrPath.Substring(nameOrPath.LastIndexOf('/') + 1) + " [";
+        return Shows(nameOrPath) && Array.Exists(EngineHost.Screen().Split('\n'), l => l.TrimStart().StartsWith(name) && l.Contains("[tap]"));
+    }
+
+    // From a fresh Start: the title tap, terms, guest, new game, the nickname, through the patch, tables, notice and cartoon to the lobby.
+    public static void NewUserToLobby(string nick)
+    {
+        ToNickName();
+        Type("nickNameInput", nick);
+        Tap("nickNameOkButton");
+        ToLobby();
+    }
+
+    // From a fresh Start to the nickname panel of a new user.
+    public static void ToNickName()
+    {
+        Tap("gameLabel", 15f);
+        Tap("technoOkButton");
+        Tap("joinGalreLor");
+        Tap("firstGameStartButton");
+        Until(() => Shows("nickNameInput"), 15f, "nickname panel");
+    }
+
+    // After the login: taps OK on the download popup, closes the notice and skips the cartoon as they come, until the
+    // lobby shows its panel and the goods (currencies).
+    public static void ToLobby(float maxSeconds = 120f)
+    {
+        Until(() =>
+        {
+            if (State == UIStateManager.UI_STATE.STATE_LOBBY && Shows("UILobbyPanel_New") && Shows("UIGoodsPanel"))
+                return true;
+            foreach (string step in new[] { "UIPopUpPanel/OKButton", "UINoticePanel/closeButton", "UICartoonPanel/touchSkip" })
+                if (Takes(step))
+                {
+                    Tapped.Add(step);
+                    EngineHost.Tap(step);
+                }
+            return false;
+        }, maxSeconds, "lobby");
+    }
+
+    // From a Restart of a device that has logged in before: the title tap, then on to the lobby.
+    public static void LoginToLobby()
+    {
+        Tap("gameLabel", 15f);
+        ToLobby();
+    }
+}
