@@ -32,6 +32,8 @@ public static class Program
                 case "press": found = EngineHost.Press(arg); break;
                 case "release": found = EngineHost.Release(arg); break;
                 case "type": found = Type(arg); break;
+                case "slide": found = Slide(arg); break;
+                case "away": EngineHost.Pause(true); EngineHost.Pause(false); break;
                 case "back": EngineHost.Key(KeyCode.Escape, true); EngineHost.Frame(); EngineHost.Key(KeyCode.Escape, false); break;
                 case "wait":
                     if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) EngineHost.Run(seconds);
@@ -39,7 +41,7 @@ public static class Program
                     continue;
                 case "screen": Console.Write(EngineHost.Screen()); continue;
                 case "quit": Application.Quit(); continue;
-                default: Console.WriteLine("commands: tap <name or path>, press <name>, release <name>, type <input name or path> <text>, wait <seconds>, screen, back, quit"); continue;
+                default: Console.WriteLine("commands: tap <name or path>, press <name>, release <name>, type <input name or path> <text>, slide <slider name or path> <0..1>, away, wait <seconds>, screen, back, quit"); continue;
             }
             if (!found) Console.WriteLine("no active object: " + arg);
             EngineHost.Run(Settle);
@@ -56,6 +58,17 @@ public static class Program
         if (input == null) return false;
         input.value = space < 0 ? "" : arg.Substring(space + 1);
         input.Submit();
+        return true;
+    }
+
+    // A drag of an NGUI slider or scroll bar to a value from 0 to 1 (its onChange handlers run).
+    static bool Slide(string arg)
+    {
+        int space = arg.LastIndexOf(' ');
+        GameObject g = space < 0 ? null : EngineHost.FindActive(arg.Substring(0, space));
+        UIProgressBar bar = g != null ? g.GetComponent<UIProgressBar>() : null;
+        if (bar == null || !float.TryParse(arg.Substring(space + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float value)) return false;
+        bar.value = value;
         return true;
     }
 }

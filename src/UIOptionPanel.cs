@@ -42,6 +42,9 @@ public class UIOptionPanel : UIPanelBase
 
     public GameObject spaceCreateButton;
 
+    // 코드 입력 버튼.
+    public GameObject codeInputButton;
+
     public UILabel phoneChangeLabel;
     public UILabel QALabel;
     public UILabel facebookLabel;
@@ -195,6 +198,7 @@ public class UIOptionPanel : UIPanelBase
         UIEventListener.Get(phoneChangeButton.gameObject).onClick = PhoneChange;
 		UIEventListener.Get(lobiButton.gameObject).onClick = LobiOpen;
 		UIEventListener.Get(facebookButton.gameObject).onClick = FaceBookConnect;
+		UIEventListener.Get(codeInputButton.gameObject).onClick = CodeInput;
 		UIEventListener.Get(QAButton.gameObject).onClick = CustomerCenter;
         UIEventListener.Get(manualButton.gameObject).onClick = PromisePossible;
 

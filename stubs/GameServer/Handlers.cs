@@ -18,6 +18,8 @@ namespace GameServer
     {
         public int next_idx = 1;
         public List<Player> players = new List<Player>();
+        public Dictionary<string, string> event_switch = new Dictionary<string, string>(); // ThumEventSwitch.txt values set in place of "Off"
+        public Dictionary<string, string> vpreca; // user_login's promotion (serial, url), none when null
     }
 
     /// Lists are kept in the reply shapes of TablePacketProtocol (CUserCharList, CUserInvenList, CStageList), every value a string.
@@ -26,9 +28,16 @@ namespace GameServer
         public string user_idx, user_key, session_key, tb_token, nick_name, devices_id, facebook_oauth, minigame;
         public int money, cash, coin = 6, plus_coin, up_stone, max_coin = 6, max_inven = 40, tutorial, next_inven = 1, minigames;
         public long coin_charge_time;
+        public long last_login;
+        public Social social = new Social(); // friends, SNS rewards and the Halloween event (Handlers.Friend.cs)
+        public string tb_otp; // user_devices_out's one-time code, used up by user_devices_in
         public List<Dictionary<string, string>> user_char_list = new List<Dictionary<string, string>>();
         public List<Dictionary<string, string>> user_inven_list = new List<Dictionary<string, string>>();
         public List<Dictionary<string, string>> stage_list = new List<Dictionary<string, string>>();
+        public Quests quests = new Quests(); // mail, attendance, daily and achievement quests (Handlers.Quest.cs)
+        public Dictionary<string, long> free_until = new Dictionary<string, long>();
+        public List<string> orders = new List<string>();
+        public string stage_play, stage_playing; public int stage_plays; // stage_start's play index and stage, for stage_end (Handlers.Stage.cs)
 
         public string AddItem(string invenType, string itemId, string flag)
         {
@@ -45,12 +54,57 @@ namespace GameServer
         public static readonly Dictionary<string, Handler> Handlers = new Dictionary<string, Handler>
         {
             { "user_chk", UserChk },
+            { "user_day_quest_clear", UserDayQuestClear },
+            { "quest_prize", QuestPrize },
+            { "user_message_list", UserMessageList },
+            { "user_msg_get", UserMsgGet },
+            { "user_msg_booster", UserMsgBooster },
             { "user_join", UserJoin },
             { "user_login", UserLogin },
+            { "stage_friend_ranking", StageFriendRanking },
+            { "stage_start", StageStart },
             { "user_charge_coin", UserChargeCoin },
             { "user_inven_list", UserInvenList },
             { "minigame_start", MiniGameStart },
             { "minigame_end", MiniGameEnd },
+            { "user_friend_list", UserFriendList },
+            { "user_friend_push", UserFriendPush },
+            { "user_friend_search", UserFriendSearch },
+            { "user_friend_send", UserFriendSend },
+            { "user_friend_accept", UserFriendAccept },
+            { "user_friend_del", UserFriendDel },
+            { "user_friend_prize", UserFriendPrize },
+            { "user_sns_reward", UserSnsReward },
+            { "event_hallow_info", EventHallowInfo },
+            { "event_hallow_prize", EventHallowPrize },
+            { "user_devices_out", UserDevicesOut },
+            { "user_devices_in", UserDevicesIn },
+            { "market_buy_booster", MarketBuyBooster },
+            { "market_buy_booster_set", MarketBuyBoosterSet },
+            { "free_buy_booster", FreeBuyBooster },
+            { "market_buy_money", MarketBuyMoney },
+            { "market_buy_coin", MarketBuyCoin },
+            { "market_buy_upstone", MarketBuyUpstone },
+            { "free_buy_coin", FreeBuyCoin },
+            { "market_buy_google", MarketBuyGoogle },
+            { "user_character_change", UserCharacterChange },
+            { "market_buy_character", MarketBuyCharacter },
+            { "weapon_equip", WeaponEquip },
+            { "armor_equip", ArmorEquip },
+            { "card_equip", CardEquip },
+            { "weapon_sell", WeaponSell },
+            { "armor_sell", ArmorSell },
+            { "card_sell", CardSell },
+            { "user_inven_sell", UserInvenSell },
+            { "weapon_levelup", WeaponLevelUp },
+            { "armor_levelup", ArmorLevelUp },
+            { "card_levelup", CardLevelUp },
+            { "free_weapon_levelup", FreeWeaponLevelUp },
+            { "free_armor_levelup", FreeArmorLevelUp },
+            { "free_card_levelup", FreeCardLevelUp },
+            { "card_evol", CardEvol },
+            { "user_inven_merging", UserInvenMerging },
+            { "market_buy_service", MarketBuyService },
         };
 
         /// CUserAccountChk: "1" when the device id or the oauth id has an account, else "0".
@@ -80,28 +134,30 @@ namespace GameServer
             return Fields("data", player.user_idx);
         }
 
-        /// CUserLogin: a new session key each login; cdn_url is this stand-in's own address.
+        /// CUserLogin: a new session key when the player has none live (a live one stays: the lobby's new-day login is
+        /// queued beside requests that already carry it); cdn_url is this stand-in's own address.
         static object UserLogin(Server s, JObject req)
         {
             Player p = s.Find(req);
             if (p == null)
                 throw new Fail("E_NO_USER");
-            p.session_key = NewKey();
+            p.session_key = p.session_key ?? NewKey();
+            p.last_login = Now();
             Charge(p);
             JObject info = Fields("user_idx", p.user_idx, "user_key", p.user_key, "session_key", p.session_key, "nick_name", p.nick_name, "money", p.money,
                 "cash", p.cash, "coin", p.coin, "plus_coin", p.plus_coin, "up_stone", p.up_stone, "max_inven", p.max_inven, "coin_charge_time", p.coin_charge_time,
                 "max_coin", p.max_coin, "send_friend", 0, "del_friend", 0, "tb_token", p.tb_token, "tutorial", p.tutorial);
-            return Fields("user_info", new JArray(info), "user_char_list", JArray.FromObject(p.user_char_list), "user_inven_list", JArray.FromObject(p.user_inven_list),
+            return s.QuestLogin(p, Fields("user_info", new JArray(info), "user_char_list", JArray.FromObject(p.user_char_list), "user_inven_list", JArray.FromObject(p.user_inven_list),
                 "stage_list", JArray.FromObject(p.stage_list), "user_end_quest", new JArray(), "reward_list", new JArray(), "new_msg", 0, "day_count", 0,
-                "day_prize", 0, "day_dungeon", new JArray(), "cdn_url", Fields("down_url", s.Url), "day_quest", new JArray(), "promotion", new JObject(),
-                "free_contents_time", new JArray());
+                "day_prize", 0, "day_dungeon", new JArray(), "cdn_url", Fields("down_url", s.Url), "day_quest", new JArray(), "promotion", s.Promotion(),
+                "free_contents_time", FreeTimes(p)));
         }
 
         /// CUserChargeCoin: the goods after the mandu refill.
         static object UserChargeCoin(Server s, JObject req)
         {
             Player p = s.Session(req);
-            return Fields("resources", Goods(p), "friend_request", 0, "new_msg", 0, "free_contents_time", new JArray(), "boss_dungeon_time", new JArray(),
+            return Fields("resources", Goods(p), "friend_request", p.social.requests.Count, "new_msg", p.quests.msg_list.Count, "free_contents_time", FreeTimes(p), "boss_dungeon_time", new JArray(),
                 "JewelDiscount", 0);
         }
 

@@ -93,6 +93,8 @@ namespace GameServer
         void Serve(HttpListenerContext ctx)
         {
             string path = Uri.UnescapeDataString(ctx.Request.Url.AbsolutePath.TrimStart('/'));
+            if (ServeMode(ctx, path))
+                return;
             byte[] body = path.EndsWith(".php")
                 ? Encoding.UTF8.GetBytes(Api(path.Substring(0, path.Length - 4), ReadField(ctx.Request)))
                 : path.StartsWith("client/") ? Page(path) : Cdn(path);
@@ -133,6 +135,11 @@ namespace GameServer
             {
                 ret = "RET_FAIL";
                 data = "E_NULL_POST";
+            }
+            else if (Mode == "maintenance")
+            {
+                ret = "RET_FAIL";
+                data = "E_SERVER_MAINTENANCE";
             }
             else if (!Handlers.TryGetValue(key, out handler))
             {
@@ -196,9 +203,11 @@ namespace GameServer
                 return null;
             string[] part = path.Substring(root.Length).Split('/');
             string file = part[part.Length - 1];
+            if (part.Length == 1 && file == "ThumLorrovioSwitch.xml")
+                return Encoding.UTF8.GetBytes("<rows><row><SwitchState>" + Record.event_switch.GetValueOrDefault("LorrovioSwitch", "Off") + "</SwitchState></row></rows>");
             if (part.Length == 1)
-                return file == "ThumEventSwitch.txt" ? Rows(Fields("EventState", "Off", "EquipUpgrade", "Off", "ExpUp", "Off", "LorrovioPackage", "Off",
-                    "LorrovioCharacterBuyFeelMark", "Off", "HalloweenEvent", "Off", "Collaboration", "Off")) : null;
+                return file == "ThumEventSwitch.txt" ? Rows(EventSwitch(Fields("EventState", "Off", "EquipUpgrade", "Off", "ExpUp", "Off", "LorrovioPackage", "Off",
+                    "LorrovioCharacterBuyFeelMark", "Off", "HalloweenEvent", "Off", "Collaboration", "Off"))) : null;
             if (part[0] != "Android" && part[0] != "IOS")
                 return null;
             string[] names = BundleNames();

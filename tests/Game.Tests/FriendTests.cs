@@ -1,0 +1,220 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Issue 14: friends, the social reward and the Halloween event, through taps as players past the tutorial make them.
+public class FriendTests
+{
+    // The app started anew is a new process: the game's plain singletons (Singleton<T>: the player data the replies fill,
+    // the commands, the lobby cache) start empty, as the engine's objects and the prefs do.
+    static void NewProcess()
+    {
+        foreach (Type t in typeof(NetworkTableData).Assembly.GetTypes())
+            if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>))
+                t.BaseType.GetProperty("instance").SetValue(null, Activator.CreateInstance(t, true));
+    }
+
+    static string Start()
+    {
+        NewProcess();
+        return Play.Start();
+    }
+
+    // A second device making its own account, the first device's account kept in the server's record.
+    static string SecondUser(string nick)
+    {
+        NewProcess();
+        string prefs = Scene0.Start();
+        CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
+        Play.NewUserToLobby(nick);
+        return prefs;
+    }
+
+    static GameServer.Player Player(string nick)
+    {
+        return Play.Server.Record.players.Find(p => p.nick_name == nick);
+    }
+
+    static void Says(string text, float maxSeconds = 10f)
+    {
+        Play.Until(() => EngineHost.Screen().Contains("\"" + text + "\""), maxSeconds, text);
+    }
+
+    static void Befriend(GameServer.Player a, GameServer.Player b)
+    {
+        a.social.friends.Add(b.user_idx);
+        b.social.friends.Add(a.user_idx);
+    }
+
+    // Ben finds Ann by her user ID and asks; Ann, back on her device, accepts on the Requests tab; each lists the other.
+    [Fact]
+    public void TwoAccountsBefriendBySearchSendAndAccept()
+    {
+        string ann = Start(), ben = null;
+        try
+        {
+            CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
+            Play.NewUserToLobby("Ann");
+            ben = SecondUser("Ben");
+
+            Play.Tap("friendButton");
+            Play.Tap("friendAdd");
+            Play.Type("friendIDInput", Player("Ann").user_idx);
+            Play.Tap("friendIDSearchButton");
+            Says("Ann");
+            Play.Tap("LobbyFriend_Item/rightFriendButton");
+            Says("Friend request sent.");
+            Assert.Contains(Player("Ben").user_idx, Player("Ann").social.requests);
+
+            NewProcess();
+            Play.Restart(ann);
+            Play.LoginToLobby();
+            Play.Tap("friendButton");
+            Play.Tap("friendAccept");
+            Says("Ben");
+            Play.Tap("LobbyFriend_Item/leftFriendButton");
+            Says("You are now friends.");
+            Play.Tap("UIPopUpPanel/OKButton");
+            Play.Tap("friendList");
+            Play.Until(() => Play.Takes("LobbyFriend_Item/leftFriendButton"), 5f, "Ben on the friend list");
+            Assert.Contains("friendNickName [label \"Ben\"]", EngineHost.Screen());
+            Assert.Contains(Player("Ann").user_idx, Player("Ben").social.friends);
+        }
+        finally
+        {
+            if (ben != null)
+                File.Delete(ben);
+            Play.End(ann);
+        }
+    }
+
+    // Ben gives his friend Ann a mandu: the game's popup, and the mandu waits in Ann's mailbox.
+    [Fact]
+    public void FriendGetsAManduGift()
+    {
+        string ann = Start(), ben = null;
+        try
+        {
+            CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
+            Play.NewUserToLobby("Ann");
+            ben = SecondUser("Ben");
+            Befriend(Player("Ann"), Player("Ben"));
+
+            Play.Tap("friendButton");
+            Play.Tap("LobbyFriend_Item/leftFriendButton");
+            Says("You sent your friend a mandu.");
+            Assert.Contains(Player("Ann").quests.msg_list, m => m["subject"] == "A mandu from Ben" && m["inven_type"] == "3" && m["amount"] == "1");
+        }
+        finally
+        {
+            if (ben != null)
+                File.Delete(ben);
+            Play.End(ann);
+        }
+    }
+
+    // A second mandu to the same friend on the same day: E_DAY_FULL, and the game's popup for it.
+    [Fact]
+    public void SecondGiftOfTheDayTakesTheDayFullPopup()
+    {
+        string ann = Start(), ben = null;
+        try
+        {
+            CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
+            Play.NewUserToLobby("Ann");
+            ben = SecondUser("Ben");
+            Befriend(Player("Ann"), Player("Ben"));
+            Player("Ben").social.gifted.Add(Player("Ann").user_idx);
+            Player("Ben").social.day = System.DateTime.UtcNow.AddHours(9).ToString("yyyy-MM-dd");
+
+            Play.Tap("friendButton");
+            Play.Tap("LobbyFriend_Item/leftFriendButton");
+            Says("You already sent this friend a mandu today.");
+            Assert.Contains(Play.ServerLog, l => l.Contains("user_friend_prize") && l.Contains("RET_FAIL E_DAY_FULL"));
+        }
+        finally
+        {
+            if (ben != null)
+                File.Delete(ben);
+            Play.End(ann);
+        }
+    }
+
+    // An ID no one has lists no one; one's own ID takes E_IDX_MATCHING and its popup.
+    [Fact]
+    public void SearchOfNoOneListsNoneAndOwnIdTakesItsPopup()
+    {
+        string prefs = Start();
+        try
+        {
+            CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
+            Play.NewUserToLobby("Ann");
+            Play.Tap("friendButton");
+            Play.Tap("friendAdd");
+            Play.Type("friendIDInput", "99");
+            Play.Tap("friendIDSearchButton");
+            Says("Results for ID 99");
+            Assert.False(Play.Shows("LobbyFriend_Item"));
+
+            Play.Type("friendIDInput", Player("Ann").user_idx);
+            Play.Tap("friendIDSearchButton");
+            Play.Tap("LobbyFriend_Item/rightFriendButton");
+            Says("That is your own ID.");
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // A tweet of one's user ID from the Social tab: the post, back in the game, user_sns_reward "2" and the reward popup.
+    [Fact]
+    public void TweetEarnsTheSocialReward()
+    {
+        string prefs = Start();
+        try
+        {
+            CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
+            Play.NewUserToLobby("Ann");
+            Play.Tap("friendButton");
+            Play.Tap("friendSocial");
+            Play.Tap("socialTwitterButton");
+            Play.Tap("socialOk");
+            Says("A mandu for your post is in your mailbox.");
+            Assert.Contains(Play.ServerLog, l => l.Contains("user_sns_reward") && l.Contains("\"flag\":\"2\"") && l.Contains("RET_OK"));
+            Assert.Contains(Player("Ann").quests.msg_list, m => m["subject"] == "Thank you for your post");
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // With HalloweenEvent "On" the lobby shows the event button; 60 points fill the gauge 60/200 and the 50-point box gives gold.
+    [Fact]
+    public void HalloweenBoxOpensWhenTheEventIsOn()
+    {
+        string prefs = Start();
+        try
+        {
+            Play.Server.Record.event_switch["HalloweenEvent"] = "On";
+            CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
+            Play.NewUserToLobby("Ann");
+            Player("Ann").social.hallow_point = 60;
+
+            Play.Tap("halloweenButton");
+            Says("60/200");
+            Play.Tap("LobbyHalloweenItem/getButton");
+            Says("You received a Halloween reward!");
+            string screen = EngineHost.Screen();
+            Assert.Contains("rewardAmountLabel [label \"1000\"]", screen);
+            Assert.Contains("money [label \"1,000\"]", screen);
+            Assert.Equal(1000, Player("Ann").money);
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+}

@@ -1,0 +1,230 @@
+using System;
+using LANVAREX;
+using UnityEngine;
+using Xunit;
+
+// Issue 13: achievement quests, daily quests, attendance and the mailbox, through taps as a player past the tutorial makes them.
+public class QuestTests
+{
+    static string ToLobby(string nick)
+    {
+        string prefs = Play.Start();
+        CustomPlayerPrefs.SetIntData(TutorialKey.TutorialAllClear, 1);
+        Play.NewUserToLobby(nick);
+        return prefs;
+    }
+
+    static GameServer.Player Player(string nick)
+    {
+        return Play.Server.Record.players.Find(p => p.nick_name == nick);
+    }
+
+    static void Says(string text, float maxSeconds = 10f)
+    {
+        Play.Until(() => EngineHost.Screen().Contains("\"" + text + "\""), maxSeconds, text);
+    }
+
+    // What GlobalQuestBase.QuestClearConfirm writes when a won run completed the current quest (a run is issue 16's job): the
+    // quest waits for its prize and the next waiting one becomes current.
+    static void RunCompleted(int questId)
+    {
+        CustomPlayerPrefs.DeleteRegistKey(DataKey.QuestCurrentID);
+        CustomPlayerPrefs.SetIntData(string.Format(DataKey.QuestCompleteObtainedItem, questId), questId);
+        CustomPlayerPrefs.SetBool(DataKey.QuestNew, true);
+        CustomPlayerPrefs.DeleteRegistKey(string.Format(DataKey.QuestWaitID, questId + 1));
+        CustomPlayerPrefs.SetIntData(DataKey.QuestCurrentID, questId + 1);
+    }
+
+    static void ShowsBars(params string[] bars)
+    {
+        Play.Until(() => Bar(bars.Length - 1) != null, 5f, "the quest bars");
+        for (int i = 0; i < bars.Length; i++)
+            foreach (string part in bars[i].Split('|'))
+                Assert.Contains(part, Bar(i));
+    }
+
+    // The board after a run completed quest 24000001: current, claimable and waiting bars; Get reward sends quest_prize, the
+    // Cloth lands in the bag and the bar turns done. After a run completed 24000002 and a new start (the server's
+    // user_end_quest), the board shows all four states.
+    [Fact]
+    public void QuestBoardShowsEachStateAndClaimsAPrize()
+    {
+        string prefs = ToLobby("Quin");
+        try
+        {
+            RunCompleted(24000001);
+            Play.Tap("qeustButton");
+            ShowsBars("In progress|Hit monsters with double-jump", "Cleared!|Hit monsters with jump|Get reward", "Waiting|Land full charge",
+                "Waiting|Use skills", "Waiting|Use skill cards");
+
+            Play.Tap("UIQuestPanel/table/1/QuestRewardState");
+            // UIQuestPanel.ExternalTableReset names it after the last bar ("4") plus its counter (2), so the grid sorts it last.
+            Play.Until(() => Bar(1) == null && Bar(6) != null, 5f, "the claimed bar moved to the end");
+            Assert.Contains("Done|Hit monsters with jump", Bar(6));
+            Assert.Contains("Received", Bar(6));
+            Assert.Equal(3, UnitySingleton<NetworkTableHelper>.instance.GetInventoryItemNumber("7400001"));
+            Assert.Contains(Player("Quin").quests.user_end_quest, q => q["quest_id"] == "24000001");
+
+            RunCompleted(24000002);
+            Play.Restart(prefs);
+            Play.LoginToLobby();
+            Play.Tap("qeustButton");
+            ShowsBars("In progress|Land full charge", "Cleared!|double-jump", "Waiting|Use skills", "Waiting|Use skill cards",
+                "Done|Hit monsters with jump|Received");
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // The device picks three daily quests and counts them itself (as a stage clear or an upgrade calls QuestStateCheck); the
+    // Get button then sends user_day_quest_clear, the reward box opens, the reward shows in the goods bar and, once the box
+    // closes, the next quest and the first star show.
+    [Fact]
+    public void DailyQuestCountedOnTheDeviceGivesItsReward()
+    {
+        string prefs = ToLobby("Dee");
+        try
+        {
+            Says("Daily quest");
+            int quest = CustomPlayerPrefs.GetIntData(TodayQuestKey.todayPlayingQuestID);
+            TodayQuestInfo info = Array.Find(UnitySingleton<DataManager>.instance.GetTodayQuests(), q => q.questID == quest);
+            Says(info.questText + "0/" + info.questMaxArchive);
+            Assert.False(Play.Takes("UITodayQuestPanel/getButton"));
+
+            UnitySingleton<TodayQuestController>.instance.QuestStateCheck(quest, info.questMaxArchive);
+            Says(info.questText + info.questMaxArchive + "/" + info.questMaxArchive);
+            GameServer.Player p = Player("Dee");
+            int before = Goods(p, info.questRewardType);
+            Play.Tap("UITodayQuestPanel/getButton");
+
+            Play.Until(() => Play.Shows("UITodayQuestPanel/rewardBoxRoot"), 5f, "the reward box");
+            Assert.Equal(before + info.questRewardAmount, Goods(p, info.questRewardType));
+            string label = new[] { "money", "cash", "mandoo", "upStone" }[info.questRewardType - 1];
+            int shown = info.questRewardType == 3 ? p.coin + p.plus_coin : Goods(p, info.questRewardType);
+            Play.Until(() => EngineHost.Screen().Contains(label + " [label \"" + shown.ToString("#,##0") + "\"]"), 5f, "the reward in the goods bar");
+            Assert.Single(p.quests.day_quest);
+
+            Play.Until(() => !Play.Shows("UITodayQuestPanel/rewardBoxRoot"), 5f, "the reward box closing");
+            Assert.True(Play.Shows("UITodayQuestPanel/Star1"));
+            Assert.NotEqual(quest, CustomPlayerPrefs.GetIntData(TodayQuestKey.todayPlayingQuestID));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // The first login of a day counts attendance: the calendar shows the half month's fifteen rewards from user_login, the days
+    // before today checked and today's check filling in, during which the backdrop does not close it; the reward is mailed.
+    // Here the record says four days were counted up to yesterday (a first day of a half month starts again at one).
+    [Fact]
+    public void AttendanceCalendarChecksToday()
+    {
+        string prefs = ToLobby("Ada");
+        try
+        {
+            DateTime today = DateTime.UtcNow.AddHours(9).Date, yesterday = today.AddDays(-1);
+            int day = yesterday.Month == today.Month && (yesterday.Day > 15) == (today.Day > 15) ? 5 : 1;
+            GameServer.Player p = Player("Ada");
+            p.quests.day_count = 4;
+            p.quests.attend_day = yesterday.ToString("yyyy-MM-dd");
+            Play.Restart(prefs);
+            Play.LoginToLobby();
+
+            Play.Until(() => Play.Shows("UIAttendancePanel/days/day15/Amount"), 10f, "the calendar");
+            Assert.Contains(string.Format("Attendance {0}/{1} - {0}/", today.Month, today.Day > 15 ? 16 : 1), EngineHost.Screen());
+            Assert.Equal("Jewel", EngineHost.FindActive("UIAttendancePanel/days/day15").GetComponent<UISprite>().spriteName);
+            Assert.Equal("30", EngineHost.FindActive("UIAttendancePanel/days/day15/Amount").GetComponent<UILabel>().text);
+            for (int i = 1; i < day; i++)
+                Assert.True(Play.Shows("UIAttendancePanel/days/day" + i + "/attendanceRewardCheck"));
+            Assert.False(Play.Shows("UIAttendancePanel/days/day" + day + "/attendanceRewardCheck"));
+            Play.Tap("UIAttendancePanel/BlurTexture(Clone)");
+            Assert.True(Play.Shows("UIAttendancePanel"));
+
+            Play.Until(() => Play.Shows("UIAttendancePanel/days/day" + day + "/attendanceRewardCheck"), 3f, "today's check");
+            UISprite check = EngineHost.FindActive("UIAttendancePanel/days/day" + day + "/attendanceRewardCheck").GetComponent<UISprite>();
+            Play.Until(() => check.fillAmount >= 1f, 2f, "today's check filled");
+            Assert.False(Play.Shows("UIAttendancePanel/days/day" + (day + 1) + "/attendanceRewardCheck"));
+            Assert.Contains(p.quests.msg_list, m => m["subject"] == "Attendance day " + day);
+            Assert.Equal(day, p.quests.day_count);
+
+            EngineHost.Run(0.2f);
+            Play.Tap("UIAttendancePanel/BlurTexture(Clone)");
+            Assert.False(Play.Shows("UIAttendancePanel"));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // The mail a new player gets (gold and a stuff ticket, the welcome gift) and the first day's attendance gold: one Get
+    // (user_msg_get with one index), the ticket opening as a draw (user_msg_booster, the gacha result box), Get all for the rest;
+    // the gold shows in the goods bar, and the empty mailbox then takes the game's own popup, as does Get all on it.
+    [Fact]
+    public void MailboxGetsOneOpensATicketAndGetsAll()
+    {
+        string prefs = ToLobby("Mo");
+        try
+        {
+            GameServer.Player p = Player("Mo");
+            Play.Until(() => Play.Shows("UIAttendancePanel"), 10f, "the attendance popup");
+            EngineHost.Run(3f);
+            Play.Tap("UIAttendancePanel/BlurTexture(Clone)");
+            Play.Tap("messageButton");
+            Says("Attendance day 1");
+            Assert.Equal("A_Ticket_N", EngineHost.FindActive("PostBoxItem1/itemIcon").GetComponent<UISprite>().spriteName);
+
+            Play.Tap("PostBoxItem2/rewardGet");
+            Play.Until(() => !Play.Shows("PostBoxItem2"), 5f, "the row taken");
+            Assert.Equal(1000, p.money);
+            Says("1,000");
+
+            int bag = p.user_inven_list.Count;
+            Play.Tap("PostBoxItem1/rewardGet");
+            Play.Until(() => Play.Shows("UIEquipItemPickResultPanel"), 5f, "the gacha result");
+            Assert.Equal(bag + 1, p.user_inven_list.Count);
+            Play.Until(() => Play.Shows("UIEquipItemPickInfoPanel"), 8f, "the drawn stuff");
+            string item = p.user_inven_list[bag]["item_id"];
+            Assert.Equal(item, UnitySingleton<NetworkTableHelper>.instance.GetBoosterLog().item_id);
+            Play.Tap("UIEquipItemPickInfoPanel/closeButton");
+
+            Play.Tap("allRewardGetButton");
+            Play.Until(() => Play.Shows("UIPopUpPanel"), 5f, "the empty mailbox popup");
+            Assert.Contains("There is nothing to receive", EngineHost.Screen());
+            Assert.Equal(4000, p.money);
+            Says("4,000");
+            Assert.Empty(p.quests.msg_list);
+            Assert.False(Play.Shows("PostBoxItem0"));
+
+            // The failed list leaves the game's own copy of the taken mail, so Get all asks again and the server takes none.
+            Play.Tap("UIPopUpPanel/OKButton");
+            Play.Tap("allRewardGetButton");
+            Play.Until(() => Play.Shows("UIPopUpPanel"), 2f, "the popup again");
+            Assert.Contains("There is nothing to receive", EngineHost.Screen());
+            Assert.Equal(4000, p.money);
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    static int Goods(GameServer.Player p, int rewardType)
+    {
+        return new[] { p.money, p.cash, p.plus_coin, p.up_stone }[rewardType - 1];
+    }
+
+    static string Bar(int index)
+    {
+        GameObject bar = EngineHost.FindActive("UIQuestPanel/table/" + index);
+        if (bar == null)
+            return null;
+        string text = "";
+        foreach (UILabel label in bar.GetComponentsInChildren<UILabel>())
+            text += label.text + "|";
+        return text;
+    }
+}
