@@ -6,25 +6,9 @@ using Xunit;
 // Issue 14: friends, the social reward and the Halloween event, through taps as players past the tutorial make them.
 public class FriendTests
 {
-    // The app started anew is a new process: the game's plain singletons (Singleton<T>: the player data the replies fill,
-    // the commands, the lobby cache) start empty, as the engine's objects and the prefs do.
-    static void NewProcess()
-    {
-        foreach (Type t in typeof(NetworkTableData).Assembly.GetTypes())
-            if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>))
-                t.BaseType.GetProperty("instance").SetValue(null, Activator.CreateInstance(t, true));
-    }
-
-    static string Start()
-    {
-        NewProcess();
-        return Play.Start();
-    }
-
     // A second device making its own account, the first device's account kept in the server's record.
     static string SecondUser(string nick)
     {
-        NewProcess();
         string prefs = Scene0.Start();
         CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
         Play.NewUserToLobby(nick);
@@ -47,11 +31,12 @@ public class FriendTests
         b.social.friends.Add(a.user_idx);
     }
 
-    // Ben finds Ann by her user ID and asks; Ann, back on her device, accepts on the Requests tab; each lists the other.
+    // Ben finds Ann by her user ID and asks; Ann, back on her device, sees the request's new mark and accepts it on the
+    // Requests tab; each lists the other.
     [Fact]
     public void TwoAccountsBefriendBySearchSendAndAccept()
     {
-        string ann = Start(), ben = null;
+        string ann = Play.Start(), ben = null;
         try
         {
             CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
@@ -66,11 +51,11 @@ public class FriendTests
             Play.Tap("LobbyFriend_Item/rightFriendButton");
             Says("Friend request sent.");
             Assert.Contains(Player("Ben").user_idx, Player("Ann").social.requests);
-
-            NewProcess();
             Play.Restart(ann);
             Play.LoginToLobby();
+            Play.Until(() => Play.Shows("friendButton/New"), 5f, "the new mark of the request");
             Play.Tap("friendButton");
+            Assert.True(Play.Shows("friendAccept/friendPanelNewMark"));
             Play.Tap("friendAccept");
             Says("Ben");
             Play.Tap("LobbyFriend_Item/leftFriendButton");
@@ -93,7 +78,7 @@ public class FriendTests
     [Fact]
     public void FriendGetsAManduGift()
     {
-        string ann = Start(), ben = null;
+        string ann = Play.Start(), ben = null;
         try
         {
             CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
@@ -118,7 +103,7 @@ public class FriendTests
     [Fact]
     public void SecondGiftOfTheDayTakesTheDayFullPopup()
     {
-        string ann = Start(), ben = null;
+        string ann = Play.Start(), ben = null;
         try
         {
             CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
@@ -141,17 +126,21 @@ public class FriendTests
         }
     }
 
-    // An ID no one has lists no one; one's own ID takes E_IDX_MATCHING and its popup.
+    // No ID takes the game's popup before any request; an ID no one has lists no one (the search reply is an empty list, for
+    // which the game has no popup); one's own ID takes E_IDX_MATCHING and its popup.
     [Fact]
     public void SearchOfNoOneListsNoneAndOwnIdTakesItsPopup()
     {
-        string prefs = Start();
+        string prefs = Play.Start();
         try
         {
             CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
             Play.NewUserToLobby("Ann");
             Play.Tap("friendButton");
             Play.Tap("friendAdd");
+            Play.Tap("friendIDSearchButton");
+            Says("Please enter a user ID.");
+            Play.Tap("UIPopUpPanel/OKButton");
             Play.Type("friendIDInput", "99");
             Play.Tap("friendIDSearchButton");
             Says("Results for ID 99");
@@ -172,7 +161,7 @@ public class FriendTests
     [Fact]
     public void TweetEarnsTheSocialReward()
     {
-        string prefs = Start();
+        string prefs = Play.Start();
         try
         {
             CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
@@ -195,7 +184,7 @@ public class FriendTests
     [Fact]
     public void HalloweenBoxOpensWhenTheEventIsOn()
     {
-        string prefs = Start();
+        string prefs = Play.Start();
         try
         {
             Play.Server.Record.event_switch["HalloweenEvent"] = "On";

@@ -14,6 +14,8 @@ public class LobbyTests
         try
         {
             Play.NewUserToLobby("Hero");
+            // Past the tutorial the lobby logs in again for the new day; the jewels come after that, so no offer pops up.
+            Play.Until(() => { lock (Play.ServerLog) return Play.ServerLog.Count(l => l.StartsWith("GameServer user_login ")) == 2; }, 10f, "the login of the day");
             Player().cash = 40;
             OpenCharacterShop();
             Play.Tap("3020001");

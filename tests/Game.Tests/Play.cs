@@ -32,6 +32,7 @@ static class Play
     public static string Start()
     {
         Server.Record = new GameServer.Record();
+        Server.Mode = string.Empty;
         lock (ServerLog) ServerLog.Clear();
         Tapped.Clear();
         return Scene0.Start();
@@ -41,8 +42,7 @@ static class Play
     public static void Restart(string prefs)
     {
         Tapped.Clear();
-        EngineHost.Reset(prefs);
-        EngineHost.LoadScene("UIIntroPanel");
+        Scene0.Load(prefs);
     }
 
     public static void End(string prefs)
