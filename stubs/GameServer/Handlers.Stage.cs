@@ -1,4 +1,4 @@
-// Stand-in for the game's PHP server (not available): the start of a normal stage (stage_start) and its friend ranking, computed from the player record and the game tables.
+// Stand-in for the game's PHP server (not available): the start and end of a normal stage (stage_start, stage_end) and its friend ranking, computed from the player record and the game tables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -71,6 +71,43 @@ namespace GameServer
             p.stage_play = (++p.stage_plays).ToString();
             p.stage_playing = stage;
             return Fields("index", p.stage_play, "resources", Goods(p));
+        }
+
+        /// CStageEnd: the end of the play stage_start began (index; else E_NOT_START). money is added to the gold and exp to the
+        /// character in use (its level follows Table_PCStat's Exp); a clear (flag "1") records the stage in stage_list with its
+        /// stars (star1-star4 counted, the best kept) and its best score, which opens the next stage.
+        static object StageEnd(Server s, JObject req)
+        {
+            Player p = s.Session(req);
+            if (p.stage_play == null || Str(req, "index") != p.stage_play)
+                throw new Fail("E_NOT_START");
+            string stage = p.stage_playing;
+            p.stage_play = p.stage_playing = null;
+            int money, score, exp;
+            int.TryParse(Str(req, "money"), out money);
+            int.TryParse(Str(req, "score"), out score);
+            int.TryParse(Str(req, "exp"), out exp);
+            p.money += Math.Max(0, money);
+            Dictionary<string, string> ch = UseChar(p);
+            if (ch.ContainsKey("char_id"))
+            {
+                int total = Math.Max(0, exp) + int.Parse(Value(ch, "exp", "0"));
+                ch["exp"] = total.ToString();
+                ch["level"] = s.TableRows("Table_PCStat").Where(r => r.GetValueOrDefault("Id") == ch["char_id"] && Int(r, "Exp") <= total)
+                    .Select(r => Int(r, "Level")).DefaultIfEmpty(1).Max().ToString();
+            }
+            if (Str(req, "flag") == "1")
+            {
+                int stars = new[] { "star1", "star2", "star3", "star4" }.Count(k => Str(req, k) == "1");
+                Dictionary<string, string> played = p.stage_list.Find(e => e["stage_idx"] == stage);
+                if (played == null)
+                    p.stage_list.Add(played = Strings("user_idx", p.user_idx, "stage_idx", stage, "star", "0", "score", "0", "new_msg", "0"));
+                played["star"] = Math.Max(stars, int.Parse(Value(played, "star", "0"))).ToString();
+                played["score"] = Math.Max(score, int.Parse(Value(played, "score", "0"))).ToString();
+                played["log_date"] = Now().ToString();
+            }
+            return Fields("stage_prize", new JArray(), "resources", Goods(p), "msg_list", new JArray(), "user_inven_list", new JArray(),
+                "user_char_list", JArray.FromObject(p.user_char_list));
         }
     }
 }

@@ -63,10 +63,12 @@ namespace GameServer
             { "user_login", UserLogin },
             { "stage_friend_ranking", StageFriendRanking },
             { "stage_start", StageStart },
+            { "stage_end", StageEnd },
             { "user_charge_coin", UserChargeCoin },
             { "user_inven_list", UserInvenList },
             { "minigame_start", MiniGameStart },
             { "minigame_end", MiniGameEnd },
+            { "user_tutorial", UserTutorial },
             { "user_friend_list", UserFriendList },
             { "user_friend_push", UserFriendPush },
             { "user_friend_search", UserFriendSearch },
@@ -105,6 +107,9 @@ namespace GameServer
             { "card_evol", CardEvol },
             { "user_inven_merging", UserInvenMerging },
             { "market_buy_service", MarketBuyService },
+            { "user_inven_plus", UserInvenPlus },
+            { "weapon_create", WeaponCreate },
+            { "armor_create", ArmorCreate },
         };
 
         /// CUserAccountChk: "1" when the device id or the oauth id has an account, else "0".

@@ -73,6 +73,7 @@ namespace UnityEngine
             RunInvokes();
             RunRoutines(false);
             Broadcast("LateUpdate");
+            RunDestroys(); // as Unity: destroyed before rendering, so before WaitForEndOfFrame resumes
             RunRoutines(true);
             RunDestroys();
             if (pendingLevel != null) Application.FinishLoad();

@@ -10,7 +10,7 @@ public class StageTests
 {
     // Signs up with Facebook (a new account), lets setup change the server record, then signs in again from a fresh
     // device and taps Game start in the lobby until stage select shows.
-    static GameServer.Player ReturningUserToStageSelect(ref string prefs, Action<GameServer.Player> setup)
+    internal static GameServer.Player ReturningUserToStageSelect(ref string prefs, Action<GameServer.Player> setup)
     {
         FacebookTitle();
         Play.Until(() => Play.Shows("nickNameInput"), 15f, "nickname panel");
@@ -130,6 +130,10 @@ public class StageTests
             Assert.Equal(5, player.coin);
             Assert.Equal(4000, player.money);
             Assert.Contains(LANVAREX.ThumBoosterType.StageItem002, UnitySingleton<InGamePlayManager>.instance.GETThumBoosterList);
+
+            // The map-name screen builds the run (map, player and weapon, the managers) and the game begins.
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game");
+            Assert.Empty(EngineHost.Errors);
         }
         finally
         {
