@@ -1,4 +1,4 @@
-// Stand-in for the game's PHP server (not available): the start and end of a normal stage (stage_start, stage_end) and its friend ranking, computed from the player record and the game tables.
+// Stand-in for the game's PHP server (not available): the start and end of a normal stage (stage_start, stage_end), the continues (stage_resurrection, free_stage_resurrection) and its friend ranking, computed from the player record and the game tables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -108,6 +108,26 @@ namespace GameServer
             }
             return Fields("stage_prize", new JArray(), "resources", Goods(p), "msg_list", new JArray(), "user_inven_list", new JArray(),
                 "user_char_list", JArray.FromObject(p.user_char_list));
+        }
+
+        /// CUserResurrection: a continue paid in jewels at the price the game shows (Table_Market StageItem007's amount; E_CASH_LACK).
+        static object StageResurrection(Server s, JObject req)
+        {
+            Player p = s.Session(req);
+            Dictionary<string, string> row = s.TableRows("Table_Market").FirstOrDefault(r => r.GetValueOrDefault("product_code") == "StageItem007");
+            int price = row == null ? 1 : Int(row, "amount");
+            if (p.cash < price)
+                throw new Fail("E_CASH_LACK");
+            p.cash -= price;
+            return Fields("resources", Goods(p));
+        }
+
+        /// CAdsStageResurrection: a continue for a watched ad, once per cooldown (free content type "2"; E_TIME_REMAIN).
+        static object FreeStageResurrection(Server s, JObject req)
+        {
+            Player p = s.Session(req);
+            StartCooldown(p, "2");
+            return Fields("free_contents_time", FreeTimes(p));
         }
     }
 }

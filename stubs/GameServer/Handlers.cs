@@ -20,6 +20,7 @@ namespace GameServer
         public List<Player> players = new List<Player>();
         public Dictionary<string, string> event_switch = new Dictionary<string, string>(); // ThumEventSwitch.txt values set in place of "Off"
         public Dictionary<string, string> vpreca; // user_login's promotion (serial, url), none when null
+        public EventDungeons dungeons = new EventDungeons(); // the guerrilla and boss dungeon windows (Handlers.Event.cs)
     }
 
     /// Lists are kept in the reply shapes of TablePacketProtocol (CUserCharList, CUserInvenList, CStageList), every value a string.
@@ -38,6 +39,7 @@ namespace GameServer
         public Dictionary<string, long> free_until = new Dictionary<string, long>();
         public List<string> orders = new List<string>();
         public string stage_play, stage_playing; public int stage_plays; // stage_start's play index and stage, for stage_end (Handlers.Stage.cs)
+        public EventPlay events = new EventPlay(); // infinity bests and plays, event dungeon plays and daily counts (Handlers.Event.cs)
 
         public string AddItem(string invenType, string itemId, string flag)
         {
@@ -64,6 +66,8 @@ namespace GameServer
             { "stage_friend_ranking", StageFriendRanking },
             { "stage_start", StageStart },
             { "stage_end", StageEnd },
+            { "stage_resurrection", StageResurrection },
+            { "free_stage_resurrection", FreeStageResurrection },
             { "user_charge_coin", UserChargeCoin },
             { "user_inven_list", UserInvenList },
             { "minigame_start", MiniGameStart },
@@ -110,6 +114,16 @@ namespace GameServer
             { "user_inven_plus", UserInvenPlus },
             { "weapon_create", WeaponCreate },
             { "armor_create", ArmorCreate },
+            { "infinity_stage_ranking", InfinityStageRanking },
+            { "infinity_stage_start", InfinityStageStart },
+            { "infinity_stage_restart", InfinityStageRestart },
+            { "infinity_stage_end", InfinityStageEnd },
+            { "stage_day_count", StageDayCount },
+            { "stage_boss_count", StageBossCount },
+            { "stage_day_start", StageDayStart },
+            { "stage_boss_start", StageBossStart },
+            { "stage_day_end", StageDayEnd },
+            { "stage_boss_end", StageBossEnd },
         };
 
         /// CUserAccountChk: "1" when the device id or the oauth id has an account, else "0".
@@ -154,7 +168,7 @@ namespace GameServer
                 "max_coin", p.max_coin, "send_friend", 0, "del_friend", 0, "tb_token", p.tb_token, "tutorial", p.tutorial);
             return s.QuestLogin(p, Fields("user_info", new JArray(info), "user_char_list", JArray.FromObject(p.user_char_list), "user_inven_list", JArray.FromObject(p.user_inven_list),
                 "stage_list", JArray.FromObject(p.stage_list), "user_end_quest", new JArray(), "reward_list", new JArray(), "new_msg", 0, "day_count", 0,
-                "day_prize", 0, "day_dungeon", new JArray(), "cdn_url", Fields("down_url", s.Url), "day_quest", new JArray(), "promotion", s.Promotion(),
+                "day_prize", 0, "day_dungeon", s.DayDungeons(), "cdn_url", Fields("down_url", s.Url), "day_quest", new JArray(), "promotion", s.Promotion(),
                 "free_contents_time", FreeTimes(p)));
         }
 
@@ -162,7 +176,7 @@ namespace GameServer
         static object UserChargeCoin(Server s, JObject req)
         {
             Player p = s.Session(req);
-            return Fields("resources", Goods(p), "friend_request", p.social.requests.Count, "new_msg", p.quests.msg_list.Count, "free_contents_time", FreeTimes(p), "boss_dungeon_time", new JArray(),
+            return Fields("resources", Goods(p), "friend_request", p.social.requests.Count, "new_msg", p.quests.msg_list.Count, "free_contents_time", FreeTimes(p), "boss_dungeon_time", s.BossDungeonTimes(),
                 "JewelDiscount", 0);
         }
 

@@ -6,16 +6,16 @@ using Xunit;
 public class RunTests
 {
     // A returning player with mandu starts stage 1-1 with no booster and waits for the main game.
-    static GameServer.Player ToMainGame(ref string prefs)
+    static GameServer.Player ToMainGame(ref string prefs, int jewels = 0)
     {
-        GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => p.coin = 5);
+        GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => { p.coin = 5; p.cash = jewels; });
         Play.Tap("stageSelectStartButton");
         Play.Tap("stageSelectStartButton");
         Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game");
         return player;
     }
 
-    // The ground of 1-1 has a pit from 14 to 16.5 in the field: jumps (press and release of the jump button) when its edge is just ahead.
+    // The ground of 1-1 has a pit from 14 to 15.5 in the field: jumps (press and release of the jump button) when its edge is just ahead.
     static void JumpThePit()
     {
         Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
@@ -30,7 +30,6 @@ public class RunTests
     [Fact]
     public void AClearedStageIsRecordedAndShowsTheResult()
     {
-        if (Environment.GetEnvironmentVariable("H21_RUN") == null) return; // H21 WIP guard
         string prefs = Play.Start();
         try
         {
@@ -41,14 +40,13 @@ public class RunTests
             Play.Until(() => Play.Shows("UIGameResultPanel"), 5f, "result panel");
             Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == "18000001"), 10f, "stage_end recorded");
             Assert.Contains(Play.ServerLog, l => l.Contains("stage_end") && l.Contains("\"flag\":\"1\"") && l.Contains("RET_OK"));
-            Assert.True(player.money >= money);
+            Assert.Equal(money + 10, player.money); // the gold on the way (Table_Item Gold)
             Play.Tap("resultMainMoveButton");
             Play.ToLobby(30f);
-            Assert.Empty(EngineHost.Errors);
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
         }
         finally
         {
-            System.IO.File.WriteAllLines("/tmp/h21log.txt", Play.ServerLog); System.IO.File.AppendAllText("/tmp/h21log.txt", EngineHost.Screen()); // H21 WIP
             Play.End(prefs);
         }
     }
@@ -57,13 +55,11 @@ public class RunTests
     [Fact]
     public void AFallEndsInTheContinueOfferAndGivingUpFails()
     {
-        if (Environment.GetEnvironmentVariable("H21_RUN") == null) return; // H21 WIP guard
         string prefs = Play.Start();
         try
         {
             GameServer.Player player = ToMainGame(ref prefs);
             Play.Until(() => Play.Shows("UIPopUpPanel/CancelButton"), 30f, "continue offer");
-            System.IO.File.WriteAllText("/tmp/h21death.txt", EngineHost.Screen()); // H21 WIP
             Play.Tap("UIPopUpPanel/CancelButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 20f, "result");
             Play.Until(() => Play.ServerLog.Exists(l => l.Contains("stage_end") && l.Contains("RET_OK")), 10f, "stage_end");
@@ -71,11 +67,68 @@ public class RunTests
             Assert.DoesNotContain(player.stage_list, e => e["stage_idx"] == "18000001");
             Play.Tap("resultMainMoveButton");
             Play.ToLobby(30f);
-            Assert.Empty(EngineHost.Errors);
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
         }
         finally
         {
-            System.IO.File.WriteAllLines("/tmp/h21log2.txt", Play.ServerLog); System.IO.File.AppendAllText("/tmp/h21log2.txt", EngineHost.Screen()); // H21 WIP
+            Play.End(prefs);
+        }
+    }
+
+    // A player with a jewel falls, takes the continue (confirmed twice; stage_resurrection takes the jewel), comes back and clears.
+    [Fact]
+    public void AContinueForAJewelBringsThePlayerBack()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            GameServer.Player player = ToMainGame(ref prefs, 1);
+            Play.Until(() => Play.Shows("UIPopUpPanel/OKButton"), 30f, "continue offer");
+            Play.Tap("UIPopUpPanel/OKButton");
+            Play.Tap("UIPopUpPanel/OKButton");
+            Play.Until(() => Play.ServerLog.Exists(l => l.Contains("stage_resurrection") && l.Contains("RET_OK")), 10f, "stage_resurrection");
+            Assert.Equal(0, player.cash);
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 60f, "result");
+            Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == "18000001"), 10f, "stage_end recorded");
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // Pause stops the world (time scale 0); Replay counts down and play goes on; Exit leaves for the lobby with nothing sent.
+    [Fact]
+    public void PauseResumesAfterTheCountdownAndExitGoesToTheLobby()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            ToMainGame(ref prefs);
+            Play.Until(() => UnitySingleton<InGamePlayManager>.instance.GETAllGameStateRun, 10f, "run");
+            Transform field = EngineHost.FindActive("Stage1_1_FieldInfo").transform;
+            Play.Tap("pauseButton");
+            Assert.Equal(0f, Time.timeScale);
+            float x = field.position.x;
+            EngineHost.Run(1f);
+            Assert.Equal(x, field.position.x);
+            Play.Tap("rePlayButton");
+            Assert.True(Play.Shows("countLabel"));
+            Play.Until(() => Time.timeScale == 1f, 5f, "countdown over");
+            Assert.False(Play.Shows("countLabel"));
+            EngineHost.Run(0.5f);
+            Assert.True(field.position.x < x);
+            JumpThePit();
+            EngineHost.Run(1f);
+            Play.Tap("pauseButton");
+            Play.Tap("exitButton");
+            Play.ToLobby(30f);
+            Assert.DoesNotContain(Play.ServerLog, l => l.Contains("stage_end"));
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        }
+        finally
+        {
             Play.End(prefs);
         }
     }

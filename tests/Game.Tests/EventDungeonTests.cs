@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 17: infinity mode and the event (guerrilla and boss) dungeons, from stage select as a post-tutorial player.
+public class EventDungeonTests
+{
+    static bool Logged(string key, params string[] parts)
+    {
+        lock (Play.ServerLog)
+            return Play.ServerLog.Exists(l => l.StartsWith("GameServer " + key + " ") && parts.All(l.Contains));
+    }
+
+    static string Text(string path)
+    {
+        GameObject go = EngineHost.FindActive(path);
+        return go == null ? null : go.GetComponent<UILabel>().text;
+    }
+
+    static string Line(string name)
+    {
+        return EngineHost.Screen().Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + " [") || l == name);
+    }
+
+    [Fact]
+    public void InfinityPanelShowsTheRankingsAndStartSendsTheDifficulty()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => p.events.infinity_best["0"] = 1200);
+            GameServer.Player rival = new GameServer.Player { user_idx = "77", nick_name = "Rival" };
+            rival.events.infinity_best["0"] = 3400;
+            Play.Server.Record.players.Add(rival);
+
+            // The infinity icon reads today's map from the CDN, then opens the boosters and the ranking (all players, normal).
+            Play.Tap("stageSelectInfinityButton");
+            Play.Until(() => Logged("infinity_stage_ranking", "\"flag\":\"0\"", "RET_OK"), 5f, "infinity ranking");
+            Play.Until(() => Play.Shows("rankPanelGrid/1"), 3f, "ranking rows");
+            Assert.Equal(new[] { "Hero", "1200", "Rival", "3400" }, new[] { Text("rankPanelGrid/0/nickNameLabel"), Text("rankPanelGrid/0/scoreLabel"),
+                Text("rankPanelGrid/1/nickNameLabel"), Text("rankPanelGrid/1/scoreLabel") });
+
+            // The friends tab asks again and shows only the player (the rival is no friend).
+            Play.Tap("FriendRankButton/Gray");
+            Play.Until(() => !Play.Shows("rankPanelGrid/1"), 3f, "friend ranking");
+            Assert.Equal("Hero", Text("rankPanelGrid/0/nickNameLabel"));
+
+            // Hard, then Start: infinity_stage_start carries the difficulty, three mandu are paid and the infinity state begins.
+            Play.Tap("rankingDifficultyRight");
+            Assert.Equal("Hard", Text("rankingDifficultyState"));
+            Play.Tap("stageSelectStartButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_INFINITY, 5f, "infinity state");
+            Assert.True(Logged("infinity_stage_start", "\"flag\":\"1\"", "RET_OK"));
+            Assert.Equal(3, player.coin);
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    [Fact]
+    public void BossDungeonOpenInItsWindowShowsTheDailyCountsAndStartsItsStage()
+    {
+        string prefs = Play.Start();
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        Play.Server.Record.dungeons.boss.Add(GameServer.Server.Strings("dungeon_chapter", "10000", "start_time", now - 3600, "end_time", now + 2 * 86400));
+        try
+        {
+            // Five boss clears of stage 1 today: its first milestone box is open.
+            string today = new DateTime(1970, 1, 1, 9, 0, 0).AddSeconds(now).ToString("yyyy-MM-dd");
+            GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => { p.events.count_day = today; p.events.counts["boss/1"] = 5; });
+
+            // The window is open: the boss icon takes taps, and its panel lists the chapter's stages with today's clears.
+            Play.Tap("stageSelectBossButton", 5f);
+            Play.Until(() => Logged("stage_boss_count", "RET_OK"), 5f, "boss count");
+            Play.Until(() => Text("Stage2/StageText") == "Boss 2", 5f, "event panel");
+            Assert.Equal("result_nomalbox_open", EngineHost.FindActive("Stage1/RewardBoxes/RewardBox1").GetComponent<UISprite>().spriteName);
+            Assert.Equal("result_nomalbox_close", EngineHost.FindActive("Stage2/RewardBoxes/RewardBox1").GetComponent<UISprite>().spriteName);
+
+            // Stage 2, then Start: stage_boss_start with its stage id, its two mandu paid, and the boss state begins.
+            Play.Tap("Stage2");
+            Play.Tap("stageSelectStartButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_BOSS, 5f, "boss state");
+            Assert.True(Logged("stage_boss_start", "\"stage_idx\":\"20000002\"", "RET_OK"));
+            Assert.Equal(4, player.coin);
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    [Fact]
+    public void AnEventDungeonOutsideItsWindowIsGreyAndRefused()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            StageTests.ReturningUserToStageSelect(ref prefs, p => { });
+            Play.Until(() => Logged("user_charge_coin"), 5f, "goods");
+            EngineHost.Run(0.5f);
+            Assert.False(Play.Takes("stageSelectBossButton"));
+            Assert.False(Play.Takes("stageSelectGuerrillaButton"));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+}
