@@ -32,15 +32,7 @@ public class InventoryTests
     // From a fresh Play.Start: the account moves here by its code, then the lobby's Inventory button.
     static Player ToInventory(Player account)
     {
-        Play.Server.Record.players.Add(account);
-        Play.Server.Record.next_idx = 2;
-        Play.Tap("gameLabel", 15f);
-        Play.Tap("technoOkButton");
-        Play.Tap("joinGalreLor");
-        Play.Tap("flowGameStartButton");
-        Play.Type("changeDeviceInput", Otp);
-        Play.Tap("changeDeviceOkButton");
-        Play.ToLobby();
+        Play.TransferToLobby(account);
         Play.Tap("inventoryButton");
         Play.Until(() => Play.Shows("inventorySlotTable/0"), 10f, "the bag");
         EngineHost.Run(1f);

@@ -130,6 +130,21 @@ static class Play
         }, maxSeconds, "lobby");
     }
 
+    // From a fresh Start: the account, put in the record with its transfer code (tb_otp), moves to this device by that
+    // code (title, terms, guest, "from another device") and on to the lobby, its tutorials passed as the transfer does.
+    public static void TransferToLobby(GameServer.Player account)
+    {
+        Server.Record.players.Add(account);
+        Server.Record.next_idx = int.Parse(account.user_idx) + 1;
+        Tap("gameLabel", 15f);
+        Tap("technoOkButton");
+        Tap("joinGalreLor");
+        Tap("flowGameStartButton");
+        Type("changeDeviceInput", account.tb_otp);
+        Tap("changeDeviceOkButton");
+        ToLobby();
+    }
+
     // From a Restart of a device that has logged in before: the title tap, then on to the lobby.
     public static void LoginToLobby()
     {

@@ -40,15 +40,7 @@ public class SmithyTests
     // From a fresh Play.Start: the account moves here by its code, then the lobby's Smithy button.
     static Player ToSmithy(Player account)
     {
-        Play.Server.Record.players.Add(account);
-        Play.Server.Record.next_idx = 2;
-        Play.Tap("gameLabel", 15f);
-        Play.Tap("technoOkButton");
-        Play.Tap("joinGalreLor");
-        Play.Tap("flowGameStartButton");
-        Play.Type("changeDeviceInput", Otp);
-        Play.Tap("changeDeviceOkButton");
-        Play.ToLobby();
+        Play.TransferToLobby(account);
         Play.Tap("smityButton");
         Play.Until(() => Play.Shows("itemGrid/0"), 10f, "the recipes");
         EngineHost.Run(0.5f);
