@@ -7,7 +7,7 @@ public static class Program
 {
     // Scene 0 holds only the intro panel, the same prefab UIManager shows for the intro state.
     public const string Scene0 = "UIIntroPanel";
-    // Frames run after each tap, press, release or back, so that it takes effect (6 frames).
+    // Frames run after each tap, press, release or key, so that it takes effect (6 frames).
     const float Settle = 0.1f;
 
     public static void Main()
@@ -34,14 +34,16 @@ public static class Program
                 case "type": found = Type(arg); break;
                 case "slide": found = Slide(arg); break;
                 case "away": EngineHost.Pause(true); EngineHost.Pause(false); break;
-                case "back": EngineHost.Key(KeyCode.Escape, true); EngineHost.Frame(); EngineHost.Key(KeyCode.Escape, false); break;
+                case "key":
+                    if (!Enum.TryParse(arg, true, out KeyCode key)) { Console.WriteLine("key needs a key name, e.g. key Escape (the Android back key)"); continue; }
+                    EngineHost.Key(key, true); EngineHost.Frame(); EngineHost.Key(key, false); break;
                 case "wait":
                     if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) EngineHost.Run(seconds);
                     else Console.WriteLine("wait needs seconds, e.g. wait 5");
                     continue;
                 case "screen": Console.Write(EngineHost.Screen()); continue;
                 case "quit": Application.Quit(); continue;
-                default: Console.WriteLine("commands: tap <name or path>, press <name>, release <name>, type <input name or path> <text>, slide <slider name or path> <0..1>, away, wait <seconds>, screen, back, quit"); continue;
+                default: Console.WriteLine("commands: tap <name or path>, press <name>, release <name>, type <input name or path> <text>, slide <slider name or path> <0..1>, away, wait <seconds>, screen, key <name>, quit"); continue;
             }
             if (!found) Console.WriteLine("no active object: " + arg);
             EngineHost.Run(Settle);
