@@ -54,6 +54,11 @@ public class TutorialTests
             Play.Until(() => Words() == "Hi! I'm Lorrovio. Welcome, hero!", 5f, "Lorrovio's first line");
             TalkUntil("Tap Game Start.");
             Play.Until(() => Play.Shows("UITutorial/finger") && Play.Shows("UITutorial/gameStartButton(Clone)"), 1f, "the finger on Game Start");
+            // A step with a finger moves on only with the pointed button, not with a tap beside it.
+            EngineHost.Run(0.6f);
+            Play.Tap("UITutorial/tutorialBackGround");
+            EngineHost.Run(0.6f);
+            Assert.Equal("Tap Game Start.", Words());
             TapPointed("UITutorial/gameStartButton(Clone)");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_STAGESELECT && Words() == "Here you choose the stage to play.", 15f, "stage select");
             Assert.True(CustomPlayerPrefs.GetBoolData(TutorialKey.Act01_TutorialLobbyComplete));
