@@ -192,7 +192,7 @@ public class PCBehavior : CharacterBehavior
         {
             if (mPcCollision == null)
             {
-                mPcCollision = GetComponent<PCCollision>();
+                mPcCollision = GetComponentInChildren<PCCollision>();
             }
             return mPcCollision;
         }

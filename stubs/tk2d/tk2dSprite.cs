@@ -74,6 +74,21 @@ public class tk2dBaseSprite : MonoBehaviour
         collection = newCollection;
         _spriteId = newSpriteId;
         spriteName = null;
+        UpdateCollider();
+    }
+
+    // A sprite with a Box collider (colliderVertices: centre, half size) shapes and turns on the object's BoxCollider2D; one with None turns it off.
+    void UpdateCollider()
+    {
+        tk2dSpriteDefinition d = collection != null && _spriteId >= 0 && _spriteId < collection.spriteDefinitions.Length ? collection.spriteDefinitions[_spriteId] : null;
+        BoxCollider2D box = d != null && (d.colliderType == tk2dSpriteDefinition.ColliderType.Box || d.colliderType == tk2dSpriteDefinition.ColliderType.None) ? GetComponent<BoxCollider2D>() : null;
+        if (box == null) return;
+        box.enabled = d.colliderType == tk2dSpriteDefinition.ColliderType.Box;
+        if (box.enabled && d.colliderVertices.Length >= 2)
+        {
+            box.center = d.colliderVertices[0];
+            box.size = d.colliderVertices[1] * 2f;
+        }
     }
 }
 

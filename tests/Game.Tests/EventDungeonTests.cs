@@ -93,6 +93,35 @@ public class EventDungeonTests
         }
     }
 
+    // Boss stage 1 (a flat field; the boss fields are stage 1-1's): the run reaches the flag, sends stage_boss_end (flag 1)
+    // and today's clears of boss stage 1 go up by one.
+    [Fact]
+    public void ABossDungeonRunEndsAtTheFlagAndCountsTodaysClear()
+    {
+        string prefs = Play.Start();
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        Play.Server.Record.dungeons.boss.Add(GameServer.Server.Strings("dungeon_chapter", "10000", "start_time", now - 3600, "end_time", now + 2 * 86400));
+        try
+        {
+            GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => { });
+            Play.Tap("stageSelectBossButton", 5f);
+            Play.Until(() => Text("Stage1/StageText") == "Boss 1", 5f, "event panel");
+            Play.Tap("Stage1");
+            Play.Tap("stageSelectStartButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_BOSS, 5f, "boss state");
+            Play.Until(() => Logged("stage_boss_end", "\"flag\":\"1\"", "RET_OK"), 60f, "stage_boss_end");
+            Assert.Equal(1, player.events.counts["boss/1"]);
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT && Play.Shows("UIGameResultPanel"), 10f, "result panel");
+            Play.Tap("resultMainMoveButton");
+            Play.ToLobby(30f);
+            Assert.Empty(EngineHost.Errors);
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
     [Fact]
     public void AnEventDungeonOutsideItsWindowIsGreyAndRefused()
     {

@@ -98,6 +98,35 @@ public class RunTests
         }
     }
 
+    // The bandit after the pit (Stage1_1_MonsterInfo) runs in; an attack (press and release) as it comes near kills it before it touches the player, and its score (Table_NPCStat) counts.
+    [Fact]
+    public void AnAttackKillsTheMonster()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            ToMainGame(ref prefs);
+            JumpThePit();
+            Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
+            Play.Until(() => EngineHost.FindActive("Bandit") != null, 20f, "the bandit");
+            NPCBehavior bandit = EngineHost.FindActive("Bandit").GetComponent<NPCBehavior>();
+            Play.Until(() => bandit.transform.position.x - player.position.x < 2.5f, 20f, "the bandit near");
+            int score = UnitySingleton<InGamePlayManager>.instance.Score;
+            int health = UnitySingleton<InGamePlayManager>.instance.GetPlayer.GETStatInfo.GetHealth;
+            Assert.True(EngineHost.Press("attackButton"));
+            EngineHost.Run(0.05f);
+            Assert.True(EngineHost.Release("attackButton"));
+            Play.Until(() => bandit.DieConfirm(), 1f, "the bandit dead");
+            Assert.Equal(score + 100, UnitySingleton<InGamePlayManager>.instance.Score);
+            Assert.Equal(health, UnitySingleton<InGamePlayManager>.instance.GetPlayer.GETStatInfo.GetHealth); // killed before it touched him
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
     // Pause stops the world (time scale 0); Replay counts down and play goes on; Exit leaves for the lobby with nothing sent.
     [Fact]
     public void PauseResumesAfterTheCountdownAndExitGoesToTheLobby()
