@@ -49,7 +49,7 @@ namespace GameServer
         /// The counters of a new day start from zero.
         static Social Today(Player p)
         {
-            string day = DateTime.UtcNow.AddHours(9).ToString("yyyy-MM-dd");
+            string day = ServerTime().ToString("yyyy-MM-dd");
             if (p.social.day != day)
             {
                 p.social.day = day;

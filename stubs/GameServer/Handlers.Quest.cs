@@ -30,7 +30,7 @@ namespace GameServer
         /// The game's day runs from 00:00 in UTC+9 (UtilManager.ConvertFromUnixTimestamp).
         static DateTime GameDay()
         {
-            return DateTime.UtcNow.AddHours(9).Date;
+            return ServerTime().Date;
         }
 
         static void Mail(Player p, string subject, string invenType, string prize, int amount)

@@ -223,7 +223,7 @@ namespace GameServer
                 case "PatchList/PatchList.txt":
                     return Rows(new JArray(names.Select(n => Fields("Name", n, "Version", BundleVersion(n), "BundleID", n))));
                 case "InfinityWar/InfinityTodayPlayNumber.txt":
-                    DateTime today = DateTime.UtcNow.AddHours(9);
+                    DateTime today = ServerTime();
                     string number = names.Select(n => n.StartsWith("InGameInfinity0") && n.EndsWith("Field") ? n.Substring(15, n.Length - 20) : null)
                         .Where(n => n != null && n.All(char.IsDigit) && n.Length > 0).OrderBy(int.Parse).DefaultIfEmpty("1").First();
                     return Rows(new JArray(new[] { "Normal", "Hard" }.Select((d, i) => Fields("ID", i + 1, "Year", today.Year, "Month", today.Month, "Day", today.Day,
