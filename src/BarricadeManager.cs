@@ -286,7 +286,7 @@ public class BarricadeManager : ObjectPoolBase<BarricadeManager>
 
         if (moveBarricadeRoot)
         {
-            GetCreatePosition(moveBarricadeRoot);
+            GetCreatePosition(moveBarricadeRoot, false);
         }
 
         if (fixedBarricadeRoot)

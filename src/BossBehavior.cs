@@ -704,7 +704,7 @@ public class BossBehavior : EnemyBehavior
 
     protected virtual void BossAimEventCustom()
     {
-        this.Action(CharacterAction.ACTION_BOSS_CONVERT_IDLE);
+        this.Action(CharacterAction.ACTION_BOSS_CONVERT_IDLE, (animator, clip) => BossGameFromTutorialEvent());
 
         if(isUseFlowStopFromConvertPosition)
         {

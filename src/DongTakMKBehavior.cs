@@ -250,7 +250,7 @@ public class DongTakMKBehavior : BossBehavior
     void BlackSilhouetteEvent()
     {
         GETColor = Color.white;
-        TK2DHelper.SpriteSubAlpha(blackSilhouette, 2, BLACK_SILHOUETTE_EVENT_COMPLETE);
+        TK2DHelper.SpriteSubAlpha(blackSilhouette, 2, BLACK_SILHOUETTE_EVENT_COMPLETE, true);
     }
 
     void BlackSilhouetteEventComplete()

@@ -168,7 +168,8 @@ namespace GameServer
         }
 
         /// CEventDungeonEnd: the end of the open event run (index; else E_NOT_START): money and exp added; a clear (flag "1") counts
-        /// one more game today for its stage (game_count); day_prize (cnt) is sent when this clear reaches a milestone (5, 10, 15 games).
+        /// one more game today for its stage (game_count); a clear that reaches a milestone of Table_EventDungeonReward (its stage and
+        /// game_count) adds its goods and sends it as day_prize.
         object EventEnd(JObject req, string mode)
         {
             Player p = Session(req);
@@ -181,10 +182,14 @@ namespace GameServer
             if (Str(req, "flag") == "1")
                 counts[key] = counts.GetValueOrDefault(key) + 1;
             int count = counts.GetValueOrDefault(key);
+            Dictionary<string, string> prize = Str(req, "flag") != "1" ? null : TableRows("Table_EventDungeonReward")
+                .FirstOrDefault(r => r.GetValueOrDefault("stage") == p.events.event_stage && Int(r, "game_count") == count);
+            if (prize != null)
+                AddGoods(p, prize["inven_type"], Int(prize, "amount"));
             JObject reply = Fields("stage_prize", new JArray(), "resources", Goods(p), "msg_list", new JArray(), "user_inven_list", new JArray(),
                 "user_char_list", JArray.FromObject(p.user_char_list), "game_count", count);
-            if (Str(req, "flag") == "1" && (count == 5 || count == 10 || count == 15))
-                reply["day_prize"] = Fields("cnt", count, "inven_type", "", "amount", "0", "prize", "0");
+            if (prize != null)
+                reply["day_prize"] = Fields("cnt", count, "inven_type", prize["inven_type"], "amount", prize["amount"], "prize", prize["prize"]);
             return reply;
         }
 

@@ -6,10 +6,10 @@ namespace GameServer
 {
     public partial class Server
     {
-        /// The character each character product sells (the game's PlayerAccountManager.MarketCharacterType); each comes with its own first weapon.
+        /// The character each character product (and the Lorrovio package) sells (the game's PlayerAccountManager.MarketCharacterType); each comes with its own first weapon.
         static readonly Dictionary<string, string> CharacterProducts = new Dictionary<string, string>
         {
-            { "character001", "3020001" }, { "character002", "3030001" }, { "character003", "3040001" },
+            { "character001", "3020001" }, { "character002", "3030001" }, { "character003", "3040001" }, { "package_001", "3040001" },
         };
 
         /// CUserCharacterChange: the chosen owned character becomes the one in use (use_chk "1"), every other one "0".

@@ -75,7 +75,7 @@ namespace GameServer
 
         /// CStageEnd: the end of the play stage_start began (index; else E_NOT_START). money is added to the gold and exp to the
         /// character in use (its level follows Table_PCStat's Exp); a clear (flag "1") records the stage in stage_list with its
-        /// stars (star1-star4 counted, the best kept) and its best score, which opens the next stage.
+        /// stars (star1-star4 counted, the best kept) and its best score, which opens the next stage, and gives its prizes (StagePrizes).
         static object StageEnd(Server s, JObject req)
         {
             Player p = s.Session(req);
@@ -84,6 +84,7 @@ namespace GameServer
             string stage = p.stage_playing;
             p.stage_play = p.stage_playing = null;
             int money, score, exp;
+            JArray prizes = new JArray(), items = new JArray();
             int.TryParse(Str(req, "money"), out money);
             int.TryParse(Str(req, "score"), out score);
             int.TryParse(Str(req, "exp"), out exp);
@@ -105,9 +106,29 @@ namespace GameServer
                 played["star"] = Math.Max(stars, int.Parse(Value(played, "star", "0"))).ToString();
                 played["score"] = Math.Max(score, int.Parse(Value(played, "score", "0"))).ToString();
                 played["log_date"] = Now().ToString();
+                Dictionary<string, string> row = s.TableRows("Table_NormalStage").FirstOrDefault(r => r.GetValueOrDefault("ID") == stage);
+                if (row != null)
+                    s.StagePrizes(p, row, prizes, items);
             }
-            return Fields("stage_prize", new JArray(), "resources", Goods(p), "msg_list", new JArray(), "user_inven_list", new JArray(),
+            return Fields("stage_prize", prizes, "resources", Goods(p), "msg_list", new JArray(), "user_inven_list", items,
                 "user_char_list", JArray.FromObject(p.user_char_list));
+        }
+
+        /// A clear's rewards, into the bag while it has room: the stage's ClearReward (Table_Stuff Value of it, as the result shows it)
+        /// and each of Reward1-Reward3 won with its ProbabilityN percent (RewardN_Amount of it), which stage_prize lists.
+        void StagePrizes(Player p, Dictionary<string, string> row, JArray prizes, JArray items)
+        {
+            Dictionary<string, string> clear = TableRows("Table_Stuff").FirstOrDefault(r => r.GetValueOrDefault("Id") == row.GetValueOrDefault("ClearReward"));
+            if (clear != null && p.user_inven_list.Count < p.max_inven)
+                items.Add(JObject.FromObject(Stuff(p, clear["Id"], Math.Max(1, Int(clear, "Value")))));
+            for (int i = 1; i <= 3; i++)
+            {
+                string reward = row.GetValueOrDefault("Reward" + i);
+                if (reward == null || p.user_inven_list.Count >= p.max_inven || draw.Next(100) >= Int(row, "Probability" + i))
+                    continue;
+                items.Add(JObject.FromObject(Stuff(p, reward, Math.Max(1, Int(row, "Reward" + i + "_Amount")))));
+                prizes.Add(Fields("reward", reward, "inven_type", BagStuff));
+            }
         }
 
         /// CUserResurrection: a continue paid in jewels at the price the game shows (Table_Market StageItem007's amount; E_CASH_LACK).

@@ -21,6 +21,7 @@ namespace GameServer
         public Dictionary<string, string> event_switch = new Dictionary<string, string>(); // ThumEventSwitch.txt values set in place of "Off"
         public Dictionary<string, string> vpreca; // user_login's promotion (serial, url), none when null
         public EventDungeons dungeons = new EventDungeons(); // the guerrilla and boss dungeon windows (Handlers.Event.cs)
+        public List<Dictionary<string, string>> banners = new List<Dictionary<string, string>>(); // the lobby's banners (banner: image address, url: page), client/events.tb
     }
 
     /// Lists are kept in the reply shapes of TablePacketProtocol (CUserCharList, CUserInvenList, CStageList), every value a string.
@@ -256,9 +257,11 @@ namespace GameServer
             return token == null || token.Type == JTokenType.Null ? string.Empty : token.ToString();
         }
 
+        public static long ClockShift; // seconds a test moves the server clock by
+
         static long Now()
         {
-            return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            return DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ClockShift;
         }
 
         static string NewKey()

@@ -234,10 +234,10 @@ namespace GameServer
             return null;
         }
 
-        // The web pages (NetworkEventUrl): the banner list (none) and a plain page for the others.
-        static byte[] Page(string path)
+        // The web pages (NetworkEventUrl): the banner list (the record's banners) and a plain page for the others.
+        byte[] Page(string path)
         {
-            return Encoding.UTF8.GetBytes(path == "client/events.tb" ? "[]" : "<html><body>" + path.Substring(7) + "</body></html>");
+            return Encoding.UTF8.GetBytes(path == "client/events.tb" ? JArray.FromObject(Record.banners).ToString(Formatting.None) : "<html><body>" + path.Substring(7) + "</body></html>");
         }
 
         static byte[] Rows(JToken row)

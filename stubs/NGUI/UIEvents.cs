@@ -138,7 +138,7 @@ public class UIToggle : UIWidgetContainer
     public UIWidget activeSprite;
     public bool startsActive;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    bool mValue, mStarted;
+    [System.NonSerialized] bool mValue, mStarted;
 
     public bool value
     {

@@ -61,7 +61,7 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
-        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+        public static void OpenURL(string url) { EngineHost.OpenedURL = url; Debug.Log("OpenURL: " + url); }
 
         internal static void Reset() { levelName = ""; levels.Clear(); targetFrameRate = -1; }
     }

@@ -18,7 +18,7 @@ namespace UnityEngine
         static bool IsCore(Type t) { return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(object); }
 
         // Serialized fields as Unity sees them (public or [SerializeField], not static, readonly or [NonSerialized]);
-        // for the stand-ins' own component types every instance field is their kept state.
+        // for the stand-ins' own component types every instance field but [NonSerialized] ones is their kept state.
         internal static bool Serialized(FieldInfo f)
         {
             return !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !typeof(Delegate).IsAssignableFrom(f.FieldType);
@@ -32,7 +32,7 @@ namespace UnityEngine
                 var list = new List<FieldInfo>();
                 for (Type t = type; t != null && !IsCore(t); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(Flags))
-                        if (IsStandIn(t) && typeof(Object).IsAssignableFrom(type) ? !typeof(Delegate).IsAssignableFrom(f.FieldType) : Serialized(f)) list.Add(f);
+                        if (IsStandIn(t) && typeof(Object).IsAssignableFrom(type) ? !typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsDefined(typeof(NonSerializedAttribute), false) : Serialized(f)) list.Add(f);
                 return fieldCache[type] = list.ToArray();
             }
         }

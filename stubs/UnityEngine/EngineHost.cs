@@ -24,6 +24,8 @@ namespace UnityEngine
         // Exceptions thrown by game code inside messages, invokes and coroutines (logged, the loop goes on).
         public static readonly List<string> Errors = new List<string>();
         public static bool QuitRequested { get; internal set; }
+        // The last page Application.OpenURL handed to the device's browser.
+        public static string OpenedURL { get; internal set; }
 
         internal static void ReportException(Exception e)
         {
@@ -37,7 +39,7 @@ namespace UnityEngine
             foreach (GameObject g in AllSceneObjects().ToList()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
             roots.Clear(); live.Clear(); routines.Clear(); invokes.Clear(); pendingDestroys.Clear();
             pendingLevel = null; levelStart = fixedAccum = 0f;
-            Errors.Clear(); QuitRequested = false;
+            Errors.Clear(); QuitRequested = false; OpenedURL = null;
             Time.Reset();
             Resources.Reset();
             Application.Reset();
@@ -157,6 +159,7 @@ namespace UnityEngine
 
         internal static bool PathMatches(GameObject g, string path)
         {
+            if (g.name == path) return true; // a name holding '/' (the game names banners after their addresses)
             bool anchored = path.StartsWith("/");
             string[] parts = path.Trim('/').Split('/');
             Transform t = g.tf;

@@ -119,7 +119,7 @@ namespace UnityEngine
             for (int i = 0; i < 2; i++)
             {
                 float o = i == 0 ? s.x : s.y, dv = i == 0 ? d.x : d.y, lo = i == 0 ? min.x : min.y, hi = i == 0 ? max.x : max.y;
-                if (Math.Abs(dv) < 1e-9f) { if (o < lo || o > hi) return false; continue; }
+                if (Math.Abs(dv) < 1e-9f) { if (o <= lo || o >= hi) return false; continue; } // a segment along an edge only grazes it
                 float a = (lo - o) / dv, b = (hi - o) / dv;
                 if (a > b) { float x = a; a = b; b = x; }
                 t0 = Math.Max(t0, a); t1 = Math.Min(t1, b);

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 19: device transfer, the back key and network errors, through taps as a user makes them.
+// Issue 19: device transfer, banners, the back key and network errors, through taps as a user makes them.
 public class AccountTransferTests
 {
     // Option > device transfer gives a one-time code (copied to the clipboard); a fresh install enters it on the title
@@ -124,6 +124,55 @@ public class AccountTransferTests
             Back();
             Play.Until(() => Play.Takes("UIPopUpPanel/OKButton"), 2f, "the quit confirm again");
             Assert.Contains("Quit the game?", EngineHost.Screen());
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // The back key during a run of stage 1-1 pauses it as the pause button does (the pause panel's Replay and Exit, time
+    // stopped); a second press while paused is let through to nothing.
+    [Fact]
+    public void BackKeyPausesARun()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            StageTests.ReturningUserToStageSelect(ref prefs, p => { });
+            Play.Tap("stageSelectStartButton");
+            Play.Tap("stageSelectStartButton");
+            Play.Until(() => UnitySingleton<InGamePlayManager>.instance.GETAllGameStateRun, 20f, "the run");
+            Back();
+            Assert.True(Play.Takes("UIMainGamePausePanel/rePlayButton") && Play.Takes("UIMainGamePausePanel/exitButton"));
+            Assert.Equal(0f, Time.timeScale);
+            Back();
+            Assert.True(Play.Takes("UIMainGamePausePanel/rePlayButton"));
+            Assert.Equal(UIStateManager.UI_STATE.STATE_MAINGAME, Play.State);
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // The server's banners (from its record) show over the lobby, a picture and a toggle each; a tap on one opens its page in
+    // the web view of the notice panel.
+    [Fact]
+    public void BannersShowInTheLobbyAndOpenTheirPage()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            string page = Play.Server.Url + "client/event";
+            for (int i = 1; i <= 2; i++)
+                Play.Server.Record.banners.Add(GameServer.Server.Strings("banner", Play.Server.Url + "client/banner" + i + ".png", "url", page + i));
+            CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
+            Play.NewUserToLobby("Hero");
+            Play.Until(() => EngineHost.Screen().Contains("[texture banner2.png]"), 5f, "the banners");
+            Assert.True(Play.Takes("UIBannerPanel/1"));
+            Assert.True(EngineHost.Tap(page + "1"));
+            Play.Until(() => EngineHost.Screen().Contains("UINoticePanel [web page " + page + "1 "), 5f, "the banner's page");
         }
         finally
         {

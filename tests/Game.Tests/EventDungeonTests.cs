@@ -122,6 +122,46 @@ public class EventDungeonTests
         }
     }
 
+    // Guerrilla stage 1 (chapter 1000, open all day), cleared 4 times today: the run reaches the flag, stage_day_end (flag 1)
+    // counts the 5th clear, and its milestone box (Table_EventDungeonReward: 1000 gold) is paid and shown on the result.
+    [Fact]
+    public void AGuerrillaRunEndsAtTheFlagAndItsFifthClearOpensTheFirstBox()
+    {
+        string prefs = Play.Start();
+        // The game reads midnight as hour 24 and no window may end past 24, so the clock leaves that hour.
+        DateTime day = new DateTime(1970, 1, 1, 9, 0, 0).AddSeconds(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+        if (day.Hour == 0)
+            GameServer.Server.ClockShift = 3600;
+        Play.Server.Record.dungeons.day.Add(GameServer.Server.Strings("dungeon_chapter", "1000", "start_time", 1, "end_time", 24));
+        try
+        {
+            GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p =>
+            {
+                p.events.count_day = day.AddSeconds(GameServer.Server.ClockShift).ToString("yyyy-MM-dd");
+                p.events.counts["day/1"] = 4;
+            });
+            int money = player.money;
+            Play.Tap("stageSelectGuerrillaButton", 5f);
+            Play.Until(() => Logged("stage_day_count", "RET_OK") && Text("Stage1/StageText") == "Guerrilla 1", 5f, "event panel");
+            Play.Tap("Stage1");
+            Play.Tap("stageSelectStartButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_GUERRILLA, 5f, "guerrilla state");
+            Assert.True(Logged("stage_day_start", "\"stage_idx\":\"19000001\"", "RET_OK"));
+            Play.Until(() => Logged("stage_day_end", "\"flag\":\"1\"", "RET_OK"), 60f, "stage_day_end");
+            Assert.Equal(5, player.events.counts["day/1"]);
+            Assert.Equal(money + 1000, player.money);
+            Play.Until(() => Text("eventDungeonResultEventPanel/itemCountLabel") == "1000", 20f, "the box");
+            Play.Tap("resultMainMoveButton");
+            Play.ToLobby(30f);
+            Assert.Empty(EngineHost.Errors);
+        }
+        finally
+        {
+            GameServer.Server.ClockShift = 0;
+            Play.End(prefs);
+        }
+    }
+
     [Fact]
     public void AnEventDungeonOutsideItsWindowIsGreyAndRefused()
     {

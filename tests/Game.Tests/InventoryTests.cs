@@ -241,6 +241,14 @@ public class InventoryTests
             Assert.Contains(p.user_inven_list, i => i["item_id"] == "6000002" && i["level"] == "1");
             Assert.Equal(500, p.money);
             Assert.Equal(3, p.user_inven_list.Where(i => i["item_id"] == "5000001").Sum(i => int.Parse(i["amount"])));
+            // The animation's chain ends with "Evo lution Upgrade Success" and a backdrop that closes it; the bag shows the new card.
+            Play.Until(() => Play.Takes("UICardUpgradePanel/BlurTexture"), 15f, "the end of the animation");
+            Assert.Contains("gong [label \"Success\"]", EngineHost.Screen());
+            Play.Tap("UICardUpgradePanel/BlurTexture");
+            Play.Until(() => !Play.Shows("UICardUpgradePanel"), 5f, "the closed panel");
+            InventoryItem evolved = Object.FindObjectOfType<UIInventoryPanel>().GetInventoryPanelItem(p.user_inven_list.Single(i => i["item_id"] == "6000002")["inven_idx"]);
+            Assert.True(evolved.gameObject.activeInHierarchy);
+            Assert.Equal("Lv 1", evolved.GETItemLevel.text);
         }
         finally
         {

@@ -78,42 +78,63 @@ public class QuestTests
         }
     }
 
-    // The device picks three daily quests and counts them itself (as a stage clear or an upgrade calls QuestStateCheck); the
-    // Get button then sends user_day_quest_clear, the reward box opens, the reward shows in the goods bar and, once the box
-    // closes, the next quest and the first star show.
+    // The device counts today's quest itself: here a run of stage 1-1 whose attack kills the bandit (NPCBehavior's
+    // QuestStateCheck). Back in the lobby the daily quest panel shows it done; Get sends user_day_quest_clear, the reward box
+    // opens, the gold shows in the goods bar and, once the box closes, the next quest and the first star show.
     [Fact]
-    public void DailyQuestCountedOnTheDeviceGivesItsReward()
+    public void DailyQuestCountedInARunGivesItsReward()
     {
-        string prefs = ToLobby("Dee");
+        string prefs = Play.Start();
         try
         {
-            Says("Daily quest");
-            int quest = CustomPlayerPrefs.GetIntData(TodayQuestKey.todayPlayingQuestID);
-            TodayQuestInfo info = Array.Find(UnitySingleton<DataManager>.instance.GetTodayQuests(), q => q.questID == quest);
-            Says(info.questText + "0/" + info.questMaxArchive);
-            Assert.False(Play.Takes("UITodayQuestPanel/getButton"));
+            GameServer.Player p = StageTests.ReturningUserToStageSelect(ref prefs, x => { });
+            TodayQuestsAre(25000004, 25000008, 25000009);
+            Play.Tap("stageSelectStartButton");
+            Play.Tap("stageSelectStartButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game");
+            Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
+            Transform far = EngineHost.FindActive("Stage1_1_FieldInfo/Ground").transform;
+            Play.Until(() => far.position.x + 9.5f - player.position.x < 0.6f, 20f, "the pit ahead");
+            EngineHost.Press("jumpButton");
+            EngineHost.Run(0.1f);
+            EngineHost.Release("jumpButton");
+            Play.Until(() => Play.Shows("Bandit") && EngineHost.FindActive("Bandit").transform.position.x - player.position.x < 2.5f, 20f, "the bandit near");
+            EngineHost.Press("attackButton");
+            EngineHost.Run(0.05f);
+            EngineHost.Release("attackButton");
+            Play.Until(() => Play.Takes("resultMainMoveButton"), 60f, "result");
+            Play.Tap("resultMainMoveButton");
+            Play.ToLobby(30f);
 
-            UnitySingleton<TodayQuestController>.instance.QuestStateCheck(quest, info.questMaxArchive);
-            Says(info.questText + info.questMaxArchive + "/" + info.questMaxArchive);
-            GameServer.Player p = Player("Dee");
-            int before = Goods(p, info.questRewardType);
+            Says("Defeat monsters 1/1");
+            int money = p.money;
             Play.Tap("UITodayQuestPanel/getButton");
-
             Play.Until(() => Play.Shows("UITodayQuestPanel/rewardBoxRoot"), 5f, "the reward box");
-            Assert.Equal(before + info.questRewardAmount, Goods(p, info.questRewardType));
-            string label = new[] { "money", "cash", "mandoo", "upStone" }[info.questRewardType - 1];
-            int shown = info.questRewardType == 3 ? p.coin + p.plus_coin : Goods(p, info.questRewardType);
-            Play.Until(() => EngineHost.Screen().Contains(label + " [label \"" + shown.ToString("#,##0") + "\"]"), 5f, "the reward in the goods bar");
+            Assert.Equal(money + 500, p.money);
+            Play.Until(() => EngineHost.Screen().Contains("money [label \"" + p.money.ToString("#,##0") + "\"]"), 5f, "the reward in the goods bar");
             Assert.Single(p.quests.day_quest);
-
             Play.Until(() => !Play.Shows("UITodayQuestPanel/rewardBoxRoot"), 5f, "the reward box closing");
             Assert.True(Play.Shows("UITodayQuestPanel/Star1"));
-            Assert.NotEqual(quest, CustomPlayerPrefs.GetIntData(TodayQuestKey.todayPlayingQuestID));
+            Says("Upgrade weapons 0/1");
         }
         finally
         {
             Play.End(prefs);
         }
+    }
+
+    // Today's quests (each of goal 1) as the device's pick (DataManager.CreateTodayQuest) writes them, in place of its random
+    // three; the first is played, as UITodayQuestPanel.TodayQuestConfirm sets it.
+    static void TodayQuestsAre(params int[] ids)
+    {
+        foreach (TodayQuestInfo q in UnitySingleton<DataManager>.instance.GetTodayQuests())
+            CustomPlayerPrefs.DeleteRegistKey(string.Format(TodayQuestKey.todayQuestID, q.questID));
+        foreach (int id in ids)
+        {
+            CustomPlayerPrefs.SetIntData(string.Format(TodayQuestKey.todayQuestID, id), id);
+            CustomPlayerPrefs.SetIntData(string.Format(TodayQuestKey.todayQuestMaxArchive, id), 1);
+        }
+        CustomPlayerPrefs.SetIntData(TodayQuestKey.todayPlayingQuestID, ids[0]);
     }
 
     // The first login of a day counts attendance: the calendar shows the half month's fifteen rewards from user_login, the days
@@ -210,11 +231,6 @@ public class QuestTests
         {
             Play.End(prefs);
         }
-    }
-
-    static int Goods(GameServer.Player p, int rewardType)
-    {
-        return new[] { p.money, p.cash, p.plus_coin, p.up_stone }[rewardType - 1];
     }
 
     static string Bar(int index)

@@ -1,18 +1,32 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Issue 16: the run of stage 1-1, from the start to the result.
 public class RunTests
 {
-    // A returning player with mandu starts stage 1-1 with no booster and waits for the main game.
-    static GameServer.Player ToMainGame(ref string prefs, int jewels = 0)
+    // A returning player with mandu (and setup's changes to the record) starts stage 1-1 with no booster and waits for the main game.
+    static GameServer.Player ToMainGame(ref string prefs, Action<GameServer.Player> setup = null)
     {
-        GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => { p.coin = 5; p.cash = jewels; });
+        GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => { p.coin = 5; setup?.Invoke(p); });
         Play.Tap("stageSelectStartButton");
         Play.Tap("stageSelectStartButton");
         Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game");
         return player;
+    }
+
+    static string Text(string path)
+    {
+        return EngineHost.FindActive(path).GetComponent<UILabel>().text;
+    }
+
+    // From the main game of 1-1: over the pit to the flag, the result's chain (score, money, exp bar, stars, rewards) up to its buttons.
+    static void ClearToButtons()
+    {
+        JumpThePit();
+        Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 60f, "result");
+        Play.Until(() => Play.Takes("resultMainMoveButton") && Play.Takes("resultReplayButton") && Play.Takes("resultNextStageButton"), 20f, "result buttons");
     }
 
     // The ground of 1-1 has a pit from 14 to 15.5 in the field: jumps (press and release of the jump button) when its edge is just ahead.
@@ -26,29 +40,74 @@ public class RunTests
         Assert.True(EngineHost.Release("jumpButton"));
     }
 
-    // Running to the field's end, the player cuts the enemy flag, the result is sent (stage_end) and recorded, and Main goes back to the lobby.
+    // Running to the field's end, the player cuts the enemy flag, the result is sent (stage_end) and recorded; the result shows the
+    // score, money, the exp bar's level-up, the stars and the rewards that stage_end put in the bag, and Main goes back to the lobby,
+    // which shows the money and exp stage_end added.
     [Fact]
     public void AClearedStageIsRecordedAndShowsTheResult()
     {
         string prefs = Play.Start();
         try
         {
-            GameServer.Player player = ToMainGame(ref prefs);
-            int money = player.money;
-            JumpThePit();
-            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 60f, "result");
-            Play.Until(() => Play.Shows("UIGameResultPanel"), 5f, "result panel");
-            Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == "18000001"), 10f, "stage_end recorded");
+            GameServer.Player player = ToMainGame(ref prefs, p => { p.money = 50; p.user_char_list[0]["exp"] = "98"; });
+            ClearToButtons();
+            Assert.Contains(player.stage_list, e => e["stage_idx"] == "18000001");
             Assert.Contains(Play.ServerLog, l => l.Contains("stage_end") && l.Contains("\"flag\":\"1\"") && l.Contains("RET_OK"));
-            Assert.Equal(money + 10, player.money); // the gold on the way (Table_Item Gold)
+            Assert.Equal(60, player.money); // the gold on the way (Table_Item Gold)
+            Assert.Equal("103", player.user_char_list[0]["exp"]); // the bandit's exp (Table_NPCStat)
+            Assert.Equal("100", Text("data/keyScore/value"));
+            Assert.Equal("10", Text("data/keyMoney/value"));
+            Assert.Equal("Lv. 2", Text("data/exp/expLevel")); // Table_PCStat: level 2 from 100 exp
+            Assert.True(Play.Shows("data/star3/Star"));
+            // The clear reward (ClearReward: 10 stones) and the won Reward1 (gold ore, 30%), as many shown as put in the bag.
+            Assert.Contains(player.user_inven_list, i => i["item_id"] == "5000001" && i["amount"] == "10");
+            Assert.Equal(player.user_inven_list.Count(i => i["inven_type"] == "13"), EngineHost.FindActive("rewards/itemGrid").transform.childCount);
+            Assert.Equal("Stone", Text("itemGrid/Result_RewardItem/name"));
             Play.Tap("resultMainMoveButton");
             Play.ToLobby(30f);
+            Play.Until(() => Text("UIGoodsPanel/money") == "60", 5f, "lobby money");
+            Assert.Equal("Lv. 2", Text("nickNameLevel"));
+            Assert.Equal(3f / 200f, EngineHost.FindActive("nickNameExpBar").GetComponent<UISlider>().value, 3);
             Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
         }
         finally
         {
             Play.End(prefs);
         }
+    }
+
+    // Replay opens the stage select on the same stage with its boosters, and Start plays it again; Next opens it on the next stage.
+    [Fact]
+    public void ReplayPlaysTheStageAgainAndNextSelectsTheNextStage()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            ToMainGame(ref prefs);
+            ClearToButtons();
+            Play.Tap("resultReplayButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_STAGESELECT && Play.Shows("UIStageSelectBoosterPanel"), 20f, "boosters");
+            Assert.Contains("toggle on", Line("1 - 1"));
+            Play.Tap("stageSelectStartButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game again");
+            Assert.Equal(2, Play.ServerLog.Count(l => l.Contains("stage_start") && l.Contains("18000001") && l.Contains("RET_OK")));
+            Assert.False(Play.Shows("UIStageSelectPanel")); // the stage select's panels are gone in the run
+            ClearToButtons();
+            Play.Tap("resultNextStageButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_STAGESELECT && Play.Shows("UIStageSelectBoosterPanel"), 20f, "boosters");
+            Assert.Contains("toggle on", Line("1 - 2"));
+            Assert.DoesNotContain("toggle on", Line("1 - 1"));
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    static string Line(string name)
+    {
+        return Array.Find(EngineHost.Screen().Split('\n'), l => l.TrimStart().StartsWith(name + " ["));
     }
 
     // With no jump the player falls into the pit, dies and is offered a continue; giving it up ends the run as failed (stage_end flag 2).
@@ -82,12 +141,35 @@ public class RunTests
         string prefs = Play.Start();
         try
         {
-            GameServer.Player player = ToMainGame(ref prefs, 1);
+            GameServer.Player player = ToMainGame(ref prefs, p => p.cash = 1);
             Play.Until(() => Play.Shows("UIPopUpPanel/OKButton"), 30f, "continue offer");
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Until(() => Play.ServerLog.Exists(l => l.Contains("stage_resurrection") && l.Contains("RET_OK")), 10f, "stage_resurrection");
             Assert.Equal(0, player.cash);
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 60f, "result");
+            Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == "18000001"), 10f, "stage_end recorded");
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // The ad continue: the offer's ad button, its confirm, the ad (the stand-in plays it to its end), free_stage_resurrection starts its
+    // cooldown, the player comes back and clears.
+    [Fact]
+    public void AnAdContinueBringsThePlayerBack()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            GameServer.Player player = ToMainGame(ref prefs);
+            Play.Tap("UIPopUpPanel/AdvertisingButton", 30f);
+            Play.Tap("UIPopUpPanel/OKButton");
+            Play.Until(() => Play.ServerLog.Exists(l => l.Contains("free_stage_resurrection") && l.Contains("RET_OK")), 10f, "free_stage_resurrection");
+            Assert.True(player.free_until["2"] > 0);
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 60f, "result");
             Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == "18000001"), 10f, "stage_end recorded");
             Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));

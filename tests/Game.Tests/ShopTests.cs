@@ -101,6 +101,35 @@ public class ShopTests
         }
     }
 
+    // With the CDN's LorrovioPackage switch on, the lobby's package button opens the panel; the package (Table_Market type 11)
+    // is refused without its 30 jewels, then bought with them: Lorrovio joins, the tile shows bought and the button goes.
+    [Fact]
+    public void LorrovioPackageBuy()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            Play.Server.Record.event_switch["LorrovioPackage"] = "On";
+            GameServer.Player p = ToLobby(0, 0);
+            Play.Tap("lorrovioPackageButton");
+            Assert.Equal("Lorrovio package", Label("Package1/packageNameLabel"));
+            Play.Tap("Package1");
+            Play.Tap("UIPopUpPanel/OKButton");
+            Play.Until(() => EngineHost.Screen().Contains("Go to the shop for jewels?"), 10f, "the refusal");
+            Play.Tap("UIPopUpPanel/CancelButton");
+            p.cash = 30;
+            Play.Tap("Package1");
+            Play.Tap("UIPopUpPanel/OKButton");
+            Play.Until(() => Play.Shows("Package1/BuyCompleteRoot") && Label("UIGoodsPanel/cash") == "0", 10f, "the package bought");
+            Assert.Contains(p.user_char_list, c => c["char_id"] == "3040001");
+            Assert.False(Play.Shows("lorrovioPackageButton"));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
     [Fact]
     public void AdGivesMandu()
     {

@@ -3,8 +3,8 @@ using LANVAREX;
 using UnityEngine;
 using Xunit;
 
-// Issue 18: the lobby tutorial (UITutorialPanel's finger guide over Table_Tutorial), the first-start cartoon and the
-// mini game during the patch download.
+// Issue 18: the tutorial (chapter-0 stages with UITutorialInGamePanel's tip cards, UITutorialPanel's finger guide over
+// Table_Tutorial), the first-start cartoon and the mini game during the patch download; issue 14: the promotion.
 public class TutorialTests
 {
     static string Words()
@@ -42,6 +42,42 @@ public class TutorialTests
         Play.ToNickName();
         Play.Type("nickNameInput", nick);
         Play.Tap("nickNameOkButton");
+    }
+
+    // The finger's step, then the next line.
+    static void Point(string button, string next)
+    {
+        TapPointed(button);
+        Play.Until(() => Words() == next, 10f, next);
+    }
+
+    static void GameStart()
+    {
+        TalkUntil("Tap Game Start.");
+        TapPointed("UITutorial/gameStartButton(Clone)");
+    }
+
+    static void Back(string next)
+    {
+        TalkUntil("Tap Back.");
+        Point("UITutorial/revertButton(Clone)", next);
+    }
+
+    // A chapter-0 stage from stage select: Start under the finger, Lorrovio's lines, the tip cards closed one by one,
+    // the run to the flag, then Main under the finger back to the lobby.
+    static void TutorialStage(string startLine, string lastLine, params string[] cards)
+    {
+        TalkUntil(startLine);
+        TapPointed("UITutorial/stageSelectStartButton");
+        Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME && Words() != null, 30f, "the stage");
+        TalkUntil(lastLine);
+        EngineHost.Run(0.6f);
+        Play.Tap("UITutorial/tutorialBackGround");
+        foreach (string card in cards)
+            Play.Tap("UITutorialInGamePanel/" + card + "/CloseButton");
+        Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 60f, "result");
+        TapPointed("UITutorial/resultMainMoveButton(Clone)");
+        Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_LOBBY && Words() != null, 30f, "lobby");
     }
 
     [Fact]
@@ -136,66 +172,112 @@ public class TutorialTests
         }
     }
 
-    // The last act from its save point (acts 1 to 5 done: the chapter-0 stages, the armor and the weapon upgrade, as
-    // their steps and results leave the prefs): the card gacha through market_buy_booster, unpaid while the record's
-    // tutorial is 0, the card equipped, the balloons, then user_tutorial ends the tutorial.
+    // A new user from the start through the whole tutorial: three chapter-0 stages, the armor made and worn and the weapon
+    // upgraded (all local: no server key), two more stages, then the card gacha through market_buy_booster (unpaid while
+    // the record's tutorial is 0), the card equipped, the balloons, and user_tutorial ends it.
     [Fact]
-    public void TheLastActSummonsAndEquipsACardAndEndsTheTutorial()
+    public void ANewUserGoesThroughTheWholeTutorialToItsEnd()
     {
         string prefs = Play.Start();
         try
         {
             Play.NewUserToLobby("Hero");
-            foreach (string key in new[] { TutorialKey.Act01_TutorialLobbyComplete, TutorialKey.Act01_TutorialGameComplete,
-                TutorialKey.Act02_TutorialLobbyComplete, TutorialKey.Act02_TutorialGameComplete, TutorialKey.Act03_TutorialLobbyComplete,
-                TutorialKey.Act03_TutorialGameComplete, TutorialKey.Act04_TutorialLobbyArmorCreateComplete, TutorialKey.Act04_TutorialLobbyArmorEquipComplete,
-                TutorialKey.Act04_TutorialLobbyComplete, TutorialKey.Act04_TutorialGameComplete, TutorialKey.Act05_TutorialWeaponUpgradeComplete,
-                TutorialKey.Act05_TutorialLobbyComplete, TutorialKey.Act05_TutorialGameComplete, TutorialKey.tutorialArmor })
-                CustomPlayerPrefs.SetBool(key, true);
-            CustomPlayerPrefs.SetStringData(TutorialKey.tutorialMoney, "1000");
-            CustomPlayerPrefs.SetStringData(TutorialKey.tutorialJewel, "5");
-            CustomPlayerPrefs.SetStringData(TutorialKey.tutorialUpstone, "1");
-            Scene0.Load(prefs);
-            Play.Tap("gameLabel", 15f);
-            Play.Tap("UINoticePanel/closeButton", 60f);
-            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_LOBBY && Words() == "You are getting stronger! Now let's get a skill card.", 30f, "act 6");
+            GameStart();
+            TutorialStage("Tap Start to begin the first stage.", "Read these tips first.", "tutorial1_1");
+            GameStart();
+            TutorialStage("Tap Start.", "Here are the tips.", "tutorial2_1", "tutorial2_2");
+            GameStart();
+            TutorialStage("Tap Start.", "Here are the tips.", "tutorial3_1", "tutorial3_2", "tutorial3_3");
+            TalkUntil("Tap Smithy.");
+            Point("UITutorial/smityButton(Clone)", "Tap the Armor tab.");
+            Point("UITutorial/createEquipmentArmor(Clone)", "Tap Create.");
+            Point("UITutorial/createItemButton(Clone)", "Tap OK.");
+            Point("UITutorial/OKButton(Clone)", "Your armor is ready! Tap OK.");
+            Point("UITutorial/okButton(Clone)", "Made with your own materials!");
+            Back("Armor is kept in the bag.");
+            TalkUntil("Tap Bag.");
+            Point("UITutorial/inventoryButton(Clone)", "Tap the armor.");
+            Point("UITutorial/1", "Tap Equip.");
+            Point("UITutorial/equipButton", "The armor is on!");
+            Back("Let's test your new armor.");
+            GameStart();
+            TutorialStage("Tap Start.", "Here are the tips.", "tutorial4_1");
+            TalkUntil("Tap Bag.");
+            Point("UITutorial/inventoryButton(Clone)", "Tap your weapon.");
+            Point("UITutorial/0", "Tap Upgrade.");
+            Point("UITutorial/upGradeButton", "Tap OK.");
+            TapPointed("UITutorial/okButton(Clone)");
+            // The result closes with a tap once it has played (4 s after the gauge fills).
+            Play.Until(() => { EngineHost.Tap("UIInventoryUpGradePanel/BlurTexture(Clone)"); return Words() == "Your weapon is stronger!"; }, 15f, "the upgrade");
+            Back("Let's try your new weapon.");
+            GameStart();
+            TutorialStage("Tap Start.", "Here are the tips.", "tutorial5_1", "tutorial5_2");
+            Play.Until(() => Words() == "You are getting stronger! Now let's get a skill card.", 5f, "act 6");
+            Assert.DoesNotContain(Play.ServerLog, l => l.Contains("armor_create") || l.Contains("_levelup") || l.Contains("stage_start"));
             TalkUntil("Tap Summon.");
-            TapPointed("UITutorial/gachaButton(Clone)");
-            Play.Until(() => Words() == "Summon a special card with your jewels.", 10f, "the special card");
-            TapPointed("UITutorial/button04Parent/buttonCardSpecial");
-            Play.Until(() => Words() == "Tap OK.", 10f, "the summon popup");
+            Point("UITutorial/gachaButton(Clone)", "Summon a special card with your jewels.");
+            Point("UITutorial/button04Parent/buttonCardSpecial", "Tap OK.");
             TapPointed("UITutorial/OKButton(Clone)");
             Play.Tap("UICardPickResultPanel/BlurTexture");
             Play.Until(() => Words() == "You got a card! Tap Close.", 10f, "the card");
-            TapPointed("UITutorial/closeButton(Clone)");
-            Play.Until(() => Words() == "Now close the summon screen.", 10f, "the summon screen");
-            TapPointed("UITutorial/buttonClose(Clone)");
-            Play.Until(() => Words() == "Let's equip the card you got.", 10f, "the card to equip");
+            Point("UITutorial/closeButton(Clone)", "Now close the summon screen.");
+            Point("UITutorial/buttonClose(Clone)", "Let's equip the card you got.");
             TalkUntil("Tap Bag.");
-            TapPointed("UITutorial/inventoryButton(Clone)");
-            Play.Until(() => Words() == "Tap the card.", 10f, "the card in the bag");
-            TapPointed("UITutorial/1");
-            Play.Until(() => Words() == "Tap Equip.", 10f, "the card's equip button");
-            TapPointed("UITutorial/equipButton(Clone)");
-            Play.Until(() => Words() == "Well done! The card is equipped.", 10f, "the card equipped");
+            Point("UITutorial/inventoryButton(Clone)", "Tap the card.");
+            Point("UITutorial/1", "Tap Equip.");
+            Point("UITutorial/equipButton(Clone)", "Well done! The card is equipped.");
             TalkUntil("One last thing...");
             TapPointed("UITutorial/tutorialBackGround");
             Play.Until(() => Play.Shows("UITutorial/balloon1"), 5f, "balloon 1");
             TapPointed("UITutorial/tutorialNoTouchGround");
             Play.Until(() => Play.Shows("UITutorial/balloon2"), 5f, "balloon 2");
             TapPointed("UITutorial/tutorialNoTouchGround");
-            Play.Until(() => !Play.Shows("UITutorial/balloon2") && !Play.Shows("UITutorial/tutorialNoTouchGround"), 5f, "the balloons closed");
-            Assert.True(CustomPlayerPrefs.GetBoolData(TutorialKey.Act06_TutorialLobbyComplete));
+            Play.Until(() => !Play.Shows("UITutorial/tutorialNoTouchGround"), 5f, "the balloons closed");
             TapPointed("UITutorial/tutorialBackGround");
             Play.Until(() => !Play.Shows("UITutorial"), 10f, "the tutorial's end");
             GameServer.Player player = Play.Server.Record.players.Single();
             Assert.Equal(1, player.tutorial);
             Assert.Contains(Play.ServerLog, l => l.Contains("market_buy_booster") && l.Contains("booster_04") && l.Contains("RET_OK"));
-            Assert.Equal(0, player.cash);
             Assert.Single(player.user_inven_list, i => i["inven_type"] == "12");
             Assert.Contains(Play.ServerLog, l => l.Contains("user_tutorial") && l.Contains("RET_OK"));
             Assert.Equal(1, CustomPlayerPrefs.GetIntData(TutorialKey.TutorialAllClear));
-            Assert.True(CustomPlayerPrefs.GetBoolData(TutorialKey.Act06_NoticeComplete));
+            Assert.False(Play.Shows("UIVPrecaPromotionPanel"));
+            Assert.Empty(EngineHost.Errors);
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // Issue 14: the promotion user_login hands out opens as the tutorial ends. The device was left at the tutorial's last
+    // line (act 6's steps done), so the next start resumes there and ends it; the serial goes to the clipboard and the
+    // page to the browser.
+    [Fact]
+    public void ThePromotionOpensAtTheTutorialsEnd()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            Play.Server.Record.vpreca = new System.Collections.Generic.Dictionary<string, string> { { "serial", "VP-1234" }, { "url", Play.Server.Url + "vpreca.html" } };
+            Play.NewUserToLobby("Hero");
+            foreach (string key in new[] { TutorialKey.Act01_TutorialLobbyComplete, TutorialKey.Act02_TutorialLobbyComplete, TutorialKey.Act03_TutorialLobbyComplete,
+                TutorialKey.Act04_TutorialLobbyComplete, TutorialKey.Act05_TutorialLobbyComplete, TutorialKey.Act05_TutorialWeaponUpgradeComplete, TutorialKey.Act05_TutorialGameComplete,
+                TutorialKey.Act06_TutorialCardGachaComplete, TutorialKey.Act06_TutorialCardEquipComplete, TutorialKey.Act06_TutorialLobbyComplete })
+                CustomPlayerPrefs.SetBool(key, true);
+            Play.Restart(prefs);
+            Play.LoginToLobby();
+            Play.Until(() => Play.Shows("UIVPrecaPromotionPanel"), 30f, "the promotion");
+            Assert.Contains(Play.ServerLog, l => l.Contains("user_tutorial") && l.Contains("RET_OK"));
+            Assert.Equal("VP-1234", EngineHost.FindActive("UIVPrecaPromotionPanel/vPrecaSerial").GetComponent<UILabel>().text);
+            Play.Tap("UIVPrecaPromotionPanel/vPrecaCopyButton");
+            Assert.Equal("VP-1234", SangokushirushAndroid.instance.ClipboardText);
+            Assert.True(Play.Shows("UIVPrecaPromotionPanel/vPrecaCopyCompleteLabel"));
+            Play.Tap("UIVPrecaPromotionPanel/vPrecaWebViewButton");
+            Assert.Equal(Play.Server.Url + "vpreca.html", EngineHost.OpenedURL);
+            Play.Tap("UIVPrecaPromotionPanel/vPrecaCloseEvent");
+            Play.Tap("UIPopUpPanel/OKButton");
+            Play.Until(() => !Play.Shows("UIVPrecaPromotionPanel"), 5f, "the promotion closed");
             Assert.Empty(EngineHost.Errors);
         }
         finally

@@ -1,0 +1,113 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 17: the infinity run (today's map 1, stage 1-1's bandit), from stage select to the result and the share panel.
+public class InfinityTests
+{
+    static bool Logged(string key, params string[] parts)
+    {
+        lock (Play.ServerLog)
+            return Play.ServerLog.Exists(l => l.StartsWith("GameServer " + key + " ") && parts.All(l.Contains));
+    }
+
+    static string Sprite(string path)
+    {
+        GameObject go = EngineHost.FindActive(path);
+        return go == null ? null : go.GetComponent<UISprite>().spriteName;
+    }
+
+    static string Label(string path)
+    {
+        GameObject go = EngineHost.FindActive(path);
+        return go == null ? null : go.GetComponent<UILabel>().text;
+    }
+
+    static GameServer.Player ToInfinityRun(ref string prefs, int jewels)
+    {
+        GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => { p.coin = 5; p.cash = jewels; });
+        Play.Tap("stageSelectInfinityButton");
+        Play.Tap("stageSelectStartButton");
+        Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "infinity run");
+        return player;
+    }
+
+    // Attacks each bandit as it comes near (as RunTests does) until cond holds.
+    static void Fight(Func<bool> cond, float maxSeconds, string what)
+    {
+        float released = 0;
+        Play.Until(() =>
+        {
+            GameObject bandit = EngineHost.FindActive("NPCGroup/Bandit");
+            if (released > 0 && Time.time > released && EngineHost.Release("attackButton"))
+                released = 0;
+            else if (released == 0 && bandit != null && !bandit.GetComponent<NPCBehavior>().DieConfirm() && bandit.transform.position.x < 2.5f && EngineHost.Press("attackButton"))
+                released = Time.time + 0.05f;
+            return cond();
+        }, maxSeconds, what);
+    }
+
+    // The clock starts at 30 s; each wave brings its bonus seconds (Table_InfinityBonusTime) and a bandit, each kill a second
+    // (Table_InfinityNPCStat Time). When the clock runs out the player falls; giving up the continue ends the run
+    // (infinity_stage_end with the waves and kills), and Share opens the share panel.
+    [Fact]
+    public void AnInfinityRunEndsInTheResultAndItsScoreIsShared()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            GameServer.Player player = ToInfinityRun(ref prefs, 0);
+            Play.Until(() => Sprite("infinityTimeText_1") == "timernum_3", 5f, "the clock");
+            Fight(() => Sprite("waveCount01") == "wave_02", 20f, "wave 2");
+            Fight(() => EngineHost.Screen().Contains("\"+ 2 Sec\""), 2f, "the wave's bonus time");
+            Fight(() => Play.Shows("UIPopUpPanel/CancelButton"), 120f, "the clock run out");
+            Play.Tap("UIPopUpPanel/CancelButton", 20f);
+            InGamePlayManager run = UnitySingleton<InGamePlayManager>.instance;
+            int waves = run.GETCurrentInfinityWaveCount;
+            Assert.True(waves > 6, "waves " + waves); // past the sixth, where the map patterns come round again
+            Play.Until(() => Logged("infinity_stage_end", "\"wave_count\":\"" + waves + "\"", "RET_OK"), 20f, "infinity_stage_end");
+            Assert.True(run.GETInfinityScore > 0);
+            Assert.Equal(run.GETInfinityScore, player.events.infinity_best["0"]);
+            Play.Tap("resultNextStageButton", 20f);
+            Play.Tap("infinityWarSnsPanel/snsTwitterButton");
+            Play.Until(() => Label("UIPopUpPanel/ExplanationLabel") == "Your score is posted.", 5f, "posted");
+            Play.Tap("UIPopUpPanel/OKButton");
+            Play.Tap("infinityWarSnsPanel/closeButton");
+            Play.Tap("resultMainMoveButton");
+            Play.ToLobby(30f);
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // Each continue (infinity_stage_restart) costs the jewels the game counts, 1 then 2; at 4 with none left it offers the shop.
+    [Fact]
+    public void EachContinueDoublesItsJewelCost()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            GameServer.Player player = ToInfinityRun(ref prefs, 3);
+            foreach (int left in new[] { 2, 0 })
+            {
+                Play.Tap("UIPopUpPanel/OKButton", 30f);
+                Play.Tap("UIPopUpPanel/OKButton");
+                Play.Until(() => player.cash == left && !Play.Shows("UIPopUpPanel"), 5f, "continue");
+            }
+            Assert.Equal(2, Play.ServerLog.Count(l => l.StartsWith("GameServer infinity_stage_restart ") && l.Contains("RET_OK")));
+            Play.Until(() => Label("UIPopUpPanel/TitleLabel") == "Not enough jewels", 30f, "the shop offer");
+            Play.Tap("UIPopUpPanel/CancelButton");
+            Play.Until(() => Logged("infinity_stage_end", "RET_OK"), 20f, "infinity_stage_end");
+            Assert.Equal(1, CustomPlayerPrefs.GetIntData(LANVAREX.DataKey.InfinityContinueNeedJewel));
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+}
