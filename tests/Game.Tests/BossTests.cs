@@ -64,22 +64,37 @@ public class BossTests
     [Fact]
     public void TheFinalBossEndsInTheStoryEndingAndSkipGoesToTheResult()
     {
+        FinalBossEndingSkipped(5, "UIGameEnding0510Panel/5_10_comic_01_1");
+    }
+
+    // DongTakMK again at 10-10, the last stage: its death shows the other story ending, UIGameEnding1010Panel.
+    [Fact]
+    public void TheLastStageBossEndsInTheLastEndingAndSkipGoesToTheResult()
+    {
+        FinalBossEndingSkipped(10, "UIGameEnding1010Panel/10_10_comic_01_1");
+    }
+
+    // Stage <chapter>-10 open (and the chapter's stage 1 cleared), scrolled to and started; the boss killed, the ending skipped, the
+    // result recorded (stage_end), Main goes back to the lobby.
+    static void FinalBossEndingSkipped(int chapter, string ending)
+    {
         string prefs = Play.Start();
+        string stage = (18000000 + chapter * 10).ToString();
         try
         {
             GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p =>
             {
                 p.coin = 5;
-                p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", "18000041", "star", "3"));
-                p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", "18000050", "star", "0"));
+                p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", (18000000 + chapter * 10 - 9).ToString(), "star", "3"));
+                p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", stage, "star", "0"));
             });
-            for (int c = 2; c <= 5; c++)
+            for (int c = 2; c <= chapter; c++)
             {
                 Play.Tap("rightButton");
                 Play.Until(() => UnitySingleton<DataManager>.instance.Chapter == c, 5f, "chapter " + c);
             }
-            Play.Tap("StageBar5/StageButton/5 - 10");
-            Play.Until(() => UnitySingleton<DataManager>.instance.Chapter == 5 && UnitySingleton<DataManager>.instance.Stage == 10, 10f, "5-10 selected");
+            Play.Tap("StageBar" + chapter + "/StageButton/" + chapter + " - 10");
+            Play.Until(() => UnitySingleton<DataManager>.instance.Chapter == chapter && UnitySingleton<DataManager>.instance.Stage == 10, 10f, "stage selected");
             Play.Tap("stageSelectStartButton");
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game");
@@ -91,11 +106,14 @@ public class BossTests
             EngineHost.Run(0.05f);
             Assert.True(EngineHost.Release("attackButton"));
             Play.Until(() => boss.DieConfirm(), 1f, "the boss dead");
-            Play.Until(() => Play.Shows("UIGameEnding0510Panel/5_10_comic_01_1"), 20f, "the ending");
-            Play.Tap("UIGameEnding0510Panel/skipButton", 10f);
-            Assert.False(Play.Shows("UIGameEnding0510Panel"));
+            Play.Until(() => Play.Shows(ending), 20f, "the ending");
+            string panel = ending.Split('/')[0];
+            Play.Tap(panel + "/skipButton", 10f);
+            Assert.False(Play.Shows(panel));
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 20f, "result");
-            Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == "18000050" && e["star"] != "0"), 10f, "stage_end recorded");
+            Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == stage && e["star"] != "0"), 10f, "stage_end recorded");
+            Play.Tap("resultMainMoveButton");
+            Play.ToLobby(30f);
             Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
         }
         finally

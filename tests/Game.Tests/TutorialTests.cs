@@ -67,6 +67,12 @@ public class TutorialTests
     // the run to the flag, then Main under the finger back to the lobby.
     static void TutorialStage(string startLine, string lastLine, params string[] cards)
     {
+        TutorialRun(startLine, lastLine, cards);
+        ToResultAndLobby();
+    }
+
+    static void TutorialRun(string startLine, string lastLine, params string[] cards)
+    {
         TalkUntil(startLine);
         TapPointed("UITutorial/stageSelectStartButton");
         Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME && Words() != null, 30f, "the stage");
@@ -75,9 +81,48 @@ public class TutorialTests
         Play.Tap("UITutorial/tutorialBackGround");
         foreach (string card in cards)
             Play.Tap("UITutorialInGamePanel/" + card + "/CloseButton");
+    }
+
+    static void ToResultAndLobby()
+    {
         Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 60f, "result");
         TapPointed("UITutorial/resultMainMoveButton(Clone)");
         Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_LOBBY && Words() != null, 30f, "lobby");
+    }
+
+    // Stage 0-1 (Stage0_1_FieldInfo, Stage0_1_MonsterInfo): a jump as the pit (14 to 15.5 in the field) is just ahead, an attack as the
+    // bandit after it comes near.
+    static void OverThePitAndTheBandit()
+    {
+        Transform player = JumpThePit();
+        Play.Until(() => EngineHost.FindActive("Bandit") != null && EngineHost.FindActive("Bandit").transform.position.x - player.position.x < 2.5f, 20f, "the bandit near");
+        Hold("attackButton");
+    }
+
+    static Transform JumpThePit()
+    {
+        Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
+        Transform ground = EngineHost.FindActive("Stage0_1_FieldInfo/Ground").transform;
+        Play.Until(() => ground.position.x + 9.5f - player.position.x < 0.6f, 20f, "the pit ahead");
+        Hold("jumpButton");
+        return player;
+    }
+
+    // The fall takes all the health, the bandit's hit only its damage (Table_NPCStat).
+    static void Failed(bool fell)
+    {
+        Play.Until(() => Play.Shows("UITutorialInGamePanel/failRoot/failXMarkSprite"), 30f, "the fail");
+        Assert.Equal(fell, UnitySingleton<InGamePlayManager>.instance.GetPlayer.GETStatInfo.GetHealth == 0);
+        Assert.False(Play.Shows("UIPopUpPanel"));
+        Play.Tap("UITutorialInGamePanel/tutorial1_1/CloseButton", 10f);
+        Assert.True(EngineHost.FindActive("PCGroup/Joun").transform.position.x < 1f);
+    }
+
+    static void Hold(string button)
+    {
+        Assert.True(EngineHost.Press(button));
+        EngineHost.Run(0.05f);
+        Assert.True(EngineHost.Release(button));
     }
 
     [Fact]
@@ -172,6 +217,30 @@ public class TutorialTests
         }
     }
 
+    // Stage 0-1 failed twice: a fall into the pit, then the bandit's hit after it, each show the tutorial's fail (no continue offer);
+    // the stage is reset (player back at the start, the bandit back), its tip card shows again, and the next try clears it.
+    [Fact]
+    public void AFailedTutorialStageIsResetAndTriedAgain()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            Play.NewUserToLobby("Hero");
+            GameStart();
+            TutorialRun("Tap Start to begin the first stage.", "Read these tips first.", "tutorial1_1");
+            Failed(true);
+            JumpThePit();
+            Failed(false);
+            OverThePitAndTheBandit();
+            ToResultAndLobby();
+            Assert.Empty(EngineHost.Errors);
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
     // A new user from the start through the whole tutorial: three chapter-0 stages, the armor made and worn and the weapon
     // upgraded (all local: no server key), two more stages, then the card gacha through market_buy_booster (unpaid while
     // the record's tutorial is 0), the card equipped, the balloons, and user_tutorial ends it.
@@ -183,7 +252,9 @@ public class TutorialTests
         {
             Play.NewUserToLobby("Hero");
             GameStart();
-            TutorialStage("Tap Start to begin the first stage.", "Read these tips first.", "tutorial1_1");
+            TutorialRun("Tap Start to begin the first stage.", "Read these tips first.", "tutorial1_1");
+            OverThePitAndTheBandit();
+            ToResultAndLobby();
             GameStart();
             TutorialStage("Tap Start.", "Here are the tips.", "tutorial2_1", "tutorial2_2");
             GameStart();
