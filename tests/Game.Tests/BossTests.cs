@@ -49,9 +49,7 @@ public class BossTests
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 20f, "result");
             Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == "18000005" && e["star"] != "0"), 10f, "stage_end recorded");
             Assert.Contains(Play.ServerLog, l => l.Contains("stage_end") && l.Contains("\"flag\":\"1\"") && l.Contains("RET_OK"));
-            Play.Tap("resultMainMoveButton");
-            Play.ToLobby(30f);
-            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+            Play.MainToLobby();
         }
         finally
         {
@@ -112,9 +110,7 @@ public class BossTests
             Assert.False(Play.Shows(panel));
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 20f, "result");
             Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == stage && e["star"] != "0"), 10f, "stage_end recorded");
-            Play.Tap("resultMainMoveButton");
-            Play.ToLobby(30f);
-            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+            Play.MainToLobby();
         }
         finally
         {

@@ -112,9 +112,7 @@ public class EventDungeonTests
             Play.Until(() => Logged("stage_boss_end", "\"flag\":\"1\"", "RET_OK"), 60f, "stage_boss_end");
             Assert.Equal(1, player.events.counts["boss/1"]);
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT && Play.Shows("UIGameResultPanel"), 10f, "result panel");
-            Play.Tap("resultMainMoveButton");
-            Play.ToLobby(30f);
-            Assert.Empty(EngineHost.Errors);
+            Play.MainToLobby();
         }
         finally
         {
@@ -151,9 +149,7 @@ public class EventDungeonTests
             Assert.Equal(5, player.events.counts["day/1"]);
             Assert.Equal(money + 1000, player.money);
             Play.Until(() => Text("eventDungeonResultEventPanel/itemCountLabel") == "1000", 20f, "the box");
-            Play.Tap("resultMainMoveButton");
-            Play.ToLobby(30f);
-            Assert.Empty(EngineHost.Errors);
+            Play.MainToLobby();
         }
         finally
         {

@@ -74,9 +74,7 @@ public class InfinityTests
             Play.Until(() => Label("UIPopUpPanel/ExplanationLabel") == "Your score is posted.", 5f, "posted");
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Tap("infinityWarSnsPanel/closeButton");
-            Play.Tap("resultMainMoveButton");
-            Play.ToLobby(30f);
-            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+            Play.MainToLobby();
         }
         finally
         {

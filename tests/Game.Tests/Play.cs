@@ -130,6 +130,14 @@ static class Play
         }, maxSeconds, "lobby");
     }
 
+    // On the result: Main, back to the lobby, and no game error on the way.
+    public static void MainToLobby()
+    {
+        Tap("resultMainMoveButton");
+        ToLobby(30f);
+        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+    }
+
     // From a fresh Start: the account, put in the record with its transfer code (tb_otp), moves to this device by that
     // code (title, terms, guest, "from another device") and on to the lobby, its tutorials passed as the transfer does.
     public static void TransferToLobby(GameServer.Player account)

@@ -124,9 +124,7 @@ public class RunTests
             Play.Until(() => Play.ServerLog.Exists(l => l.Contains("stage_end") && l.Contains("RET_OK")), 10f, "stage_end");
             Assert.Contains(Play.ServerLog, l => l.Contains("stage_end") && l.Contains("\"flag\":\"2\""));
             Assert.DoesNotContain(player.stage_list, e => e["stage_idx"] == "18000001");
-            Play.Tap("resultMainMoveButton");
-            Play.ToLobby(30f);
-            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+            Play.MainToLobby();
         }
         finally
         {
