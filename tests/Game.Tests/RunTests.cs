@@ -76,9 +76,9 @@ public class RunTests
         }
     }
 
-    // Replay opens the stage select on the same stage with its boosters, and Start plays it again; Next opens it on the next stage.
+    // Replay opens the stage select on the same stage with its boosters, and Start plays it again; Next opens it on the next stage, and Start plays that.
     [Fact]
-    public void ReplayPlaysTheStageAgainAndNextSelectsTheNextStage()
+    public void ReplayPlaysTheStageAgainAndNextPlaysTheNextStage()
     {
         string prefs = Play.Start();
         try
@@ -97,6 +97,9 @@ public class RunTests
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_STAGESELECT && Play.Shows("UIStageSelectBoosterPanel"), 20f, "boosters");
             Assert.Contains("toggle on", Line("1 - 2"));
             Assert.DoesNotContain("toggle on", Line("1 - 1"));
+            Play.Tap("stageSelectStartButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME && Play.Takes("attackButton"), 20f, "the next stage's run");
+            Assert.Contains(Play.ServerLog, l => l.Contains("stage_start") && l.Contains("18000002") && l.Contains("RET_OK"));
             Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
         }
         finally
