@@ -30,7 +30,7 @@ namespace GameServer
         static readonly int[] InfinityMandu = { 2, 3 };
 
         /// The server's clock as the game reads db_time (UtilManager.ConvertFromUnixTimestamp: Unix seconds from 09:00).
-        static DateTime ServerTime()
+        public static DateTime ServerTime()
         {
             return new DateTime(1970, 1, 1, 9, 0, 0).AddSeconds(Now());
         }

@@ -41,9 +41,7 @@ public class BossTests
             BossBehavior boss = UnitySingleton<InGamePlayManager>.instance.GETBossBehavior;
             Assert.Equal("DTank", boss.name);
             Play.Until(() => boss.GETCurrentState == LANVAREX.CharacterState.STATE_DTANK_ATTACKREADY, 20f, "the boss comes near");
-            Assert.True(EngineHost.Press("attackButton"));
-            EngineHost.Run(0.05f);
-            Assert.True(EngineHost.Release("attackButton"));
+            Play.Hold("attackButton");
             Play.Until(() => boss.DieConfirm(), 1f, "the boss dead");
             TalkThrough();
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 20f, "result");
@@ -100,9 +98,7 @@ public class BossTests
             TalkThrough();
             BossBehavior boss = UnitySingleton<InGamePlayManager>.instance.GETBossBehavior;
             Play.Until(() => boss.transform.position.x < 2f, 20f, "the boss comes near");
-            Assert.True(EngineHost.Press("attackButton"));
-            EngineHost.Run(0.05f);
-            Assert.True(EngineHost.Release("attackButton"));
+            Play.Hold("attackButton");
             Play.Until(() => boss.DieConfirm(), 1f, "the boss dead");
             Play.Until(() => Play.Shows(ending), 20f, "the ending");
             string panel = ending.Split('/')[0];

@@ -70,7 +70,7 @@ public class EventDungeonTests
         try
         {
             // Five boss clears of stage 1 today: its first milestone box is open.
-            string today = new DateTime(1970, 1, 1, 9, 0, 0).AddSeconds(now).ToString("yyyy-MM-dd");
+            string today = GameServer.Server.ServerTime().ToString("yyyy-MM-dd");
             GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => { p.events.count_day = today; p.events.counts["boss/1"] = 5; });
 
             // The window is open: the boss icon takes taps, and its panel lists the chapter's stages with today's clears.
@@ -127,15 +127,14 @@ public class EventDungeonTests
     {
         string prefs = Play.Start();
         // The game reads midnight as hour 24 and no window may end past 24, so the clock leaves that hour.
-        DateTime day = new DateTime(1970, 1, 1, 9, 0, 0).AddSeconds(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
-        if (day.Hour == 0)
+        if (GameServer.Server.ServerTime().Hour == 0)
             GameServer.Server.ClockShift = 3600;
         Play.Server.Record.dungeons.day.Add(GameServer.Server.Strings("dungeon_chapter", "1000", "start_time", 1, "end_time", 24));
         try
         {
             GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p =>
             {
-                p.events.count_day = day.AddSeconds(GameServer.Server.ClockShift).ToString("yyyy-MM-dd");
+                p.events.count_day = GameServer.Server.ServerTime().ToString("yyyy-MM-dd");
                 p.events.counts["day/1"] = 4;
             });
             int money = player.money;

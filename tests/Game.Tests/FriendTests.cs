@@ -111,7 +111,7 @@ public class FriendTests
             ben = SecondUser("Ben");
             Befriend(Player("Ann"), Player("Ben"));
             Player("Ben").social.gifted.Add(Player("Ann").user_idx);
-            Player("Ben").social.day = System.DateTime.UtcNow.AddHours(9).ToString("yyyy-MM-dd");
+            Player("Ben").social.day = GameServer.Server.ServerTime().ToString("yyyy-MM-dd");
 
             Play.Tap("friendButton");
             Play.Tap("LobbyFriend_Item/leftFriendButton");

@@ -130,6 +130,14 @@ static class Play
         }, maxSeconds, "lobby");
     }
 
+    // A game button held down for that long, then let go (the press and release halves of a tap).
+    public static void Hold(string button, float held = 0.05f)
+    {
+        Assert.True(EngineHost.Press(button));
+        EngineHost.Run(held);
+        Assert.True(EngineHost.Release(button));
+    }
+
     // On the result: Main, back to the lobby, and no game error on the way.
     public static void MainToLobby()
     {

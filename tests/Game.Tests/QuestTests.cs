@@ -92,16 +92,10 @@ public class QuestTests
             Play.Tap("stageSelectStartButton");
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game");
+            RunTests.JumpThePit();
             Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
-            Transform far = EngineHost.FindActive("Stage1_1_FieldInfo/Ground").transform;
-            Play.Until(() => far.position.x + 9.5f - player.position.x < 0.6f, 20f, "the pit ahead");
-            EngineHost.Press("jumpButton");
-            EngineHost.Run(0.1f);
-            EngineHost.Release("jumpButton");
             Play.Until(() => Play.Shows("Bandit") && EngineHost.FindActive("Bandit").transform.position.x - player.position.x < 2.5f, 20f, "the bandit near");
-            EngineHost.Press("attackButton");
-            EngineHost.Run(0.05f);
-            EngineHost.Release("attackButton");
+            Play.Hold("attackButton");
             Play.Until(() => Play.Takes("resultMainMoveButton"), 60f, "result");
             Play.Tap("resultMainMoveButton");
             Play.ToLobby(30f);
@@ -146,7 +140,7 @@ public class QuestTests
         string prefs = ToLobby("Ada");
         try
         {
-            DateTime today = DateTime.UtcNow.AddHours(9).Date, yesterday = today.AddDays(-1);
+            DateTime today = GameServer.Server.ServerTime().Date, yesterday = today.AddDays(-1);
             int day = yesterday.Month == today.Month && (yesterday.Day > 15) == (today.Day > 15) ? 5 : 1;
             GameServer.Player p = Player("Ada");
             p.quests.day_count = 4;

@@ -30,14 +30,12 @@ public class RunTests
     }
 
     // The ground of 1-1 has a pit from 14 to 15.5 in the field: jumps (press and release of the jump button) when its edge is just ahead.
-    static void JumpThePit()
+    internal static void JumpThePit()
     {
         Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
         Transform far = EngineHost.FindActive("Stage1_1_FieldInfo/Ground").transform;
         Play.Until(() => far.position.x + 9.5f - player.position.x < 0.6f, 20f, "the pit ahead");
-        Assert.True(EngineHost.Press("jumpButton"));
-        EngineHost.Run(0.1f);
-        Assert.True(EngineHost.Release("jumpButton"));
+        Play.Hold("jumpButton", 0.1f);
     }
 
     // Running to the field's end, the player cuts the enemy flag, the result is sent (stage_end) and recorded; the result shows the
@@ -196,9 +194,7 @@ public class RunTests
             Play.Until(() => bandit.transform.position.x - player.position.x < 2.5f, 20f, "the bandit near");
             int score = UnitySingleton<InGamePlayManager>.instance.Score;
             int health = UnitySingleton<InGamePlayManager>.instance.GetPlayer.GETStatInfo.GetHealth;
-            Assert.True(EngineHost.Press("attackButton"));
-            EngineHost.Run(0.05f);
-            Assert.True(EngineHost.Release("attackButton"));
+            Play.Hold("attackButton");
             Play.Until(() => bandit.DieConfirm(), 1f, "the bandit dead");
             Assert.Equal(score + 100, UnitySingleton<InGamePlayManager>.instance.Score);
             Assert.Equal(health, UnitySingleton<InGamePlayManager>.instance.GetPlayer.GETStatInfo.GetHealth); // killed before it touched him

@@ -29,9 +29,7 @@ public class TrialTests
             Play.Until(() => UnitySingleton<InGamePlayManager>.instance.GETIsBossGameStart, 30f, "the boss");
             BossBehavior boss = UnitySingleton<InGamePlayManager>.instance.GETBossBehavior;
             Play.Until(() => boss.GETCurrentState == LANVAREX.CharacterState.STATE_DTANK_ATTACKREADY, 20f, "the boss comes near");
-            Assert.True(EngineHost.Press("attackButton"));
-            EngineHost.Run(0.05f);
-            Assert.True(EngineHost.Release("attackButton"));
+            Play.Hold("attackButton");
             Play.Until(() => boss.DieConfirm(), 1f, "the boss dead");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT && Play.Takes("UIPopUpPanel/OKButton"), 20f, "the buy offer");
             Assert.Equal("30", EngineHost.FindActive("UIPopUpPanel/goodsValue").GetComponent<UILabel>().text);

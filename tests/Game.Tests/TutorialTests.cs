@@ -96,7 +96,7 @@ public class TutorialTests
     {
         Transform player = JumpThePit();
         Play.Until(() => EngineHost.FindActive("Bandit") != null && EngineHost.FindActive("Bandit").transform.position.x - player.position.x < 2.5f, 20f, "the bandit near");
-        Hold("attackButton");
+        Play.Hold("attackButton");
     }
 
     static Transform JumpThePit()
@@ -104,7 +104,7 @@ public class TutorialTests
         Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
         Transform ground = EngineHost.FindActive("Stage0_1_FieldInfo/Ground").transform;
         Play.Until(() => ground.position.x + 9.5f - player.position.x < 0.6f, 20f, "the pit ahead");
-        Hold("jumpButton");
+        Play.Hold("jumpButton");
         return player;
     }
 
@@ -116,13 +116,6 @@ public class TutorialTests
         Assert.False(Play.Shows("UIPopUpPanel"));
         Play.Tap("UITutorialInGamePanel/tutorial1_1/CloseButton", 10f);
         Assert.True(EngineHost.FindActive("PCGroup/Joun").transform.position.x < 1f);
-    }
-
-    static void Hold(string button)
-    {
-        Assert.True(EngineHost.Press(button));
-        EngineHost.Run(0.05f);
-        Assert.True(EngineHost.Release(button));
     }
 
     [Fact]
