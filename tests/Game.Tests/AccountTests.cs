@@ -6,11 +6,6 @@ using Xunit;
 // the game's own nickname check and the server's E_PLAY_USER keep the nickname panel up.
 public class AccountTests
 {
-    static string Text(string path)
-    {
-        return EngineHost.FindActive(path).GetComponent<UILabel>().text;
-    }
-
     [Fact]
     public void NewUserReachesTheLobbyAndLogsInAgain()
     {
@@ -20,16 +15,16 @@ public class AccountTests
             Play.NewUserToLobby("Hero");
             Assert.Contains("UICartoonPanel/touchSkip", Play.Tapped);
             Player player = Assert.Single(Play.Server.Record.players);
-            Assert.Equal("Hero", Text("UINickNamePanel/nickNameName"));
-            Assert.Equal(player.coin.ToString(), Text("UIGoodsPanel/mandoo"));
-            Assert.Equal(player.money.ToString(), Text("UIGoodsPanel/money"));
-            Assert.Equal(player.cash.ToString(), Text("UIGoodsPanel/cash"));
+            Assert.Equal("Hero", Play.Label("UINickNamePanel/nickNameName"));
+            Assert.Equal(player.coin.ToString(), Play.Label("UIGoodsPanel/mandoo"));
+            Assert.Equal(player.money.ToString(), Play.Label("UIGoodsPanel/money"));
+            Assert.Equal(player.cash.ToString(), Play.Label("UIGoodsPanel/cash"));
 
             Play.Restart(prefs);
             Play.LoginToLobby();
             Assert.DoesNotContain("UICartoonPanel/touchSkip", Play.Tapped);
             Assert.Single(Play.Server.Record.players);
-            Assert.Equal("Hero", Text("UINickNamePanel/nickNameName"));
+            Assert.Equal("Hero", Play.Label("UINickNamePanel/nickNameName"));
 
             // While the tutorial runs the goods panel shows the tutorial's goods (the same as a new account's); once its last
             // step has set TutorialAllClear, a start shows the record's, fetched by user_charge_coin.
@@ -38,7 +33,7 @@ public class AccountTests
             CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
             Play.Restart(prefs);
             Play.LoginToLobby();
-            Play.Until(() => Text("UIGoodsPanel/money") == "1,234" && Text("UIGoodsPanel/cash") == "12", 5f, "the record's goods");
+            Play.Until(() => Play.Label("UIGoodsPanel/money") == "1,234" && Play.Label("UIGoodsPanel/cash") == "12", 5f, "the record's goods");
             Assert.Empty(EngineHost.Errors);
         }
         finally
@@ -81,10 +76,10 @@ public class AccountTests
             Play.Tap("nickNameOkButton");
             Play.Until(() => Play.Takes("UIPopUpPanel/OKButton"), 10f, "popup");
             Assert.Contains(Play.ServerLog, line => line.Contains("user_join") && line.Contains("E_PLAY_USER"));
-            Assert.Equal("That nickname cannot be used. Please choose another.", Text("UIPopUpPanel/ExplanationLabel"));
+            Assert.Equal("That nickname cannot be used. Please choose another.", Play.Label("UIPopUpPanel/ExplanationLabel"));
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Until(() => Play.Takes("nickNameOkButton") && !Play.Shows("UIPopUpPanel"), 5f, "nickname panel back");
-            Assert.Equal("", Text("nickNameLabel"));
+            Assert.Equal("", Play.Label("nickNameLabel"));
             Assert.Single(Play.Server.Record.players);
             Assert.Empty(EngineHost.Errors);
         }

@@ -21,7 +21,7 @@ public class AccountTransferTests
             Play.Tap("phoneChangeButton");
             Play.Tap("promiseButton");
             Play.Until(() => Play.Shows("codeLabel"), 5f, "the transfer code");
-            string code = EngineHost.FindActive("codeLabel").GetComponent<UILabel>().text;
+            string code = Play.Label("codeLabel");
             Assert.Equal(8, code.Length);
             Play.Tap("copyButton");
             Assert.Equal(code, SangokushirushAndroid.instance.ClipboardText);

@@ -13,12 +13,6 @@ public class EventDungeonTests
             return Play.ServerLog.Exists(l => l.StartsWith("GameServer " + key + " ") && parts.All(l.Contains));
     }
 
-    static string Text(string path)
-    {
-        GameObject go = EngineHost.FindActive(path);
-        return go == null ? null : go.GetComponent<UILabel>().text;
-    }
-
     static string Line(string name)
     {
         return EngineHost.Screen().Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + " [") || l == name);
@@ -39,17 +33,17 @@ public class EventDungeonTests
             Play.Tap("stageSelectInfinityButton");
             Play.Until(() => Logged("infinity_stage_ranking", "\"flag\":\"0\"", "RET_OK"), 5f, "infinity ranking");
             Play.Until(() => Play.Shows("rankPanelGrid/1"), 3f, "ranking rows");
-            Assert.Equal(new[] { "Hero", "1200", "Rival", "3400" }, new[] { Text("rankPanelGrid/0/nickNameLabel"), Text("rankPanelGrid/0/scoreLabel"),
-                Text("rankPanelGrid/1/nickNameLabel"), Text("rankPanelGrid/1/scoreLabel") });
+            Assert.Equal(new[] { "Hero", "1200", "Rival", "3400" }, new[] { Play.Label("rankPanelGrid/0/nickNameLabel"), Play.Label("rankPanelGrid/0/scoreLabel"),
+                Play.Label("rankPanelGrid/1/nickNameLabel"), Play.Label("rankPanelGrid/1/scoreLabel") });
 
             // The friends tab asks again and shows only the player (the rival is no friend).
             Play.Tap("FriendRankButton/Gray");
             Play.Until(() => !Play.Shows("rankPanelGrid/1"), 3f, "friend ranking");
-            Assert.Equal("Hero", Text("rankPanelGrid/0/nickNameLabel"));
+            Assert.Equal("Hero", Play.Label("rankPanelGrid/0/nickNameLabel"));
 
             // Hard, then Start: infinity_stage_start carries the difficulty, three mandu are paid and the infinity state begins.
             Play.Tap("rankingDifficultyRight");
-            Assert.Equal("Hard", Text("rankingDifficultyState"));
+            Assert.Equal("Hard", Play.Label("rankingDifficultyState"));
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_INFINITY, 5f, "infinity state");
             Assert.True(Logged("infinity_stage_start", "\"flag\":\"1\"", "RET_OK"));
@@ -76,7 +70,7 @@ public class EventDungeonTests
             // The window is open: the boss icon takes taps, and its panel lists the chapter's stages with today's clears.
             Play.Tap("stageSelectBossButton", 5f);
             Play.Until(() => Logged("stage_boss_count", "RET_OK"), 5f, "boss count");
-            Play.Until(() => Text("Stage2/StageText") == "Boss 2", 5f, "event panel");
+            Play.Until(() => Play.Label("Stage2/StageText") == "Boss 2", 5f, "event panel");
             Assert.Equal("result_nomalbox_open", EngineHost.FindActive("Stage1/RewardBoxes/RewardBox1").GetComponent<UISprite>().spriteName);
             Assert.Equal("result_nomalbox_close", EngineHost.FindActive("Stage2/RewardBoxes/RewardBox1").GetComponent<UISprite>().spriteName);
 
@@ -105,7 +99,7 @@ public class EventDungeonTests
         {
             GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => { });
             Play.Tap("stageSelectBossButton", 5f);
-            Play.Until(() => Text("Stage1/StageText") == "Boss 1", 5f, "event panel");
+            Play.Until(() => Play.Label("Stage1/StageText") == "Boss 1", 5f, "event panel");
             Play.Tap("Stage1");
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_BOSS, 5f, "boss state");
@@ -139,7 +133,7 @@ public class EventDungeonTests
             });
             int money = player.money;
             Play.Tap("stageSelectGuerrillaButton", 5f);
-            Play.Until(() => Logged("stage_day_count", "RET_OK") && Text("Stage1/StageText") == "Guerrilla 1", 5f, "event panel");
+            Play.Until(() => Logged("stage_day_count", "RET_OK") && Play.Label("Stage1/StageText") == "Guerrilla 1", 5f, "event panel");
             Play.Tap("Stage1");
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_GUERRILLA, 5f, "guerrilla state");
@@ -147,7 +141,7 @@ public class EventDungeonTests
             Play.Until(() => Logged("stage_day_end", "\"flag\":\"1\"", "RET_OK"), 60f, "stage_day_end");
             Assert.Equal(5, player.events.counts["day/1"]);
             Assert.Equal(money + 1000, player.money);
-            Play.Until(() => Text("eventDungeonResultEventPanel/itemCountLabel") == "1000", 20f, "the box");
+            Play.Until(() => Play.Label("eventDungeonResultEventPanel/itemCountLabel") == "1000", 20f, "the box");
             Play.MainToLobby();
         }
         finally

@@ -18,12 +18,6 @@ public class InfinityTests
         return go == null ? null : go.GetComponent<UISprite>().spriteName;
     }
 
-    static string Label(string path)
-    {
-        GameObject go = EngineHost.FindActive(path);
-        return go == null ? null : go.GetComponent<UILabel>().text;
-    }
-
     static GameServer.Player ToInfinityRun(ref string prefs, int jewels)
     {
         GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => { p.coin = 5; p.cash = jewels; });
@@ -71,7 +65,7 @@ public class InfinityTests
             Assert.Equal(run.GETInfinityScore, player.events.infinity_best["0"]);
             Play.Tap("resultNextStageButton", 20f);
             Play.Tap("infinityWarSnsPanel/snsTwitterButton");
-            Play.Until(() => Label("UIPopUpPanel/ExplanationLabel") == "Your score is posted.", 5f, "posted");
+            Play.Until(() => Play.Label("UIPopUpPanel/ExplanationLabel") == "Your score is posted.", 5f, "posted");
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Tap("infinityWarSnsPanel/closeButton");
             Play.MainToLobby();
@@ -97,7 +91,7 @@ public class InfinityTests
                 Play.Until(() => player.cash == left && !Play.Shows("UIPopUpPanel"), 5f, "continue");
             }
             Assert.Equal(2, Play.ServerLog.Count(l => l.StartsWith("GameServer infinity_stage_restart ") && l.Contains("RET_OK")));
-            Play.Until(() => Label("UIPopUpPanel/TitleLabel") == "Not enough jewels", 30f, "the shop offer");
+            Play.Until(() => Play.Label("UIPopUpPanel/TitleLabel") == "Not enough jewels", 30f, "the shop offer");
             Play.Tap("UIPopUpPanel/CancelButton");
             Play.Until(() => Logged("infinity_stage_end", "RET_OK"), 20f, "infinity_stage_end");
             Assert.Equal(1, CustomPlayerPrefs.GetIntData(LANVAREX.DataKey.InfinityContinueNeedJewel));

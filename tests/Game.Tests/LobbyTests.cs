@@ -159,9 +159,9 @@ public class LobbyTests
             EngineHost.Pause(true);
             EngineHost.Pause(false);
             Play.Until(() => EngineHost.Screen().Contains("mandooTimer [label \"4:"), 3f, "the mandu timer");
-            string before = EngineHost.FindActive("mandooTimer").GetComponent<UILabel>().text;
+            string before = Play.Label("mandooTimer");
             EngineHost.Run(2f);
-            Assert.NotEqual(before, EngineHost.FindActive("mandooTimer").GetComponent<UILabel>().text);
+            Assert.NotEqual(before, Play.Label("mandooTimer"));
         }
         finally
         {

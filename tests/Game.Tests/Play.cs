@@ -130,6 +130,13 @@ static class Play
         }, maxSeconds, "lobby");
     }
 
+    // The text of the active NGUI label of that name or path; null when none is active.
+    public static string Label(string path)
+    {
+        GameObject go = EngineHost.FindActive(path);
+        return go == null ? null : go.GetComponent<UILabel>().text;
+    }
+
     // A game button held down for that long, then let go (the press and release halves of a tap).
     public static void Hold(string button, float held = 0.05f)
     {

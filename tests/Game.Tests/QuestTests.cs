@@ -151,7 +151,7 @@ public class QuestTests
             Play.Until(() => Play.Shows("UIAttendancePanel/days/day15/Amount"), 10f, "the calendar");
             Assert.Contains(string.Format("Attendance {0}/{1} - {0}/", today.Month, today.Day > 15 ? 16 : 1), EngineHost.Screen());
             Assert.Equal("Jewel", EngineHost.FindActive("UIAttendancePanel/days/day15").GetComponent<UISprite>().spriteName);
-            Assert.Equal("30", EngineHost.FindActive("UIAttendancePanel/days/day15/Amount").GetComponent<UILabel>().text);
+            Assert.Equal("30", Play.Label("UIAttendancePanel/days/day15/Amount"));
             for (int i = 1; i < day; i++)
                 Assert.True(Play.Shows("UIAttendancePanel/days/day" + i + "/attendanceRewardCheck"));
             Assert.False(Play.Shows("UIAttendancePanel/days/day" + day + "/attendanceRewardCheck"));

@@ -16,11 +16,6 @@ public class RunTests
         return player;
     }
 
-    static string Text(string path)
-    {
-        return EngineHost.FindActive(path).GetComponent<UILabel>().text;
-    }
-
     // From the main game of 1-1: over the pit to the flag, the result's chain (score, money, exp bar, stars, rewards) up to its buttons.
     static void ClearToButtons()
     {
@@ -53,18 +48,18 @@ public class RunTests
             Assert.Contains(Play.ServerLog, l => l.Contains("stage_end") && l.Contains("\"flag\":\"1\"") && l.Contains("RET_OK"));
             Assert.Equal(60, player.money); // the gold on the way (Table_Item Gold)
             Assert.Equal("103", player.user_char_list[0]["exp"]); // the bandit's exp (Table_NPCStat)
-            Assert.Equal("100", Text("data/keyScore/value"));
-            Assert.Equal("10", Text("data/keyMoney/value"));
-            Assert.Equal("Lv. 2", Text("data/exp/expLevel")); // Table_PCStat: level 2 from 100 exp
+            Assert.Equal("100", Play.Label("data/keyScore/value"));
+            Assert.Equal("10", Play.Label("data/keyMoney/value"));
+            Assert.Equal("Lv. 2", Play.Label("data/exp/expLevel")); // Table_PCStat: level 2 from 100 exp
             Assert.True(Play.Shows("data/star3/Star"));
             // The clear reward (ClearReward: 10 stones) and the won Reward1 (gold ore, 30%), as many shown as put in the bag.
             Assert.Contains(player.user_inven_list, i => i["item_id"] == "5000001" && i["amount"] == "10");
             Assert.Equal(player.user_inven_list.Count(i => i["inven_type"] == "13"), EngineHost.FindActive("rewards/itemGrid").transform.childCount);
-            Assert.Equal("Stone", Text("itemGrid/Result_RewardItem/name"));
+            Assert.Equal("Stone", Play.Label("itemGrid/Result_RewardItem/name"));
             Play.Tap("resultMainMoveButton");
             Play.ToLobby(30f);
-            Play.Until(() => Text("UIGoodsPanel/money") == "60", 5f, "lobby money");
-            Assert.Equal("Lv. 2", Text("nickNameLevel"));
+            Play.Until(() => Play.Label("UIGoodsPanel/money") == "60", 5f, "lobby money");
+            Assert.Equal("Lv. 2", Play.Label("nickNameLevel"));
             Assert.Equal(3f / 200f, EngineHost.FindActive("nickNameExpBar").GetComponent<UISlider>().value, 3);
             Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
         }

@@ -21,11 +21,6 @@ public class ShopTests
         return p;
     }
 
-    static string Label(string path)
-    {
-        return EngineHost.FindActive(path).GetComponent<UILabel>().text;
-    }
-
     [Fact]
     public void CardDrawLandsInTheBag()
     {
@@ -46,7 +41,7 @@ public class ShopTests
             Assert.Equal(items + 1, p.user_inven_list.Count);
             Assert.Equal("12", card["inven_type"]);
             Assert.Equal(UnitySingleton<DataManager>.instance.GetSkillCardTxtInfo(UnitySingleton<DataManager>.instance.GetSkillCardInfo(card["item_id"], "0").text1).nameText,
-                Label("UIEquipItemPickInfoPanel/resultItemName"));
+                Play.Label("UIEquipItemPickInfoPanel/resultItemName"));
             Play.Tap("UIEquipItemPickInfoPanel/closeButton");
             Play.Tap("UIEquipItemPickPanel/buttonClose");
             Play.Until(() => !Play.Shows("UIEquipItemPickPanel"), 10f, "gacha closed");
@@ -90,8 +85,8 @@ public class ShopTests
             Play.Tap("UICashShopPanel/MoneyTap");
             Play.Tap("LobbyShop_Item/buyButton");
             Play.Tap("UIPopUpPanel/OKButton");
-            Play.Until(() => Label("UIGoodsPanel/money") == "1,000", 10f, "the gold bought");
-            Assert.Equal("0", Label("UIGoodsPanel/cash"));
+            Play.Until(() => Play.Label("UIGoodsPanel/money") == "1,000", 10f, "the gold bought");
+            Assert.Equal("0", Play.Label("UIGoodsPanel/cash"));
             Assert.Equal(0, p.cash);
             Assert.Equal(1000, p.money);
         }
@@ -112,7 +107,7 @@ public class ShopTests
             Play.Server.Record.event_switch["LorrovioPackage"] = "On";
             GameServer.Player p = ToLobby(0, 0);
             Play.Tap("lorrovioPackageButton");
-            Assert.Equal("Lorrovio package", Label("Package1/packageNameLabel"));
+            Assert.Equal("Lorrovio package", Play.Label("Package1/packageNameLabel"));
             Play.Tap("Package1");
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Until(() => EngineHost.Screen().Contains("Go to the shop for jewels?"), 10f, "the refusal");
@@ -120,7 +115,7 @@ public class ShopTests
             p.cash = 30;
             Play.Tap("Package1");
             Play.Tap("UIPopUpPanel/OKButton");
-            Play.Until(() => Play.Shows("Package1/BuyCompleteRoot") && Label("UIGoodsPanel/cash") == "0", 10f, "the package bought");
+            Play.Until(() => Play.Shows("Package1/BuyCompleteRoot") && Play.Label("UIGoodsPanel/cash") == "0", 10f, "the package bought");
             Assert.Contains(p.user_char_list, c => c["char_id"] == "3040001");
             Assert.False(Play.Shows("lorrovioPackageButton"));
         }
@@ -142,8 +137,8 @@ public class ShopTests
             Play.Tap("LobbyShop_Item/buyButton");
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Until(() => p.plus_coin == 1 && Play.Shows("UIPopUpPanel"), 10f, "the ad's mandu");
-            Play.Until(() => Label("LobbyShop_Item/buyButton/adsRoot/advertisingRemainTime").StartsWith("09:"), 5f, "the cooldown");
-            Assert.Equal("7", Label("UIGoodsPanel/mandoo"));
+            Play.Until(() => Play.Label("LobbyShop_Item/buyButton/adsRoot/advertisingRemainTime").StartsWith("09:"), 5f, "the cooldown");
+            Assert.Equal("7", Play.Label("UIGoodsPanel/mandoo"));
         }
         finally
         {
@@ -173,7 +168,7 @@ public class ShopTests
             Play.Tap("LobbyShop_Item/buyButton");
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Tap("UIPopUpPanel/OKButton");
-            Play.Until(() => Label("UIGoodsPanel/cash") == "1", 15f, "the jewel bought");
+            Play.Until(() => Play.Label("UIGoodsPanel/cash") == "1", 15f, "the jewel bought");
             Assert.Equal(1, p.cash);
             Assert.Single(p.orders);
         }
@@ -198,8 +193,8 @@ public class ShopTests
             var stuff = p.user_inven_list.Last();
             Assert.Equal("13", stuff["inven_type"]);
             Assert.Equal(UnitySingleton<DataManager>.instance.GetStufftxtInfo(UnitySingleton<DataManager>.instance.GetStuffInfo(stuff["item_id"]).text1).nameText,
-                Label("UIEquipItemPickInfoPanel/resultItemName"));
-            Assert.StartsWith("09:", Label("UIEquipItemPickPanel/stuffAdvertisingLabel"));
+                Play.Label("UIEquipItemPickInfoPanel/resultItemName"));
+            Assert.StartsWith("09:", Play.Label("UIEquipItemPickPanel/stuffAdvertisingLabel"));
             Play.Tap("UIEquipItemPickInfoPanel/closeButton");
             Play.Tap("UIEquipItemPickResultPanel/Box/BG");
             Play.Until(() => !Play.Shows("UIEquipItemPickResultPanel"), 5f, "the box closed");

@@ -47,11 +47,6 @@ public class SmithyTests
         return account;
     }
 
-    static string Label(string path)
-    {
-        return EngineHost.FindActive(path).GetComponent<UILabel>().text;
-    }
-
     static bool Sent(string key)
     {
         lock (Play.ServerLog) return Play.ServerLog.Any(l => l.StartsWith("GameServer " + key + " "));
@@ -66,14 +61,14 @@ public class SmithyTests
         try
         {
             Player p = ToSmithy(Account(goldOre: 1));
-            Assert.Equal("Sword", Label("equipmentInfoPanel/itemName"));
-            Assert.Equal(new[] { "(4/3)", "(2/2)", "(1/1)" }, new[] { 1, 2, 3 }.Select(i => Label("stuffItem" + i + "/itemNumber")));
+            Assert.Equal("Sword", Play.Label("equipmentInfoPanel/itemName"));
+            Assert.Equal(new[] { "(4/3)", "(2/2)", "(1/1)" }, new[] { 1, 2, 3 }.Select(i => Play.Label("stuffItem" + i + "/itemNumber")));
             Play.Tap("createItemButton");
             Assert.Contains("[label \"100\"]", EngineHost.Screen());
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Until(() => Play.Shows("UICreateEquipmentEventPanel/moruHammer"), 15f, "the anvil");
             Play.Until(() => Play.Shows("UICreateEquipmentPopupPanel/okButton"), 15f, "the new sword");
-            Assert.Equal("Sword", Label("UICreateEquipmentPopupPanel/itemName"));
+            Assert.Equal("Sword", Play.Label("UICreateEquipmentPopupPanel/itemName"));
             Assert.True(Sent("user_inven_plus"));
             Assert.Equal(2, p.user_inven_list.Count(i => i["item_id"] == "4010001"));
             Assert.Equal(1, Held(p, "5000001"));
@@ -83,7 +78,7 @@ public class SmithyTests
             Play.Until(() => !Singleton<LobbyController>.instance.GETIsCreateEquipState, 5f, "the flash faded");
             Play.Tap("UICreateEquipmentPopupPanel/okButton");
             Play.Until(() => !Play.Shows("UICreateEquipmentEventPanel"), 5f, "the anvil closed");
-            Assert.Equal("(1/3)", Label("stuffItem1/itemNumber"));
+            Assert.Equal("(1/3)", Play.Label("stuffItem1/itemNumber"));
 
             Play.Tap("inventoryButton");
             Play.Until(() => Play.Shows("inventorySlotTable/0"), 10f, "the bag");
@@ -104,7 +99,7 @@ public class SmithyTests
         try
         {
             ToSmithy(Account(goldOre: 0));
-            Assert.Equal("(0/1)", Label("stuffItem3/itemNumber"));
+            Assert.Equal("(0/1)", Play.Label("stuffItem3/itemNumber"));
             Assert.False(Play.Shows("createItemButton"));
             Play.Tap("stuffItem3");
             Play.Tap("getItemButton");
@@ -135,8 +130,8 @@ public class SmithyTests
             Stuff(account, "7400003", 1);
             Player p = ToSmithy(account);
             Play.Tap("createEquipmentArmor");
-            Play.Until(() => Label("equipmentInfoPanel/itemName") == "Armor", 5f, "the armor recipe");
-            Assert.Equal(new[] { "(2/2)", "(2/2)", "(1/1)" }, new[] { 1, 2, 3 }.Select(i => Label("stuffItem" + i + "/itemNumber")));
+            Play.Until(() => Play.Label("equipmentInfoPanel/itemName") == "Armor", 5f, "the armor recipe");
+            Assert.Equal(new[] { "(2/2)", "(2/2)", "(1/1)" }, new[] { 1, 2, 3 }.Select(i => Play.Label("stuffItem" + i + "/itemNumber")));
             Play.Tap("createItemButton");
             Assert.Contains("[label \"150\"]", EngineHost.Screen());
             Play.Tap("UIPopUpPanel/OKButton");

@@ -32,7 +32,7 @@ public class TrialTests
             Play.Hold("attackButton");
             Play.Until(() => boss.DieConfirm(), 1f, "the boss dead");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT && Play.Takes("UIPopUpPanel/OKButton"), 20f, "the buy offer");
-            Assert.Equal("30", EngineHost.FindActive("UIPopUpPanel/goodsValue").GetComponent<UILabel>().text);
+            Assert.Equal("30", Play.Label("UIPopUpPanel/goodsValue"));
             lock (Play.ServerLog)
                 Assert.DoesNotContain(Play.ServerLog, l => l.StartsWith("GameServer stage_start ") || l.StartsWith("GameServer stage_end "));
             Play.Tap("UIPopUpPanel/OKButton");

@@ -9,8 +9,7 @@ public class TutorialTests
 {
     static string Words()
     {
-        GameObject words = EngineHost.FindActive("UITutorial/chsunTalkWords");
-        return words == null ? null : words.GetComponent<UILabel>().text;
+        return Play.Label("UITutorial/chsunTalkWords");
     }
 
     // Lorrovio's lines move on with a tap on the dim background (taps count 0.5 s after a line shows).
@@ -192,11 +191,11 @@ public class TutorialTests
             Play.Tap("UIPopUpPanel/OKButton", 15f);
             Play.Tap("UIMiniGamePanel/startButton");
             Play.Until(() => Play.Takes("UIMiniGamePanel/startButton"), 5f, "the timer running");
-            Assert.Equal("Stop", EngineHost.FindActive("UIMiniGamePanel/startButton/startButtonLabel").GetComponent<UILabel>().text);
+            Assert.Equal("Stop", Play.Label("UIMiniGamePanel/startButton/startButtonLabel"));
             EngineHost.Run(19.95f);
-            Assert.Equal("??.??", EngineHost.FindActive("UIMiniGamePanel/miniGameTime").GetComponent<UILabel>().text);
+            Assert.Equal("??.??", Play.Label("UIMiniGamePanel/miniGameTime"));
             Play.Tap("UIMiniGamePanel/startButton");
-            Assert.Equal("X 2", EngineHost.FindActive("UIMiniGamePanel/miniManduLifeLabel").GetComponent<UILabel>().text);
+            Assert.Equal("X 2", Play.Label("UIMiniGamePanel/miniManduLifeLabel"));
             Assert.True(Play.Shows("UIMiniGamePanel/manduSuccess_perfect"));
             Play.Until(() => !Play.Shows("UIMiniGamePanel"), 5f, "the panel closed after the round");
             Play.Until(() => Play.ServerLog.Any(l => l.Contains("minigame_end") && l.Contains("\"coin\":\"2\"") && l.Contains("RET_OK")), 5f, "minigame_end");
@@ -333,7 +332,7 @@ public class TutorialTests
             Play.LoginToLobby();
             Play.Until(() => Play.Shows("UIVPrecaPromotionPanel"), 30f, "the promotion");
             Assert.Contains(Play.ServerLog, l => l.Contains("user_tutorial") && l.Contains("RET_OK"));
-            Assert.Equal("VP-1234", EngineHost.FindActive("UIVPrecaPromotionPanel/vPrecaSerial").GetComponent<UILabel>().text);
+            Assert.Equal("VP-1234", Play.Label("UIVPrecaPromotionPanel/vPrecaSerial"));
             Play.Tap("UIVPrecaPromotionPanel/vPrecaCopyButton");
             Assert.Equal("VP-1234", SangokushirushAndroid.instance.ClipboardText);
             Assert.True(Play.Shows("UIVPrecaPromotionPanel/vPrecaCopyCompleteLabel"));
