@@ -7,17 +7,6 @@ using Xunit;
 // Issue 17: infinity mode and the event (guerrilla and boss) dungeons, from stage select as a post-tutorial player.
 public class EventDungeonTests
 {
-    static bool Logged(string key, params string[] parts)
-    {
-        lock (Play.ServerLog)
-            return Play.ServerLog.Exists(l => l.StartsWith("GameServer " + key + " ") && parts.All(l.Contains));
-    }
-
-    static string Line(string name)
-    {
-        return EngineHost.Screen().Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + " [") || l == name);
-    }
-
     [Fact]
     public void InfinityPanelShowsTheRankingsAndStartSendsTheDifficulty()
     {
@@ -31,7 +20,7 @@ public class EventDungeonTests
 
             // The infinity icon reads today's map from the CDN, then opens the boosters and the ranking (all players, normal).
             Play.Tap("stageSelectInfinityButton");
-            Play.Until(() => Logged("infinity_stage_ranking", "\"flag\":\"0\"", "RET_OK"), 5f, "infinity ranking");
+            Play.Until(() => Play.Logged("infinity_stage_ranking", "\"flag\":\"0\"", "RET_OK"), 5f, "infinity ranking");
             Play.Until(() => Play.Shows("rankPanelGrid/1"), 3f, "ranking rows");
             Assert.Equal(new[] { "Hero", "1200", "Rival", "3400" }, new[] { Play.Label("rankPanelGrid/0/nickNameLabel"), Play.Label("rankPanelGrid/0/scoreLabel"),
                 Play.Label("rankPanelGrid/1/nickNameLabel"), Play.Label("rankPanelGrid/1/scoreLabel") });
@@ -46,7 +35,7 @@ public class EventDungeonTests
             Assert.Equal("Hard", Play.Label("rankingDifficultyState"));
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_INFINITY, 5f, "infinity state");
-            Assert.True(Logged("infinity_stage_start", "\"flag\":\"1\"", "RET_OK"));
+            Assert.True(Play.Logged("infinity_stage_start", "\"flag\":\"1\"", "RET_OK"));
             Assert.Equal(3, player.coin);
         }
         finally
@@ -69,7 +58,7 @@ public class EventDungeonTests
 
             // The window is open: the boss icon takes taps, and its panel lists the chapter's stages with today's clears.
             Play.Tap("stageSelectBossButton", 5f);
-            Play.Until(() => Logged("stage_boss_count", "RET_OK"), 5f, "boss count");
+            Play.Until(() => Play.Logged("stage_boss_count", "RET_OK"), 5f, "boss count");
             Play.Until(() => Play.Label("Stage2/StageText") == "Boss 2", 5f, "event panel");
             Assert.Equal("result_nomalbox_open", EngineHost.FindActive("Stage1/RewardBoxes/RewardBox1").GetComponent<UISprite>().spriteName);
             Assert.Equal("result_nomalbox_close", EngineHost.FindActive("Stage2/RewardBoxes/RewardBox1").GetComponent<UISprite>().spriteName);
@@ -78,7 +67,7 @@ public class EventDungeonTests
             Play.Tap("Stage2");
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_BOSS, 5f, "boss state");
-            Assert.True(Logged("stage_boss_start", "\"stage_idx\":\"20000002\"", "RET_OK"));
+            Assert.True(Play.Logged("stage_boss_start", "\"stage_idx\":\"20000002\"", "RET_OK"));
             Assert.Equal(4, player.coin);
         }
         finally
@@ -103,7 +92,7 @@ public class EventDungeonTests
             Play.Tap("Stage1");
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_BOSS, 5f, "boss state");
-            Play.Until(() => Logged("stage_boss_end", "\"flag\":\"1\"", "RET_OK"), 60f, "stage_boss_end");
+            Play.Until(() => Play.Logged("stage_boss_end", "\"flag\":\"1\"", "RET_OK"), 60f, "stage_boss_end");
             Assert.Equal(1, player.events.counts["boss/1"]);
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT && Play.Shows("UIGameResultPanel"), 10f, "result panel");
             Play.MainToLobby();
@@ -133,12 +122,12 @@ public class EventDungeonTests
             });
             int money = player.money;
             Play.Tap("stageSelectGuerrillaButton", 5f);
-            Play.Until(() => Logged("stage_day_count", "RET_OK") && Play.Label("Stage1/StageText") == "Guerrilla 1", 5f, "event panel");
+            Play.Until(() => Play.Logged("stage_day_count", "RET_OK") && Play.Label("Stage1/StageText") == "Guerrilla 1", 5f, "event panel");
             Play.Tap("Stage1");
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_GUERRILLA, 5f, "guerrilla state");
-            Assert.True(Logged("stage_day_start", "\"stage_idx\":\"19000001\"", "RET_OK"));
-            Play.Until(() => Logged("stage_day_end", "\"flag\":\"1\"", "RET_OK"), 60f, "stage_day_end");
+            Assert.True(Play.Logged("stage_day_start", "\"stage_idx\":\"19000001\"", "RET_OK"));
+            Play.Until(() => Play.Logged("stage_day_end", "\"flag\":\"1\"", "RET_OK"), 60f, "stage_day_end");
             Assert.Equal(5, player.events.counts["day/1"]);
             Assert.Equal(money + 1000, player.money);
             Play.Until(() => Play.Label("eventDungeonResultEventPanel/itemCountLabel") == "1000", 20f, "the box");
@@ -158,7 +147,7 @@ public class EventDungeonTests
         try
         {
             StageTests.ReturningUserToStageSelect(ref prefs, p => { });
-            Play.Until(() => Logged("user_charge_coin"), 5f, "goods");
+            Play.Until(() => Play.Logged("user_charge_coin"), 5f, "goods");
             EngineHost.Run(0.5f);
             Assert.False(Play.Takes("stageSelectBossButton"));
             Assert.False(Play.Takes("stageSelectGuerrillaButton"));

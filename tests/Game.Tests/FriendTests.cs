@@ -15,16 +15,6 @@ public class FriendTests
         return prefs;
     }
 
-    static GameServer.Player Player(string nick)
-    {
-        return Play.Server.Record.players.Find(p => p.nick_name == nick);
-    }
-
-    static void Says(string text, float maxSeconds = 10f)
-    {
-        Play.Until(() => EngineHost.Screen().Contains("\"" + text + "\""), maxSeconds, text);
-    }
-
     static void Befriend(GameServer.Player a, GameServer.Player b)
     {
         a.social.friends.Add(b.user_idx);
@@ -45,26 +35,26 @@ public class FriendTests
 
             Play.Tap("friendButton");
             Play.Tap("friendAdd");
-            Play.Type("friendIDInput", Player("Ann").user_idx);
+            Play.Type("friendIDInput", Play.Player("Ann").user_idx);
             Play.Tap("friendIDSearchButton");
-            Says("Ann");
+            Play.Says("Ann");
             Play.Tap("LobbyFriend_Item/rightFriendButton");
-            Says("Friend request sent.");
-            Assert.Contains(Player("Ben").user_idx, Player("Ann").social.requests);
+            Play.Says("Friend request sent.");
+            Assert.Contains(Play.Player("Ben").user_idx, Play.Player("Ann").social.requests);
             Play.Restart(ann);
             Play.LoginToLobby();
             Play.Until(() => Play.Shows("friendButton/New"), 5f, "the new mark of the request");
             Play.Tap("friendButton");
             Assert.True(Play.Shows("friendAccept/friendPanelNewMark"));
             Play.Tap("friendAccept");
-            Says("Ben");
+            Play.Says("Ben");
             Play.Tap("LobbyFriend_Item/leftFriendButton");
-            Says("You are now friends.");
+            Play.Says("You are now friends.");
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Tap("friendList");
             Play.Until(() => Play.Takes("LobbyFriend_Item/leftFriendButton"), 5f, "Ben on the friend list");
             Assert.Contains("friendNickName [label \"Ben\"]", EngineHost.Screen());
-            Assert.Contains(Player("Ann").user_idx, Player("Ben").social.friends);
+            Assert.Contains(Play.Player("Ann").user_idx, Play.Player("Ben").social.friends);
         }
         finally
         {
@@ -84,12 +74,12 @@ public class FriendTests
             CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
             Play.NewUserToLobby("Ann");
             ben = SecondUser("Ben");
-            Befriend(Player("Ann"), Player("Ben"));
+            Befriend(Play.Player("Ann"), Play.Player("Ben"));
 
             Play.Tap("friendButton");
             Play.Tap("LobbyFriend_Item/leftFriendButton");
-            Says("You sent your friend a mandu.");
-            Assert.Contains(Player("Ann").quests.msg_list, m => m["subject"] == "A mandu from Ben" && m["inven_type"] == "3" && m["amount"] == "1");
+            Play.Says("You sent your friend a mandu.");
+            Assert.Contains(Play.Player("Ann").quests.msg_list, m => m["subject"] == "A mandu from Ben" && m["inven_type"] == "3" && m["amount"] == "1");
         }
         finally
         {
@@ -109,13 +99,13 @@ public class FriendTests
             CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
             Play.NewUserToLobby("Ann");
             ben = SecondUser("Ben");
-            Befriend(Player("Ann"), Player("Ben"));
-            Player("Ben").social.gifted.Add(Player("Ann").user_idx);
-            Player("Ben").social.day = GameServer.Server.ServerTime().ToString("yyyy-MM-dd");
+            Befriend(Play.Player("Ann"), Play.Player("Ben"));
+            Play.Player("Ben").social.gifted.Add(Play.Player("Ann").user_idx);
+            Play.Player("Ben").social.day = GameServer.Server.ServerTime().ToString("yyyy-MM-dd");
 
             Play.Tap("friendButton");
             Play.Tap("LobbyFriend_Item/leftFriendButton");
-            Says("You already sent this friend a mandu today.");
+            Play.Says("You already sent this friend a mandu today.");
             Assert.Contains(Play.ServerLog, l => l.Contains("user_friend_prize") && l.Contains("RET_FAIL E_DAY_FULL"));
         }
         finally
@@ -139,17 +129,17 @@ public class FriendTests
             Play.Tap("friendButton");
             Play.Tap("friendAdd");
             Play.Tap("friendIDSearchButton");
-            Says("Please enter a user ID.");
+            Play.Says("Please enter a user ID.");
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Type("friendIDInput", "99");
             Play.Tap("friendIDSearchButton");
-            Says("Results for ID 99");
+            Play.Says("Results for ID 99");
             Assert.False(Play.Shows("LobbyFriend_Item"));
 
-            Play.Type("friendIDInput", Player("Ann").user_idx);
+            Play.Type("friendIDInput", Play.Player("Ann").user_idx);
             Play.Tap("friendIDSearchButton");
             Play.Tap("LobbyFriend_Item/rightFriendButton");
-            Says("That is your own ID.");
+            Play.Says("That is your own ID.");
         }
         finally
         {
@@ -170,9 +160,9 @@ public class FriendTests
             Play.Tap("friendSocial");
             Play.Tap("socialTwitterButton");
             Play.Tap("socialOk");
-            Says("A mandu for your post is in your mailbox.");
+            Play.Says("A mandu for your post is in your mailbox.");
             Assert.Contains(Play.ServerLog, l => l.Contains("user_sns_reward") && l.Contains("\"flag\":\"2\"") && l.Contains("RET_OK"));
-            Assert.Contains(Player("Ann").quests.msg_list, m => m["subject"] == "Thank you for your post");
+            Assert.Contains(Play.Player("Ann").quests.msg_list, m => m["subject"] == "Thank you for your post");
         }
         finally
         {
@@ -190,16 +180,16 @@ public class FriendTests
             Play.Server.Record.event_switch["HalloweenEvent"] = "On";
             CustomPlayerPrefs.SetIntData(LANVAREX.TutorialKey.TutorialAllClear, 1);
             Play.NewUserToLobby("Ann");
-            Player("Ann").social.hallow_point = 60;
+            Play.Player("Ann").social.hallow_point = 60;
 
             Play.Tap("halloweenButton");
-            Says("60/200");
+            Play.Says("60/200");
             Play.Tap("LobbyHalloweenItem/getButton");
-            Says("You received a Halloween reward!");
+            Play.Says("You received a Halloween reward!");
             string screen = EngineHost.Screen();
             Assert.Contains("rewardAmountLabel [label \"1000\"]", screen);
             Assert.Contains("money [label \"1,000\"]", screen);
-            Assert.Equal(1000, Player("Ann").money);
+            Assert.Equal(1000, Play.Player("Ann").money);
         }
         finally
         {

@@ -6,12 +6,6 @@ using Xunit;
 // Issue 17: the infinity run (today's map 1, stage 1-1's bandit), from stage select to the result and the share panel.
 public class InfinityTests
 {
-    static bool Logged(string key, params string[] parts)
-    {
-        lock (Play.ServerLog)
-            return Play.ServerLog.Exists(l => l.StartsWith("GameServer " + key + " ") && parts.All(l.Contains));
-    }
-
     static string Sprite(string path)
     {
         GameObject go = EngineHost.FindActive(path);
@@ -60,7 +54,7 @@ public class InfinityTests
             InGamePlayManager run = UnitySingleton<InGamePlayManager>.instance;
             int waves = run.GETCurrentInfinityWaveCount;
             Assert.True(waves > 6, "waves " + waves); // past the sixth, where the map patterns come round again
-            Play.Until(() => Logged("infinity_stage_end", "\"wave_count\":\"" + waves + "\"", "RET_OK"), 20f, "infinity_stage_end");
+            Play.Until(() => Play.Logged("infinity_stage_end", "\"wave_count\":\"" + waves + "\"", "RET_OK"), 20f, "infinity_stage_end");
             Assert.True(run.GETInfinityScore > 0);
             Assert.Equal(run.GETInfinityScore, player.events.infinity_best["0"]);
             Play.Tap("resultNextStageButton", 20f);
@@ -93,7 +87,7 @@ public class InfinityTests
             Assert.Equal(2, Play.ServerLog.Count(l => l.StartsWith("GameServer infinity_stage_restart ") && l.Contains("RET_OK")));
             Play.Until(() => Play.Label("UIPopUpPanel/TitleLabel") == "Not enough jewels", 30f, "the shop offer");
             Play.Tap("UIPopUpPanel/CancelButton");
-            Play.Until(() => Logged("infinity_stage_end", "RET_OK"), 20f, "infinity_stage_end");
+            Play.Until(() => Play.Logged("infinity_stage_end", "RET_OK"), 20f, "infinity_stage_end");
             Assert.Equal(1, CustomPlayerPrefs.GetIntData(LANVAREX.DataKey.InfinityContinueNeedJewel));
             Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
         }

@@ -70,11 +70,6 @@ public class InventoryTests
         Play.Tap("equipButton");
     }
 
-    static bool Sent(string key)
-    {
-        lock (Play.ServerLog) return Play.ServerLog.Any(l => l.StartsWith("GameServer " + key + " "));
-    }
-
     // The equip mark moves to the weapon, the armor and the card put on; a card needing more SP than the hero has is refused
     // by the game before any request.
     [Fact]
@@ -96,7 +91,7 @@ public class InventoryTests
 
             Equip("5");
             Play.Until(() => EngineHost.Screen().Contains("Not enough SP for this card."), 5f, "the SP refusal");
-            Assert.False(Sent("card_equip"));
+            Assert.False(Play.Logged("card_equip"));
             Play.Tap("UIMiniPopUpPanel/BlurTexture(Clone)");
 
             Equip("4");
@@ -190,7 +185,7 @@ public class InventoryTests
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Tap("okButton");
             Play.Until(() => EngineHost.Screen().Contains("[label \"Success\"]"), 15f, "the success");
-            Assert.True(Sent("free_weapon_levelup"));
+            Assert.True(Play.Logged("free_weapon_levelup"));
             Assert.Equal("3", Item(p, "2")["level"]);
         }
         finally

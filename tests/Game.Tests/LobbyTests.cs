@@ -50,7 +50,7 @@ public class LobbyTests
             Play.Tap("3030001");
             Play.Tap("BuyButton");
             Play.Tap("UIPopUpPanel/OKButton");
-            Play.Until(() => Logged("market_buy_character", "E_CASH_LACK"), 5f, "the refusal");
+            Play.Until(() => Play.Logged("market_buy_character", "E_CASH_LACK"), 5f, "the refusal");
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Until(() => Play.Shows("UICashShopPanel"), 5f, "the jewel shop");
             Assert.Single(Player().user_char_list);
@@ -185,11 +185,6 @@ public class LobbyTests
     static GameServer.Player Player()
     {
         return Play.Server.Record.players.Single();
-    }
-
-    static bool Logged(string key, string reply)
-    {
-        lock (Play.ServerLog) return Play.ServerLog.Any(l => l.StartsWith("GameServer " + key + " ") && l.Contains(reply));
     }
 
     // The shop shows once its switch file is read (panel alpha 1) with the hero in use selected.

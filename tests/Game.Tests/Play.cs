@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -128,6 +129,31 @@ static class Play
                 }
             return false;
         }, maxSeconds, "lobby");
+    }
+
+    // Whether the server stand-in answered that key, on a log line holding all the parts.
+    public static bool Logged(string key, params string[] parts)
+    {
+        lock (ServerLog)
+            return ServerLog.Exists(l => l.StartsWith("GameServer " + key + " ") && parts.All(l.Contains));
+    }
+
+    // The screen dump's line of the object of that name (trimmed), null when it is not shown.
+    public static string Line(string name)
+    {
+        return EngineHost.Screen().Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + " [") || l == name);
+    }
+
+    // Waits until the screen shows that text (a label's or a popup's).
+    public static void Says(string text, float maxSeconds = 10f)
+    {
+        Until(() => EngineHost.Screen().Contains("\"" + text + "\""), maxSeconds, text);
+    }
+
+    // The server record's player of that nickname.
+    public static GameServer.Player Player(string nick)
+    {
+        return Server.Record.players.Find(p => p.nick_name == nick);
     }
 
     // The text of the active NGUI label of that name or path; null when none is active.

@@ -14,16 +14,6 @@ public class QuestTests
         return prefs;
     }
 
-    static GameServer.Player Player(string nick)
-    {
-        return Play.Server.Record.players.Find(p => p.nick_name == nick);
-    }
-
-    static void Says(string text, float maxSeconds = 10f)
-    {
-        Play.Until(() => EngineHost.Screen().Contains("\"" + text + "\""), maxSeconds, text);
-    }
-
     // What GlobalQuestBase.QuestClearConfirm writes when a won run completed the current quest (a run is issue 16's job): the
     // quest waits for its prize and the next waiting one becomes current.
     static void RunCompleted(int questId)
@@ -63,7 +53,7 @@ public class QuestTests
             Assert.Contains("Done|Hit monsters with jump", Bar(6));
             Assert.Contains("Received", Bar(6));
             Assert.Equal(3, UnitySingleton<NetworkTableHelper>.instance.GetInventoryItemNumber("7400001"));
-            Assert.Contains(Player("Quin").quests.user_end_quest, q => q["quest_id"] == "24000001");
+            Assert.Contains(Play.Player("Quin").quests.user_end_quest, q => q["quest_id"] == "24000001");
 
             RunCompleted(24000002);
             Play.Restart(prefs);
@@ -100,7 +90,7 @@ public class QuestTests
             Play.Tap("resultMainMoveButton");
             Play.ToLobby(30f);
 
-            Says("Defeat monsters 1/1");
+            Play.Says("Defeat monsters 1/1");
             int money = p.money;
             Play.Tap("UITodayQuestPanel/getButton");
             Play.Until(() => Play.Shows("UITodayQuestPanel/rewardBoxRoot"), 5f, "the reward box");
@@ -109,7 +99,7 @@ public class QuestTests
             Assert.Single(p.quests.day_quest);
             Play.Until(() => !Play.Shows("UITodayQuestPanel/rewardBoxRoot"), 5f, "the reward box closing");
             Assert.True(Play.Shows("UITodayQuestPanel/Star1"));
-            Says("Upgrade weapons 0/1");
+            Play.Says("Upgrade weapons 0/1");
         }
         finally
         {
@@ -142,7 +132,7 @@ public class QuestTests
         {
             DateTime today = GameServer.Server.ServerTime().Date, yesterday = today.AddDays(-1);
             int day = yesterday.Month == today.Month && (yesterday.Day > 15) == (today.Day > 15) ? 5 : 1;
-            GameServer.Player p = Player("Ada");
+            GameServer.Player p = Play.Player("Ada");
             p.quests.day_count = 4;
             p.quests.attend_day = yesterday.ToString("yyyy-MM-dd");
             Play.Restart(prefs);
@@ -184,18 +174,18 @@ public class QuestTests
         string prefs = ToLobby("Mo");
         try
         {
-            GameServer.Player p = Player("Mo");
+            GameServer.Player p = Play.Player("Mo");
             Play.Until(() => Play.Shows("UIAttendancePanel"), 10f, "the attendance popup");
             EngineHost.Run(3f);
             Play.Tap("UIAttendancePanel/BlurTexture(Clone)");
             Play.Tap("messageButton");
-            Says("Attendance day 1");
+            Play.Says("Attendance day 1");
             Assert.Equal("A_Ticket_N", EngineHost.FindActive("PostBoxItem1/itemIcon").GetComponent<UISprite>().spriteName);
 
             Play.Tap("PostBoxItem2/rewardGet");
             Play.Until(() => !Play.Shows("PostBoxItem2"), 5f, "the row taken");
             Assert.Equal(1000, p.money);
-            Says("1,000");
+            Play.Says("1,000");
 
             int bag = p.user_inven_list.Count;
             Play.Tap("PostBoxItem1/rewardGet");
@@ -210,7 +200,7 @@ public class QuestTests
             Play.Until(() => Play.Shows("UIPopUpPanel"), 5f, "the empty mailbox popup");
             Assert.Contains("There is nothing to receive", EngineHost.Screen());
             Assert.Equal(4000, p.money);
-            Says("4,000");
+            Play.Says("4,000");
             Assert.Empty(p.quests.msg_list);
             Assert.False(Play.Shows("PostBoxItem0"));
 

@@ -80,7 +80,7 @@ public class RunTests
             ClearToButtons();
             Play.Tap("resultReplayButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_STAGESELECT && Play.Shows("UIStageSelectBoosterPanel"), 20f, "boosters");
-            Assert.Contains("toggle on", Line("1 - 1"));
+            Assert.Contains("toggle on", Play.Line("1 - 1"));
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game again");
             Assert.Equal(2, Play.ServerLog.Count(l => l.Contains("stage_start") && l.Contains("18000001") && l.Contains("RET_OK")));
@@ -88,8 +88,8 @@ public class RunTests
             ClearToButtons();
             Play.Tap("resultNextStageButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_STAGESELECT && Play.Shows("UIStageSelectBoosterPanel"), 20f, "boosters");
-            Assert.Contains("toggle on", Line("1 - 2"));
-            Assert.DoesNotContain("toggle on", Line("1 - 1"));
+            Assert.Contains("toggle on", Play.Line("1 - 2"));
+            Assert.DoesNotContain("toggle on", Play.Line("1 - 1"));
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME && Play.Takes("attackButton"), 20f, "the next stage's run");
             Assert.Contains(Play.ServerLog, l => l.Contains("stage_start") && l.Contains("18000002") && l.Contains("RET_OK"));
@@ -99,11 +99,6 @@ public class RunTests
         {
             Play.End(prefs);
         }
-    }
-
-    static string Line(string name)
-    {
-        return Array.Find(EngineHost.Screen().Split('\n'), l => l.TrimStart().StartsWith(name + " ["));
     }
 
     // With no jump the player falls into the pit, dies and is offered a continue; giving it up ends the run as failed (stage_end flag 2).

@@ -47,11 +47,6 @@ public class SmithyTests
         return account;
     }
 
-    static bool Sent(string key)
-    {
-        lock (Play.ServerLog) return Play.ServerLog.Any(l => l.StartsWith("GameServer " + key + " "));
-    }
-
     // The sword's stuff against the bag (two stacks of 2 stones count as 4), Create and the gold asked: the game pours the
     // stones into one stack (user_inven_plus), sends weapon_create, the anvil plays and shows the new sword, which the bag holds.
     [Fact]
@@ -69,7 +64,7 @@ public class SmithyTests
             Play.Until(() => Play.Shows("UICreateEquipmentEventPanel/moruHammer"), 15f, "the anvil");
             Play.Until(() => Play.Shows("UICreateEquipmentPopupPanel/okButton"), 15f, "the new sword");
             Assert.Equal("Sword", Play.Label("UICreateEquipmentPopupPanel/itemName"));
-            Assert.True(Sent("user_inven_plus"));
+            Assert.True(Play.Logged("user_inven_plus"));
             Assert.Equal(2, p.user_inven_list.Count(i => i["item_id"] == "4010001"));
             Assert.Equal(1, Held(p, "5000001"));
             Assert.Equal(0, Held(p, "5000002") + Held(p, "5000003"));
@@ -107,7 +102,7 @@ public class SmithyTests
             Play.Until(() => UnitySingleton<DataManager>.instance.Chapter == 1 && UnitySingleton<DataManager>.instance.Stage == 1, 5f, "stage 1-1");
             Assert.Contains("1 - 1 [tap] [tap toggle on]", EngineHost.Screen());
             Assert.True(Play.Shows("UIStageSelectBoosterPanel"));
-            Assert.False(Sent("user_inven_plus") || Sent("weapon_create"));
+            Assert.False(Play.Logged("user_inven_plus") || Play.Logged("weapon_create"));
         }
         finally
         {
@@ -136,7 +131,7 @@ public class SmithyTests
             Assert.Contains("[label \"150\"]", EngineHost.Screen());
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Until(() => EngineHost.Screen().Contains("Not enough gold"), 10f, "the refusal");
-            Assert.True(Sent("armor_create"));
+            Assert.True(Play.Logged("armor_create"));
             Assert.Equal(100, p.money);
             Assert.Equal(5, Held(p, "7400001") + Held(p, "7400002") + Held(p, "7400003"));
             Assert.DoesNotContain(p.user_inven_list, i => i["item_id"] == "5010001");

@@ -52,17 +52,6 @@ public class StageTests
         }
     }
 
-    static bool Logged(string key, params string[] parts)
-    {
-        lock (Play.ServerLog)
-            return Play.ServerLog.Exists(l => l.StartsWith("GameServer " + key + " ") && parts.All(l.Contains));
-    }
-
-    static string Line(string name)
-    {
-        return EngineHost.Screen().Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + " [") || l == name);
-    }
-
     [Fact]
     public void StageSelectShowsChaptersAndStarsAndRefusesALockedStage()
     {
@@ -72,11 +61,11 @@ public class StageTests
             ReturningUserToStageSelect(ref prefs, p => p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", "18000001", "star", "2")));
 
             // Stage 1-1 (from the record's stage_list, star "2") is open and selected, with its star; 1-2 is locked.
-            Assert.Contains("[tap toggle on]", Line("1 - 1"));
+            Assert.Contains("[tap toggle on]", Play.Line("1 - 1"));
             Assert.NotNull(EngineHost.FindActive("StageBar1/StageButton/1 - 1/Stars/Star2"));
             Assert.Null(EngineHost.FindActive("StageBar1/StageButton/1 - 1/Lock"));
             Assert.NotNull(EngineHost.FindActive("StageBar1/StageButton/1 - 2/Lock"));
-            Assert.Contains("\"Chapter 1 1-1\"", Line("stageNameLabel"));
+            Assert.Contains("\"Chapter 1 1-1\"", Play.Line("stageNameLabel"));
 
             // A tap on a locked stage shows the locked-stage popup for a second and selects nothing.
             Play.Tap("StageBar1/StageButton/1 - 2/Lock");
@@ -87,11 +76,11 @@ public class StageTests
             // The right arrow scrolls to chapter 2, whose first stage is locked: Start is refused with the same popup.
             Play.Tap("rightButton");
             Play.Until(() => UnitySingleton<DataManager>.instance.Chapter == 2, 3f, "chapter 2");
-            Assert.Contains("\"Chapter 2 2-1\"", Line("stageNameLabel"));
+            Assert.Contains("\"Chapter 2 2-1\"", Play.Line("stageNameLabel"));
             Play.Tap("stageSelectStartButton");
             Assert.True(Play.Shows("UIMiniPopUpPanel"));
             Assert.False(Play.Shows("UIStageSelectBoosterPanel"));
-            Assert.False(Logged("stage_start"));
+            Assert.False(Play.Logged("stage_start"));
         }
         finally
         {
@@ -109,16 +98,16 @@ public class StageTests
 
             // Start on the selected stage 1-1 opens the boosters (with their Table_Market prices) and the friend ranking.
             Play.Tap("stageSelectStartButton");
-            Assert.Contains("\"Attack x2\"", Line("StageItem002/ItemName") ?? EngineHost.Screen());
-            Play.Until(() => Logged("stage_friend_ranking", "\"stage_idx\":\"18000001\""), 5f, "friend ranking");
+            Assert.Contains("\"Attack x2\"", Play.Line("StageItem002/ItemName") ?? EngineHost.Screen());
+            Play.Until(() => Play.Logged("stage_friend_ranking", "\"stage_idx\":\"18000001\""), 5f, "friend ranking");
             Play.Tap("StageItem002");
             Assert.NotNull(EngineHost.FindActive("StageItem002/Selector"));
 
             // No mandu: the server refuses and the game offers the mandu shop.
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.Shows("UIPopUpPanel"), 5f, "no-mandu popup");
-            Assert.True(Logged("stage_start", "RET_FAIL E_COIN_LACK"));
-            Assert.Contains("\"Not enough mandu\"", Line("TitleLabel"));
+            Assert.True(Play.Logged("stage_start", "RET_FAIL E_COIN_LACK"));
+            Assert.Contains("\"Not enough mandu\"", Play.Line("TitleLabel"));
             Play.Tap("UIPopUpPanel/CancelButton");
 
             // With mandu again the start goes through: one mandu and the booster's gold are spent, the state moves on.
@@ -126,7 +115,7 @@ public class StageTests
             EngineHost.Run(3.1f);
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAPNAME, 5f, "map name");
-            Assert.True(Logged("stage_start", "\"indexs\":{\"index1\":\"StageItem002\"}", "RET_OK"));
+            Assert.True(Play.Logged("stage_start", "\"indexs\":{\"index1\":\"StageItem002\"}", "RET_OK"));
             Assert.Equal(5, player.coin);
             Assert.Equal(4000, player.money);
             Assert.Contains(LANVAREX.ThumBoosterType.StageItem002, UnitySingleton<InGamePlayManager>.instance.GETThumBoosterList);
