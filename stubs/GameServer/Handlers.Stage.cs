@@ -62,11 +62,7 @@ namespace GameServer
             }
             if (p.money < price)
                 throw new Fail("E_MONEY_LACK");
-            int fromCoin = Math.Min(p.coin, mandu);
-            if (p.coin >= p.max_coin && fromCoin > 0)
-                p.coin_charge_time = Now();
-            p.coin -= fromCoin;
-            p.plus_coin -= mandu - fromCoin;
+            PayMandu(p, mandu);
             p.money -= price;
             p.stage_play = (++p.stage_plays).ToString();
             p.stage_playing = stage;
