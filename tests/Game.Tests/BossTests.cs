@@ -13,10 +13,7 @@ public class BossTests
             p.coin = 5;
             p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", "18000005", "star", "0"));
         });
-        Play.Tap("StageBar1/StageButton/1 - 5");
-        Play.Tap("stageSelectStartButton");
-        Play.Tap("stageSelectStartButton");
-        Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game");
+        StartStage(1, 5);
         return player;
     }
 
@@ -84,16 +81,7 @@ public class BossTests
                 p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", (18000000 + chapter * 10 - 9).ToString(), "star", "3"));
                 p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", stage, "star", "0"));
             });
-            for (int c = 2; c <= chapter; c++)
-            {
-                Play.Tap("rightButton");
-                Play.Until(() => UnitySingleton<DataManager>.instance.Chapter == c, 5f, "chapter " + c);
-            }
-            Play.Tap("StageBar" + chapter + "/StageButton/" + chapter + " - 10");
-            Play.Until(() => UnitySingleton<DataManager>.instance.Chapter == chapter && UnitySingleton<DataManager>.instance.Stage == 10, 10f, "stage selected");
-            Play.Tap("stageSelectStartButton");
-            Play.Tap("stageSelectStartButton");
-            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game");
+            StartStage(chapter, 10);
             Play.Until(() => Play.Shows("UIBossAppearPanel"), 40f, "appear panel");
             TalkThrough();
             BossBehavior boss = UnitySingleton<InGamePlayManager>.instance.GETBossBehavior;
@@ -112,5 +100,74 @@ public class BossTests
         {
             Play.End(prefs);
         }
+    }
+
+    // Issue 23: the bosses that no other test meets, each in its stage (chapter, stage), and how the player kills it once it fights.
+    static readonly (int chapter, int stage, string boss, Action<BossBehavior> kill)[] AddedBosses =
+    {
+    };
+
+    // Kills a boss that comes near: one attack (press and release) when it is within reach.
+    static void KillWhenNear(BossBehavior boss)
+    {
+        Play.Until(() => boss.transform.position.x - UnitySingleton<InGamePlayManager>.instance.GetPlayer.transform.position.x < 2f, 20f, "the boss comes near");
+        Play.Hold("attackButton");
+    }
+
+    // A player with every added boss's stage open meets each in turn: the boss is summoned and talks, is killed, the End dialog
+    // and the clear (stage_end) follow, and Main leads back through the lobby to stage select for the next.
+    [Fact]
+    public void EachAddedBossIsMetAndKilledInItsStage()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p =>
+            {
+                p.coin = p.max_coin = AddedBosses.Length;
+                foreach (var b in AddedBosses)
+                {
+                    p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", (18000000 + b.chapter * 10 - 9).ToString(), "star", "3"));
+                    p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", (18000000 + b.chapter * 10 - 10 + b.stage).ToString(), "star", "0"));
+                }
+            });
+            foreach (var b in AddedBosses)
+            {
+                string stage = (18000000 + b.chapter * 10 - 10 + b.stage).ToString();
+                StartStage(b.chapter, b.stage);
+                Play.Until(() => UnitySingleton<InGamePlayManager>.instance.GETBossBehavior != null, 60f, b.boss + " summoned");
+                BossBehavior boss = UnitySingleton<InGamePlayManager>.instance.GETBossBehavior;
+                Assert.Equal(b.boss, boss.name);
+                TalkThrough();
+                b.kill(boss);
+                Play.Until(() => boss.DieConfirm(), 1f, b.boss + " dead");
+                TalkThrough();
+                Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 20f, b.boss + "'s result");
+                Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == stage && e["star"] != "0"), 10f, "stage_end recorded");
+                Play.MainToLobby();
+                StageTests.LobbyToStageSelect();
+            }
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // On stage select: scrolls to the chapter, selects the stage and starts it (Start on the stage, then on its boosters).
+    internal static void StartStage(int chapter, int stage)
+    {
+        while (UnitySingleton<DataManager>.instance.Chapter != chapter)
+        {
+            int from = UnitySingleton<DataManager>.instance.Chapter;
+            Play.Tap(from < chapter ? "rightButton" : "leftButton");
+            Play.Until(() => UnitySingleton<DataManager>.instance.Chapter != from, 5f, "chapter " + chapter);
+        }
+        Play.Tap("StageBar" + chapter + "/StageButton/" + chapter + " - " + stage);
+        Play.Until(() => UnitySingleton<DataManager>.instance.Stage == stage, 10f, "stage selected");
+        if (!Play.Shows("UIStageSelectBoosterPanel"))
+            Play.Tap("stageSelectStartButton");
+        Play.Tap("stageSelectStartButton");
+        Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game");
     }
 }

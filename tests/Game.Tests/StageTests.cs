@@ -23,6 +23,13 @@ public class StageTests
         prefs = Scene0.Start();
         FacebookTitle();
         Play.ToLobby();
+        LobbyToStageSelect();
+        return player;
+    }
+
+    // In the lobby: taps Game start until stage select shows.
+    internal static void LobbyToStageSelect()
+    {
         float next = 0;
         Play.Until(() =>
         {
@@ -35,7 +42,6 @@ public class StageTests
             }
             return false;
         }, 15f, "stage select");
-        return player;
     }
 
     static void FacebookTitle()
