@@ -69,9 +69,10 @@ public class RunTests
         }
     }
 
-    // Replay opens the stage select on the same stage with its boosters, and Start plays it again; Next opens it on the next stage, and Start plays that.
+    // Replay opens the stage select on the same stage with its boosters, and Start plays it again; Next opens it on the next stage, and Start plays
+    // that; 1-2 cleared, Next goes on to 1-3 (Table_NormalStage's row and its map data) and Start plays it.
     [Fact]
-    public void ReplayPlaysTheStageAgainAndNextPlaysTheNextStage()
+    public void ReplayPlaysTheStageAgainAndNextPlaysTheNextStages()
     {
         string prefs = Play.Start();
         try
@@ -93,6 +94,36 @@ public class RunTests
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME && Play.Takes("attackButton"), 20f, "the next stage's run");
             Assert.Contains(Play.ServerLog, l => l.Contains("stage_start") && l.Contains("18000002") && l.Contains("RET_OK"));
+            ClearToButtons();
+            Play.Tap("resultNextStageButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_STAGESELECT && Play.Shows("UIStageSelectBoosterPanel"), 20f, "boosters");
+            Assert.Contains("toggle on", Play.Line("1 - 3"));
+            Play.Tap("stageSelectStartButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME && Play.Takes("attackButton"), 20f, "the run of 1-3");
+            Assert.True(Play.Logged("stage_start", "18000003", "RET_OK"));
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
+    // From stage 1-3 on a barrel stands on the way (BarricadeManager places it from the stage's BarricadeInfo2 layout); it would push the
+    // player back off the screen, and an attack as it comes near breaks it.
+    [Fact]
+    public void ABarrelOnTheWayOfStage1_3IsBrokenByAnAttack()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            StageTests.ReturningUserToStageSelect(ref prefs, p => p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", "18000002", "star", "3")));
+            BossTests.StartStage(1, 3);
+            JumpThePit();
+            Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
+            Play.Until(() => Play.Shows("BARRICADEGroup/BarricadeBarrel") && EngineHost.FindActive("BarricadeBarrel").transform.position.x - player.position.x < 1.5f, 20f, "the barrel near");
+            Play.Hold("attackButton");
+            Play.Until(() => !Play.Shows("BARRICADEGroup/BarricadeBarrel"), 1f, "the barrel broken");
             Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
         }
         finally
