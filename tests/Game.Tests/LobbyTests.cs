@@ -6,7 +6,7 @@ using Xunit;
 public class LobbyTests
 {
     // Buy: the shop's Buy, its jewel popup, market_buy_character; the bought hero shows owned; closing the shop sends
-    // user_character_change and the lobby shows the new hero, the goods bar the jewels left.
+    // user_character_change and the lobby shows the new hero (re-dressed, with its weapon), the goods bar the jewels left.
     [Fact]
     public void BuyingACharacterAndChoosingItChangesTheHero()
     {
@@ -17,6 +17,7 @@ public class LobbyTests
             // Past the tutorial the lobby logs in again for the new day; the jewels come after that, so no offer pops up.
             Play.Until(() => { lock (Play.ServerLog) return Play.ServerLog.Count(l => l.StartsWith("GameServer user_login ")) == 2; }, 10f, "the login of the day");
             Player().cash = 40;
+            Assert.Equal("characterBody [sprite JoUn_Stand]", Play.Line("characterBody"));
             OpenCharacterShop();
             Play.Tap("3020001");
             Assert.Contains("characterName [label \"Kuwanwoo\"]", EngineHost.Screen());
@@ -29,6 +30,8 @@ public class LobbyTests
             Play.Tap("UIBuyCharacterPanel/closeButton");
             Play.Until(() => !Play.Shows("UIBuyCharacterPanel") && EngineHost.Screen().Contains("cash [label \"10\"]"), 5f, "the lobby again");
             Assert.Contains("nickNameCharacterIcon [sprite icon_kuwanwoo_on]", EngineHost.Screen());
+            Assert.Equal("characterBody [sprite Kuwanwoo_Stand]", Play.Line("characterBody"));
+            Assert.Equal("characterWeapon [sprite KuwanwooSpear_Stand]", Play.Line("characterWeapon"));
             Assert.Equal("1", Player().user_char_list.Single(c => c["char_id"] == "3020001")["use_chk"]);
             Assert.Equal("0", Player().user_char_list.Single(c => c["char_id"] == "3010001")["use_chk"]);
         }
