@@ -923,7 +923,10 @@ public class UILobbyPanelNew : UIPanelBase
             questPanel.gameObject.SetActive(true);
         }
 
-        bannerPanel.ActivateState(false);
+        if (bannerPanel != null)
+        {
+            bannerPanel.ActivateState(false);
+        }
 
         currentShowPanel = questPanel;
 
@@ -989,7 +992,10 @@ public class UILobbyPanelNew : UIPanelBase
 		mapsParent.SetActive(true);
 		MenuActivate(true);
 
-        bannerPanel.ActivateState(true);
+        if (bannerPanel != null)
+        {
+            bannerPanel.ActivateState(true);
+        }
 
         if (nickNamePanel != null)
         {

@@ -68,6 +68,25 @@ public class QuestTests
         }
     }
 
+    // With no banners on the server (the record's default) the banner panel takes itself away; Quest still opens the board and
+    // the goods bar's Back closes it to the lobby.
+    [Fact]
+    public void QuestBoardClosesToTheLobbyWithNoBanners()
+    {
+        string prefs = ToLobby("Quin");
+        try
+        {
+            Play.Tap("qeustButton");
+            Play.Tap("UIGoodsPanel/revertButton");
+            Play.Until(() => Play.Takes("qeustButton") && !Play.Shows("UIQuestPanel"), 5f, "the lobby");
+            Assert.Empty(EngineHost.Errors);
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
     // The device counts today's quest itself: here a run of stage 1-1 whose attack kills the bandit (NPCBehavior's
     // QuestStateCheck). Back in the lobby the daily quest panel shows it done; Get sends user_day_quest_clear, the reward box
     // opens, the gold shows in the goods bar and, once the box closes, the next quest and the first star show.
