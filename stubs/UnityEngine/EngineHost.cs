@@ -129,7 +129,8 @@ namespace UnityEngine
         // A device key held down (true) or let go (false), seen by the game from the next frame (the Android back key is Escape).
         public static void Key(KeyCode key, bool down) { Input.SetKey(key, down); }
 
-        // The active object with that name, or at that path ("Panel/Button"; a leading '/' starts at a root object).
+        // The active object with that name, or at that path ("Panel/Button"; a leading '/' starts at a root object). A name or
+        // path segment "Row#2" is the second shown object of that name among its siblings, as the screen dump marks it ("Row" is any).
         public static GameObject FindActive(string nameOrPath)
         {
             return AllSceneObjects().FirstOrDefault(g => g.activeInHierarchy && PathMatches(g, nameOrPath));
@@ -139,14 +140,27 @@ namespace UnityEngine
         public static string Screen()
         {
             var sb = new StringBuilder();
-            foreach (GameObject r in roots.ToArray()) Dump(r, 0, sb);
+            Dump(roots, 0, sb);
             return sb.ToString();
         }
 
-        static void Dump(GameObject g, int depth, StringBuilder sb)
+        // The shown ones of these siblings, the second and later of a name marked with their place ("Row#2").
+        static void Dump(IEnumerable<GameObject> siblings, int depth, StringBuilder sb)
         {
-            if (g.destroyed || !g.activeSelf) return;
+            var places = new Dictionary<string, int>();
+            foreach (GameObject g in siblings.ToArray())
+            {
+                if (g.destroyed || !g.activeSelf) continue;
+                places.TryGetValue(g.name, out int place);
+                places[g.name] = ++place;
+                Dump(g, place, depth, sb);
+            }
+        }
+
+        static void Dump(GameObject g, int place, int depth, StringBuilder sb)
+        {
             sb.Append(' ', depth * 2).Append(g.name);
+            if (place > 1) sb.Append('#').Append(place);
             foreach (Component c in g.components)
             {
                 if (c.destroyed || !c.IsEnabled) continue;
@@ -154,7 +168,7 @@ namespace UnityEngine
                 if (text != null) sb.Append(" [").Append(text).Append(']');
             }
             sb.Append('\n');
-            foreach (Transform t in g.tf.children.ToArray()) Dump(t.gameObject, depth + 1, sb);
+            if (g.tf.children.Count > 0) Dump(g.tf.children.Select(t => t.gameObject), depth + 1, sb);
         }
 
         internal static bool PathMatches(GameObject g, string path)
@@ -165,10 +179,24 @@ namespace UnityEngine
             Transform t = g.tf;
             for (int i = parts.Length - 1; i >= 0; i--)
             {
-                if (t == null || t.gameObject.name != parts[i]) return false;
+                if (t == null || !SegmentMatches(t.gameObject, parts[i])) return false;
                 t = t.parentTf;
             }
             return !anchored || t == null;
+        }
+
+        static bool SegmentMatches(GameObject g, string segment)
+        {
+            if (g.name == segment) return true;
+            int hash = segment.LastIndexOf('#');
+            return hash > 0 && g.name == segment.Substring(0, hash) && int.TryParse(segment.Substring(hash + 1), out int n) && Place(g) == n;
+        }
+
+        // 1 for the first shown (not destroyed, active) object of its name among its siblings, 2 for the second ...
+        static int Place(GameObject g)
+        {
+            IEnumerable<GameObject> siblings = g.tf.parentTf == null ? roots : g.tf.parentTf.children.Select(t => t.gameObject);
+            return 1 + siblings.TakeWhile(s => !ReferenceEquals(s, g)).Count(s => !s.destroyed && s.activeSelf && s.name == g.name);
         }
 
         internal static IEnumerable<GameObject> AllSceneObjects()

@@ -146,6 +146,29 @@ public class ShopTests
         }
     }
 
+    // The mandu tab's rows share one name; the second (5 mandu for a jewel) is bought with jewels through market_buy_coin.
+    [Fact]
+    public void ManduBoughtWithJewels()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            GameServer.Player p = ToLobby(1, 0);
+            Play.Tap("mandooButton");
+            Play.Tap("UICashShopPanel/ManduTap");
+            Play.Tap("LobbyShop_Item#2/buyButton");
+            Assert.Equal("5 mandu", Play.Label("LobbyShop_Item#2/itemNameLabel"));
+            Play.Tap("UIPopUpPanel/OKButton");
+            Play.Until(() => Play.Label("UIGoodsPanel/mandoo") == "11", 10f, "the mandu bought");
+            Assert.Equal(0, p.cash);
+            Assert.Equal(5, p.plus_coin);
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
     [Fact]
     public void JewelPurchaseIsRefusedUnpaidAndPassesWhenApproved()
     {
