@@ -228,6 +228,17 @@ namespace GameServer
             return Fields("game_point", p.social.hallow_point, "game_prize_log", JArray.FromObject(p.social.hallow_prizes));
         }
 
+        /// A won run's pumpkins (point) added to the points (E_NULL_POST when point is not a count); the reply is the new total.
+        static object EventHallowGame(Server s, JObject req)
+        {
+            Player p = s.Session(req);
+            int point;
+            if (!int.TryParse(Str(req, "point"), out point) || point < 0)
+                throw new Fail("E_NULL_POST");
+            p.social.hallow_point += point;
+            return Fields("game_point", p.social.hallow_point);
+        }
+
         /// The prize of Table_HalloweenReward whose Archive is prize_no (E_NOT_PRIZE if none), once (E_GET_PRIZE), when the
         /// points reach it (E_GAME_POINT); AmountNoQTY of RewardType 1 money, 2 jewels, 3 mandu, 4 upgrade stones (AddGoods).
         static object EventHallowPrize(Server s, JObject req)

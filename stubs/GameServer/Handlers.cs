@@ -82,6 +82,7 @@ namespace GameServer
             { "user_friend_del", UserFriendDel },
             { "user_friend_prize", UserFriendPrize },
             { "user_sns_reward", UserSnsReward },
+            { "event_hallow_game", EventHallowGame },
             { "event_hallow_info", EventHallowInfo },
             { "event_hallow_prize", EventHallowPrize },
             { "user_devices_out", UserDevicesOut },

@@ -196,4 +196,28 @@ public class FriendTests
             Play.End(prefs);
         }
     }
+
+    // A won run during the event sends its pumpkins (event_hallow_game), and the lobby's gauge counts them. Pumpkins come from
+    // crushed boxes, which stage 1-1 has none of: the run's count is set as picking two up sets it (HPItemStatInfo).
+    [Fact]
+    public void HalloweenRunsPumpkinsRaiseTheGauge()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            Play.Server.Record.event_switch["HalloweenEvent"] = "On";
+            RunTests.ToMainGame(ref prefs);
+            UnitySingleton<InGamePlayManager>.instance.GETPumpkinCount = 2;
+            RunTests.JumpThePit();
+            Play.Until(() => Play.Label("halloweenPumpkinAmount") == "2", 60f, "the result's pumpkins");
+            Play.Until(() => Play.Logged("event_hallow_game", "RET_OK"), 10f, "event_hallow_game");
+            Play.MainToLobby();
+            Play.Tap("halloweenButton");
+            Play.Says("2/200");
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
 }

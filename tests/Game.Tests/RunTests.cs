@@ -7,7 +7,7 @@ using Xunit;
 public class RunTests
 {
     // A returning player with mandu (and setup's changes to the record) starts stage 1-1 with no booster and waits for the main game.
-    static GameServer.Player ToMainGame(ref string prefs, Action<GameServer.Player> setup = null)
+    internal static GameServer.Player ToMainGame(ref string prefs, Action<GameServer.Player> setup = null)
     {
         GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => { p.coin = 5; setup?.Invoke(p); });
         Play.Tap("stageSelectStartButton");
