@@ -21,21 +21,6 @@ public class InfinityTests
         return player;
     }
 
-    // Attacks each bandit as it comes near (as RunTests does) until cond holds.
-    static void Fight(Func<bool> cond, float maxSeconds, string what)
-    {
-        float released = 0;
-        Play.Until(() =>
-        {
-            GameObject bandit = EngineHost.FindActive("NPCGroup/Bandit");
-            if (released > 0 && Time.time > released && EngineHost.Release("attackButton"))
-                released = 0;
-            else if (released == 0 && bandit != null && !bandit.GetComponent<NPCBehavior>().DieConfirm() && bandit.transform.position.x < 2.5f && EngineHost.Press("attackButton"))
-                released = Time.time + 0.05f;
-            return cond();
-        }, maxSeconds, what);
-    }
-
     // The clock starts at 30 s; each wave brings its bonus seconds (Table_InfinityBonusTime) and a bandit, each kill a second
     // (Table_InfinityNPCStat Time). When the clock runs out the player falls; giving up the continue ends the run
     // (infinity_stage_end with the waves and kills), and Share opens the share panel.
@@ -47,9 +32,9 @@ public class InfinityTests
         {
             GameServer.Player player = ToInfinityRun(ref prefs, 0);
             Play.Until(() => Sprite("infinityTimeText_1") == "timernum_3", 5f, "the clock");
-            Fight(() => Sprite("waveCount01") == "wave_02", 20f, "wave 2");
-            Fight(() => EngineHost.Screen().Contains("\"+ 2 Sec\""), 2f, "the wave's bonus time");
-            Fight(() => Play.Shows("UIPopUpPanel/CancelButton"), 120f, "the clock run out");
+            Play.Fight(() => Sprite("waveCount01") == "wave_02", 20f, "wave 2");
+            Play.Fight(() => EngineHost.Screen().Contains("\"+ 2 Sec\""), 2f, "the wave's bonus time");
+            Play.Fight(() => Play.Shows("UIPopUpPanel/CancelButton"), 120f, "the clock run out");
             Play.Tap("UIPopUpPanel/CancelButton", 20f);
             InGamePlayManager run = UnitySingleton<InGamePlayManager>.instance;
             int waves = run.GETCurrentInfinityWaveCount;

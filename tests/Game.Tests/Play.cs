@@ -171,6 +171,30 @@ static class Play
         Assert.True(EngineHost.Release(button));
     }
 
+    // In a run: attacks (the attack button held 0.05 s) each living bandit that comes within 2.5 of the player, until cond holds.
+    public static void Fight(Func<bool> cond, float maxSeconds, string what)
+    {
+        float released = 0;
+        Until(() =>
+        {
+            if (released > 0 && Time.time > released && EngineHost.Release("attackButton"))
+                released = 0;
+            else if (released == 0 && NearBandit() && EngineHost.Press("attackButton"))
+                released = Time.time + 0.05f;
+            return cond();
+        }, maxSeconds, what);
+    }
+
+    // Whether a living bandit is within 2.5 ahead of the player ("Bandit#2" is the second shown one).
+    static bool NearBandit()
+    {
+        GameObject player = EngineHost.FindActive("PCGroup/Joun"), bandit;
+        for (int n = 1; player != null && (bandit = EngineHost.FindActive("NPCGroup/Bandit#" + n)) != null; n++)
+            if (!bandit.GetComponent<NPCBehavior>().DieConfirm() && bandit.transform.position.x - player.transform.position.x < 2.5f)
+                return true;
+        return false;
+    }
+
     // On the result: Main, back to the lobby, and no game error on the way.
     public static void MainToLobby()
     {

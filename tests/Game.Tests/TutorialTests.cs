@@ -63,11 +63,11 @@ public class TutorialTests
     }
 
     // A chapter-0 stage from stage select: Start under the finger, Lorrovio's lines, the tip cards closed one by one,
-    // the run to the flag, then Main under the finger back to the lobby.
-    static void TutorialStage(string startLine, string lastLine, params string[] cards)
+    // the run to the flag beating the stage's bandits (Stage0_N_MonsterInfo), then Main under the finger back to the lobby.
+    static void TutorialStage(int bandits, string startLine, string lastLine, params string[] cards)
     {
         TutorialRun(startLine, lastLine, cards);
-        ToResultAndLobby();
+        ToResultAndLobby(bandits);
     }
 
     static void TutorialRun(string startLine, string lastLine, params string[] cards)
@@ -82,9 +82,11 @@ public class TutorialTests
             Play.Tap("UITutorialInGamePanel/" + card + "/CloseButton");
     }
 
-    static void ToResultAndLobby()
+    // Each bandit beaten scores 100 (Table_NPCStat).
+    static void ToResultAndLobby(int bandits)
     {
-        Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 60f, "result");
+        Play.Fight(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 60f, "result");
+        Assert.Equal(bandits * 100, UnitySingleton<InGamePlayManager>.instance.Score);
         TapPointed("UITutorial/resultMainMoveButton(Clone)");
         Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_LOBBY && Words() != null, 30f, "lobby");
     }
@@ -224,7 +226,7 @@ public class TutorialTests
             JumpThePit();
             Failed(false);
             OverThePitAndTheBandit();
-            ToResultAndLobby();
+            ToResultAndLobby(1);
             Assert.Empty(EngineHost.Errors);
         }
         finally
@@ -246,11 +248,11 @@ public class TutorialTests
             GameStart();
             TutorialRun("Tap Start to begin the first stage.", "Read these tips first.", "tutorial1_1");
             OverThePitAndTheBandit();
-            ToResultAndLobby();
+            ToResultAndLobby(1);
             GameStart();
-            TutorialStage("Tap Start.", "Here are the tips.", "tutorial2_1", "tutorial2_2");
+            TutorialStage(2, "Tap Start.", "Here are the tips.", "tutorial2_1", "tutorial2_2");
             GameStart();
-            TutorialStage("Tap Start.", "Here are the tips.", "tutorial3_1", "tutorial3_2", "tutorial3_3");
+            TutorialStage(2, "Tap Start.", "Here are the tips.", "tutorial3_1", "tutorial3_2", "tutorial3_3");
             TalkUntil("Tap Smithy.");
             Point("UITutorial/smityButton(Clone)", "Tap the Armor tab.");
             Point("UITutorial/createEquipmentArmor(Clone)", "Tap Create.");
@@ -264,7 +266,7 @@ public class TutorialTests
             Point("UITutorial/equipButton", "The armor is on!");
             Back("Let's test your new armor.");
             GameStart();
-            TutorialStage("Tap Start.", "Here are the tips.", "tutorial4_1");
+            TutorialStage(1, "Tap Start.", "Here are the tips.", "tutorial4_1");
             TalkUntil("Tap Bag.");
             Point("UITutorial/inventoryButton(Clone)", "Tap your weapon.");
             Point("UITutorial/0", "Tap Upgrade.");
@@ -274,7 +276,7 @@ public class TutorialTests
             Play.Until(() => { EngineHost.Tap("UIInventoryUpGradePanel/BlurTexture(Clone)"); return Words() == "Your weapon is stronger!"; }, 15f, "the upgrade");
             Back("Let's try your new weapon.");
             GameStart();
-            TutorialStage("Tap Start.", "Here are the tips.", "tutorial5_1", "tutorial5_2");
+            TutorialStage(2, "Tap Start.", "Here are the tips.", "tutorial5_1", "tutorial5_2");
             Play.Until(() => Words() == "You are getting stronger! Now let's get a skill card.", 5f, "act 6");
             Assert.DoesNotContain(Play.ServerLog, l => l.Contains("armor_create") || l.Contains("_levelup") || l.Contains("stage_start"));
             TalkUntil("Tap Summon.");
