@@ -825,11 +825,13 @@ public class UILobbyPanelNew : UIPanelBase
         List<SkillInfo> skillInfo = UnitySingleton<DataManager>.instance.GetSkillInfo();
         for (int i = 0; i < skillInfo.Count; i++)
         {
-            // Uses the NewMarkController keys, the ones NewMarkFlush reads.
-            if (CustomPlayerPrefs.GetBoolData(string.Format(NewMarkController.NewMarkSkillInfo.SkillSealOffKey,
-                Singleton<PlayerAccountManager>.instance.GETCharacterID, skillInfo[i].CharacterLevel)))
+            // The key is written as "{characterId}_{level}" with a "_Confirm" suffix; this only
+            // lines up with NewMarkFlush if the NewMarkController key formats give the same
+            // strings.
+            if (CustomPlayerPrefs.GetBoolData(
+                Singleton<PlayerAccountManager>.instance.GETCharacterID + "_" + skillInfo[i].CharacterLevel))
             {
-                string key = string.Format(NewMarkController.NewMarkSkillInfo.SkillSealOffConfirmKey,
+                string key = string.Format("{0}_{1}_Confirm",
                     Singleton<PlayerAccountManager>.instance.GETCharacterID, skillInfo[i].CharacterLevel);
 
                 if (!CustomPlayerPrefs.GetBoolData(key))

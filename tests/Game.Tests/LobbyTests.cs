@@ -63,7 +63,8 @@ public class LobbyTests
     }
 
     // Skills: a skill unlocked since the last look (its seal-off key, as a run's result sets it) marks the Skill button;
-    // the button opens the hero's skill list, the locked ones with their level, and the mark clears for good.
+    // the button opens the hero's skill list, the locked ones with their level, the skill's own new mark shows once,
+    // and the marks clear for good.
     [Fact]
     public void SkillListOpensAndItsNewMarkClears()
     {
@@ -83,9 +84,13 @@ public class LobbyTests
             Assert.Contains("level [label \"Unlocks at Lv. 5\"]", screen);
             Assert.False(Play.Shows("skill1/level"));
             Assert.True(CustomPlayerPrefs.GetBoolData("SkillConfirm_3010001_5"));
+            Assert.True(Play.Shows("skill2/new"));
 
             Play.Tap("UISkillInfoPanel/closeButton");
             Assert.False(Play.Shows("UISkillInfoPanel"));
+            Play.Tap("skillButton");
+            Play.Until(() => Play.Shows("UISkillInfoPanel"), 5f, "the skill list again");
+            Assert.False(Play.Shows("skill2/new"));
         }
         finally
         {
