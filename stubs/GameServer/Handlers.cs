@@ -20,6 +20,7 @@ namespace GameServer
         public List<Player> players = new List<Player>();
         public Dictionary<string, string> event_switch = new Dictionary<string, string>(); // ThumEventSwitch.txt values set in place of "Off"
         public Dictionary<string, string> vpreca; // user_login's promotion (serial, url), none when null
+        public Dictionary<string, string> character_booster; // user_login's hero of the day (day_id, char_id, effect 1-3), none when null
         public EventDungeons dungeons = new EventDungeons(); // the guerrilla and boss dungeon windows (Handlers.Event.cs)
         public List<Dictionary<string, string>> banners = new List<Dictionary<string, string>>(); // the lobby's banners (banner: image address, url: page), client/events.tb
     }
@@ -170,7 +171,7 @@ namespace GameServer
             return s.QuestLogin(p, Fields("user_info", new JArray(info), "user_char_list", JArray.FromObject(p.user_char_list), "user_inven_list", JArray.FromObject(p.user_inven_list),
                 "stage_list", JArray.FromObject(p.stage_list), "user_end_quest", new JArray(), "reward_list", new JArray(), "new_msg", 0, "day_count", 0,
                 "day_prize", 0, "day_dungeon", s.DayDungeons(), "cdn_url", Fields("down_url", s.Url), "day_quest", new JArray(), "promotion", s.Promotion(),
-                "free_contents_time", FreeTimes(p)));
+                "free_contents_time", FreeTimes(p), "character_booster", s.Record.character_booster == null ? JValue.CreateNull() : JObject.FromObject(s.Record.character_booster)));
         }
 
         /// CUserChargeCoin: the goods after the mandu refill.
