@@ -71,7 +71,7 @@ public class InventoryTests
     }
 
     // The equip mark moves to the weapon, the armor and the card put on; a card needing more SP than the hero has is refused
-    // by the game before any request.
+    // by the game before any request. The hero (the lobby's, shown in the bag) changes from the sword to the axe.
     [Fact]
     public void EquipWeaponArmorAndCard()
     {
@@ -80,6 +80,7 @@ public class InventoryTests
         {
             Player p = ToInventory(Account());
             Assert.True(Wears("1"));
+            Assert.Equal("characterWeapon [sprite JoUnSword_Run]", Play.Line("characterWeapon"));
             Equip("2");
             Play.Until(() => Wears("2") && !Wears("1"), 5f, "the weapon mark on the axe");
             Assert.Equal("2", p.user_char_list[0]["weapon_idx"]);
@@ -98,6 +99,9 @@ public class InventoryTests
             Play.Until(() => Wears("4"), 5f, "the card mark");
             Assert.Equal("4", p.user_char_list[0]["card_idx"]);
             Assert.Contains("Item_Equip_Label [label \"Take off\"]", EngineHost.Screen());
+
+            Play.Tap("revertButton");
+            Play.Until(() => Play.Line("characterWeapon") == "characterWeapon [sprite JoUnAxe_Stand]", 5f, "the lobby's hero with the axe");
         }
         finally
         {
