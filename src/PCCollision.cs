@@ -42,6 +42,12 @@ public class PCCollision : CharacterCollisionBase
 		enemyReceiveDecreaseDamagePercent = Singleton<PlayerAccountManager>.instance.GetPlayerAllStatus.EnemyReceiveDecreaseDamagePercent;
 	}
 	
+	// Effects and barricades send their hit by name (TAKE_DAMAGED) to this body collider; it goes on to the player.
+	void TakeDamaged(int damage)
+	{
+		GETPCBehavior.TakeDamagedRwap(damage);
+	}
+	
 	protected override void TriggerEnterEvent(GameObject target)
 	{
 		base.TriggerEnterEvent(target);
