@@ -105,6 +105,8 @@ public class BossTests
     // Issue 23: the bosses that no other test meets, each in its stage (chapter, stage), and how the player kills it once it fights.
     static readonly (int chapter, int stage, string boss, Action<BossBehavior> kill)[] AddedBosses =
     {
+        (3, 10, "JangGack", KillWhenNear),
+        (4, 5, "Python", KillWhenNear),
     };
 
     // Kills a boss that comes near: one attack (press and release) when it is within reach.
@@ -125,6 +127,8 @@ public class BossTests
             GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p =>
             {
                 p.coin = p.max_coin = AddedBosses.Length;
+                p.user_char_list[0]["level"] = "4";
+                p.user_char_list[0]["exp"] = "600";
                 foreach (var b in AddedBosses)
                 {
                     p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", (18000000 + b.chapter * 10 - 9).ToString(), "star", "3"));
