@@ -12,6 +12,15 @@ public class tk2dSpriteDefinition
     public Vector3[] boundsData = new Vector3[0];
     public Vector3[] colliderVertices = new Vector3[0];
     public ColliderType colliderType;
+    public tk2dSpriteDefinition.AttachPoint[] attachPoints = new tk2dSpriteDefinition.AttachPoint[0];
+
+    [Serializable]
+    public class AttachPoint
+    {
+        public string name = "";
+        public Vector3 position;
+        public float angle;
+    }
 }
 
 public class tk2dSpriteCollectionData : MonoBehaviour
@@ -75,6 +84,22 @@ public class tk2dBaseSprite : MonoBehaviour
         _spriteId = newSpriteId;
         spriteName = null;
         UpdateCollider();
+        UpdateAttachPoints();
+    }
+
+    // The sprite's attach points place the tk2dSpriteAttachPoint transforms of the same name (a weapon that follows the frames).
+    void UpdateAttachPoints()
+    {
+        tk2dSpriteAttachPoint holder = GetComponent<tk2dSpriteAttachPoint>();
+        tk2dSpriteDefinition d = collection != null && _spriteId >= 0 && _spriteId < collection.spriteDefinitions.Length ? collection.spriteDefinitions[_spriteId] : null;
+        if (holder == null || d == null) return;
+        foreach (tk2dSpriteDefinition.AttachPoint a in d.attachPoints)
+            foreach (Transform t in holder.attachPoints)
+                if (t != null && t.name == a.name)
+                {
+                    t.localPosition = a.position;
+                    t.localEulerAngles = new Vector3(0f, 0f, a.angle);
+                }
     }
 
     // A sprite with a Box collider (colliderVertices: centre, half size) shapes and turns on the object's BoxCollider2D; one with None turns it off.
