@@ -105,6 +105,8 @@ public class BossTests
     // Issue 23: the bosses that no other test meets, each in its stage (chapter, stage), and how the player kills it once it fights.
     static readonly (int chapter, int stage, string boss, Action<BossBehavior> kill)[] AddedBosses =
     {
+        (2, 10, "MaengHoek", CounterThenKill),
+        (3, 5, "SnowMan", KillAfterStomp),
     };
 
     // Kills a boss that comes near: one attack (press and release) when it is within reach.
@@ -112,6 +114,22 @@ public class BossTests
     {
         Play.Until(() => boss.transform.position.x - UnitySingleton<InGamePlayManager>.instance.GetPlayer.transform.position.x < 2f, 20f, "the boss comes near");
         Play.Hold("attackButton");
+    }
+
+    // Counters a dash (an attack on its lock-on mark), which throws the boss down near the player, and kills it there.
+    static void CounterThenKill(BossBehavior boss)
+    {
+        Play.Until(() => UnitySingleton<LockOnEffectInfo>.instance.LockOnActiveConfirm(), 30f, "the lock-on mark");
+        Play.Hold("attackButton");
+        KillWhenNear(boss);
+    }
+
+    // Kills the snowman when its moving stomp has brought it near and it stands there after the stomp.
+    static void KillAfterStomp(BossBehavior boss)
+    {
+        Play.Until(() => boss.GETCurrentState == LANVAREX.CharacterState.STATE_SNOWMAN_EARTHQUAKE, 30f, "the stomp");
+        Play.Until(() => boss.GETCurrentState == LANVAREX.CharacterState.STATE_BOSS_REVERT, 2f, "after the stomp");
+        KillWhenNear(boss);
     }
 
     // A player with every added boss's stage open meets each in turn: the boss is summoned and talks, is killed, the End dialog
@@ -125,6 +143,8 @@ public class BossTests
             GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p =>
             {
                 p.coin = p.max_coin = AddedBosses.Length;
+                // Level 3 (with its exp) opens chapters 2 and 3 (Table_NormalStage OpenLevel).
+                p.user_char_list.ForEach(c => { c["level"] = "3"; c["exp"] = "200"; });
                 foreach (var b in AddedBosses)
                 {
                     p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", (18000000 + b.chapter * 10 - 9).ToString(), "star", "3"));
