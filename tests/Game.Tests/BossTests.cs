@@ -105,6 +105,8 @@ public class BossTests
     // Issue 23: the bosses that no other test meets, each in its stage (chapter, stage), and how the player kills it once it fights.
     static readonly (int chapter, int stage, string boss, Action<BossBehavior> kill)[] AddedBosses =
     {
+        (1, 10, "HwaUng", KillWhenNear),
+        (2, 5, "ZhuRong", KillOnceItFights),
         (2, 10, "MaengHoek", CounterThenKill),
         (3, 5, "SnowMan", KillAfterStomp),
         (3, 10, "JangGack", KillWhenNear),
@@ -132,6 +134,13 @@ public class BossTests
         Play.Until(() => boss.GETCurrentState == LANVAREX.CharacterState.STATE_SNOWMAN_EARTHQUAKE, 30f, "the stomp");
         Play.Until(() => boss.GETCurrentState == LANVAREX.CharacterState.STATE_BOSS_REVERT, 2f, "after the stomp");
         KillWhenNear(boss);
+    }
+
+    // Kills a boss that shoots from within reach (ZhuRong): once the fight has begun, attacks until a hit lands between its shots.
+    static void KillOnceItFights(BossBehavior boss)
+    {
+        Play.Until(() => UnitySingleton<InGamePlayManager>.instance.GETAllGameStateRun, 10f, "the fight");
+        Play.Until(() => { Play.Hold("attackButton"); return boss.DieConfirm(); }, 10f, "a hit");
     }
 
     // A player with every added boss's stage open meets each in turn: the boss is summoned and talks, is killed, the End dialog
