@@ -114,7 +114,7 @@ public class BossTests
     };
 
     // Kills a boss that comes near: one attack (press and release) when it is within reach.
-    static void KillWhenNear(BossBehavior boss)
+    internal static void KillWhenNear(BossBehavior boss)
     {
         Play.Until(() => boss.transform.position.x - UnitySingleton<InGamePlayManager>.instance.GetPlayer.transform.position.x < 2f, 20f, "the boss comes near");
         Play.Hold("attackButton");

@@ -76,10 +76,10 @@ public class EventDungeonTests
         }
     }
 
-    // Boss stage 1 (a flat field; the boss fields are stage 1-1's): the run reaches the flag, sends stage_boss_end (flag 1)
-    // and today's clears of boss stage 1 go up by one.
+    // Boss stage 1 (a flat field; the boss fields are stage 1-1's): at the field's end the boss dungeon's boss (DTank) comes in and
+    // fights; one attack as it comes near kills it, stage_boss_end (flag 1) is sent and today's clears of boss stage 1 go up by one.
     [Fact]
-    public void ABossDungeonRunEndsAtTheFlagAndCountsTodaysClear()
+    public void ABossDungeonRunMeetsDTankAndItsKillCountsTodaysClear()
     {
         string prefs = Play.Start();
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -92,7 +92,8 @@ public class EventDungeonTests
             Play.Tap("Stage1");
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_BOSS, 5f, "boss state");
-            Play.Until(() => Play.Logged("stage_boss_end", "\"flag\":\"1\"", "RET_OK"), 60f, "stage_boss_end");
+            KillTheBoss("DTank");
+            Play.Until(() => Play.Logged("stage_boss_end", "\"flag\":\"1\"", "RET_OK"), 30f, "stage_boss_end");
             Assert.Equal(1, player.events.counts["boss/1"]);
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT && Play.Shows("UIGameResultPanel"), 10f, "result panel");
             Play.MainToLobby();
@@ -103,10 +104,11 @@ public class EventDungeonTests
         }
     }
 
-    // Guerrilla stage 1 (chapter 1000, open all day), cleared 4 times today: the run reaches the flag, stage_day_end (flag 1)
-    // counts the 5th clear, and its milestone box (Table_EventDungeonReward: 1000 gold) is paid and shown on the result.
+    // Guerrilla stage 1 (chapter 1000, open all day), cleared 4 times today: at the field's end its boss (HwaUng) comes in and fights;
+    // one attack as it dashes near kills it, stage_day_end (flag 1) counts the 5th clear, and its milestone box
+    // (Table_EventDungeonReward: 1000 gold) is paid and shown on the result.
     [Fact]
-    public void AGuerrillaRunEndsAtTheFlagAndItsFifthClearOpensTheFirstBox()
+    public void AGuerrillaRunMeetsHwaUngAndItsFifthClearOpensTheFirstBox()
     {
         string prefs = Play.Start();
         // The game reads midnight as hour 24 and no window may end past 24, so the clock leaves that hour.
@@ -127,7 +129,8 @@ public class EventDungeonTests
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_GUERRILLA, 5f, "guerrilla state");
             Assert.True(Play.Logged("stage_day_start", "\"stage_idx\":\"19000001\"", "RET_OK"));
-            Play.Until(() => Play.Logged("stage_day_end", "\"flag\":\"1\"", "RET_OK"), 60f, "stage_day_end");
+            KillTheBoss("HwaUng");
+            Play.Until(() => Play.Logged("stage_day_end", "\"flag\":\"1\"", "RET_OK"), 30f, "stage_day_end");
             Assert.Equal(5, player.events.counts["day/1"]);
             Assert.Equal(money + 1000, player.money);
             Play.Until(() => Play.Label("eventDungeonResultEventPanel/itemCountLabel") == "1000", 20f, "the box");
@@ -138,6 +141,18 @@ public class EventDungeonTests
             GameServer.Server.ClockShift = 0;
             Play.End(prefs);
         }
+    }
+
+    // An event dungeon's boss (no dialogs there): summoned at the field's end, killed by one attack near it once the fight begins.
+    static void KillTheBoss(string name)
+    {
+        InGamePlayManager game = UnitySingleton<InGamePlayManager>.instance;
+        Play.Until(() => game.GETBossBehavior != null, 60f, name + " summoned");
+        BossBehavior boss = game.GETBossBehavior;
+        Assert.Equal(name, boss.name);
+        Play.Until(() => game.GETIsBossGameStart, 30f, "the fight");
+        BossTests.KillWhenNear(boss);
+        Play.Until(() => boss.DieConfirm(), 1f, name + " dead");
     }
 
     [Fact]
