@@ -111,6 +111,8 @@ public class BossTests
         (3, 5, "SnowMan", KillAfterStomp),
         (3, 10, "JangGack", KillWhenNear),
         (4, 5, "Python", KillWhenNear),
+        (4, 10, "YuPo", KillAfterHold),
+        (5, 5, "DongTak", KillWhenNear),
     };
 
     // Kills a boss that comes near: one attack (press and release) when it is within reach.
@@ -141,6 +143,13 @@ public class BossTests
     {
         Play.Until(() => UnitySingleton<InGamePlayManager>.instance.GETAllGameStateRun, 10f, "the fight");
         Play.Until(() => { Play.Hold("attackButton"); return boss.DieConfirm(); }, 10f, "a hit");
+    }
+
+    // Lets the boss's dash grab and hold the player, then kills it as it stands before going back (YuPo's dash-end revert).
+    internal static void KillAfterHold(BossBehavior boss)
+    {
+        Play.Until(() => boss.GETCurrentState == LANVAREX.CharacterState.STATE_YUPO_DASH_ATTACK_END_REVERT, 30f, "the hold");
+        KillWhenNear(boss);
     }
 
     // A player with every added boss's stage open meets each in turn: the boss is summoned and talks, is killed, the End dialog
