@@ -143,16 +143,60 @@ public class EventDungeonTests
         }
     }
 
-    // An event dungeon's boss (no dialogs there): summoned at the field's end, killed by one attack near it once the fight begins.
-    static void KillTheBoss(string name)
+    // An event dungeon's boss (no dialogs there): summoned at the field's end, killed once the fight begins (by one attack near
+    // it, or by the boss's own kill step).
+    static void KillTheBoss(string name, Action<BossBehavior> kill = null)
     {
         InGamePlayManager game = UnitySingleton<InGamePlayManager>.instance;
         Play.Until(() => game.GETBossBehavior != null, 60f, name + " summoned");
         BossBehavior boss = game.GETBossBehavior;
         Assert.Equal(name, boss.name);
         Play.Until(() => game.GETIsBossGameStart, 30f, "the fight");
-        BossTests.KillWhenNear(boss);
+        (kill ?? BossTests.KillWhenNear)(boss);
         Play.Until(() => boss.DieConfirm(), 1f, name + " dead");
+    }
+
+    // Guerrilla chapters 1001 and 1002, open for the server's 12 and 13 o'clock: at 12 stage 1 of the first meets YuPo, at 13
+    // the second's meets the mandu king; each is killed, the clear is sent (stage_day_end, flag 1) and Main leads back.
+    [Fact]
+    public void TheGuerrillaBossesAreMetAndKilledInTheirDungeons()
+    {
+        string prefs = Play.Start();
+        GameServer.Server.ClockShift = 12 * 3600 + 60 - (long)GameServer.Server.ServerTime().TimeOfDay.TotalSeconds;
+        Play.Server.Record.dungeons.day.Add(GameServer.Server.Strings("dungeon_chapter", "1001", "start_time", 12, "end_time", 13));
+        Play.Server.Record.dungeons.day.Add(GameServer.Server.Strings("dungeon_chapter", "1002", "start_time", 13, "end_time", 14));
+        try
+        {
+            GameServer.Player player = StageTests.ReturningUserToStageSelect(ref prefs, p => { });
+            var bosses = new (string stage, string boss, Action<BossBehavior> kill)[] { ("19000011", "YuPo", BossTests.KillAfterHold), ("19000021", "ManduKing", KillAfterLanding) };
+            for (int i = 0; i < bosses.Length; i++)
+            {
+                Play.Tap("stageSelectGuerrillaButton", 5f);
+                Play.Until(() => Play.Label("Stage1/StageText") == "Guerrilla 1", 5f, "event panel");
+                Play.Tap("Stage1");
+                Play.Tap("stageSelectStartButton");
+                Play.Until(() => Play.Logged("stage_day_start", "\"stage_idx\":\"" + bosses[i].stage + "\"", "RET_OK"), 5f, "stage_day_start");
+                KillTheBoss(bosses[i].boss, bosses[i].kill);
+                Play.Until(() => player.events.counts.GetValueOrDefault("day/1") == i + 1, 20f, "stage_day_end");
+                Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 20f, bosses[i].boss + "'s result");
+                Play.MainToLobby();
+                StageTests.LobbyToStageSelect();
+                GameServer.Server.ClockShift += 3600;
+            }
+        }
+        finally
+        {
+            GameServer.Server.ClockShift = 0;
+            Play.End(prefs);
+        }
+    }
+
+    // Kills the mandu king where its leap (the dash that comes near) has landed it, as it goes back.
+    static void KillAfterLanding(BossBehavior boss)
+    {
+        Play.Until(() => boss.GETCurrentState == LANVAREX.CharacterState.STATE_BOSS_DASHATTACK_END && boss.transform.position.y < 0.1f, 40f, "the landing");
+        Play.Until(() => boss.GETCurrentState == LANVAREX.CharacterState.STATE_BOSS_REVERT, 2f, "going back");
+        Play.Hold("attackButton");
     }
 
     [Fact]
