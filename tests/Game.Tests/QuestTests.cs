@@ -48,10 +48,10 @@ public class QuestTests
                 "Waiting|Use skills", "Waiting|Use skill cards");
 
             Play.Tap("UIQuestPanel/table/1/QuestRewardState");
-            // UIQuestPanel.ExternalTableReset names it after the last bar ("4") plus its counter (2), so the grid sorts it last.
-            Play.Until(() => Bar(1) == null && Bar(6) != null, 5f, "the claimed bar moved to the end");
-            Assert.Contains("Done|Hit monsters with jump", Bar(6));
-            Assert.Contains("Received", Bar(6));
+            // UIQuestPanel.ExternalTableReset names it after the last bar ("8") plus its counter (2), so the grid sorts it last.
+            Play.Until(() => Bar(1) == null && Bar(10) != null, 5f, "the claimed bar moved to the end");
+            Assert.Contains("Done|Hit monsters with jump", Bar(10));
+            Assert.Contains("Received", Bar(10));
             Assert.Equal(3, UnitySingleton<NetworkTableHelper>.instance.GetInventoryItemNumber("7400001"));
             Assert.Contains(Play.Player("Quin").quests.user_end_quest, q => q["quest_id"] == "24000001");
 
@@ -60,6 +60,7 @@ public class QuestTests
             Play.LoginToLobby();
             Play.Tap("qeustButton");
             ShowsBars("In progress|Land full charge", "Cleared!|double-jump", "Waiting|Use skills", "Waiting|Use skill cards",
+                "Waiting|Break barrels", "Waiting|Blow up bomb barrels", "Waiting|Break more barrels", "Waiting|Blow up more bomb barrels",
                 "Done|Hit monsters with jump|Received");
         }
         finally
