@@ -197,8 +197,9 @@ public class FriendTests
         }
     }
 
-    // A won run during the event sends its pumpkins (event_hallow_game), and the lobby's gauge counts them. Pumpkins come from
-    // crushed boxes, which stage 1-1 has none of: the run's count is set as picking two up sets it (HPItemStatInfo).
+    // A won run during the event sends its pumpkins (event_hallow_game), and the lobby's gauge counts them. A crushed barrel drops its
+    // mandu (Table_BarricadeProbability, Table_ItemCount), a pumpkin during the event (ItemManager), which the player runs into and
+    // picks up (HPItemStatInfo).
     [Fact]
     public void HalloweenRunsPumpkinsRaiseTheGauge()
     {
@@ -206,14 +207,12 @@ public class FriendTests
         try
         {
             Play.Server.Record.event_switch["HalloweenEvent"] = "On";
-            RunTests.ToMainGame(ref prefs);
-            UnitySingleton<InGamePlayManager>.instance.GETPumpkinCount = 2;
-            RunTests.JumpThePit();
-            Play.Until(() => Play.Label("halloweenPumpkinAmount") == "2", 60f, "the result's pumpkins");
+            RunTests.BreakTheBarrelOf1_3(ref prefs);
+            Play.Until(() => Play.Label("halloweenPumpkinAmount") == "1", 60f, "the result's pumpkins");
             Play.Until(() => Play.Logged("event_hallow_game", "RET_OK"), 10f, "event_hallow_game");
             Play.MainToLobby();
             Play.Tap("halloweenButton");
-            Play.Says("2/200");
+            Play.Says("1/200");
         }
         finally
         {

@@ -109,21 +109,30 @@ public class RunTests
         }
     }
 
+    // In the run of 1-3 (1-2 cleared, setup's changes to the record): over the pit, an attack as the barrel comes near breaks it.
+    internal static void BreakTheBarrelOf1_3(ref string prefs, Action<GameServer.Player> setup = null)
+    {
+        StageTests.ReturningUserToStageSelect(ref prefs, p => { p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", "18000002", "star", "3")); setup?.Invoke(p); });
+        BossTests.StartStage(1, 3);
+        JumpThePit();
+        Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
+        Play.Until(() => Play.Shows("BARRICADEGroup/BarricadeBarrel") && EngineHost.FindActive("BarricadeBarrel").transform.position.x - player.position.x < 1.5f, 20f, "the barrel near");
+        Play.Hold("attackButton");
+        Play.Until(() => !Play.Shows("BARRICADEGroup/BarricadeBarrel"), 1f, "the barrel broken");
+    }
+
     // From stage 1-3 on a barrel stands on the way (BarricadeManager places it from the stage's BarricadeInfo2 layout); it would push the
-    // player back off the screen, and an attack as it comes near breaks it.
+    // player back off the screen, and an attack as it comes near breaks it. With the quests before it done, the current quest is the
+    // barrel quest (Table_Quest 24000010, QuestManager.QuestKey), and the break counts on the run's quest display.
     [Fact]
     public void ABarrelOnTheWayOfStage1_3IsBrokenByAnAttack()
     {
         string prefs = Play.Start();
         try
         {
-            StageTests.ReturningUserToStageSelect(ref prefs, p => p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", "18000002", "star", "3")));
-            BossTests.StartStage(1, 3);
-            JumpThePit();
-            Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
-            Play.Until(() => Play.Shows("BARRICADEGroup/BarricadeBarrel") && EngineHost.FindActive("BarricadeBarrel").transform.position.x - player.position.x < 1.5f, 20f, "the barrel near");
-            Play.Hold("attackButton");
-            Play.Until(() => !Play.Shows("BARRICADEGroup/BarricadeBarrel"), 1f, "the barrel broken");
+            BreakTheBarrelOf1_3(ref prefs, p => p.quests.user_end_quest.AddRange(Enumerable.Range(24000001, 5).Select(id => GameServer.Server.Strings("user_idx", p.user_idx, "quest_id", id.ToString()))));
+            Assert.Equal("Break barrels", Play.Label("questTextInfo"));
+            Assert.Equal("1", Play.Label("questAchieveCurrent"));
             Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
         }
         finally
