@@ -431,9 +431,7 @@ public class BarricadeManager : ObjectPoolBase<BarricadeManager>
             {
                 if (transform.GetChild(i) != null)
                 {
-                    // Passes the Transform, which destroys only that component, not the child
-                    // object.
-                    Destroy(transform.GetChild(i));
+                    Destroy(transform.GetChild(i).gameObject);
                 }
             }   
         }
