@@ -109,6 +109,14 @@ public class TutorialTests
         return player;
     }
 
+    // Stage 0-3 (Stage0_3_BarricadeInfo2): a jump as the trap on the way (at 8 in the field) is just ahead; a hit would fail the stage.
+    static void JumpTheTrap()
+    {
+        Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
+        Play.Until(() => Play.Shows("BARRICADEGroup/Trap") && EngineHost.FindActive("BARRICADEGroup/Trap").transform.position.x - player.position.x < 1.2f, 20f, "the trap ahead");
+        Play.Hold("jumpButton");
+    }
+
     // The fall takes all the health, the bandit's hit only its damage (Table_NPCStat).
     static void Failed(bool fell)
     {
@@ -252,7 +260,9 @@ public class TutorialTests
             GameStart();
             TutorialStage(2, "Tap Start.", "Here are the tips.", "tutorial2_1", "tutorial2_2");
             GameStart();
-            TutorialStage(2, "Tap Start.", "Here are the tips.", "tutorial3_1", "tutorial3_2", "tutorial3_3");
+            TutorialRun("Tap Start.", "Here are the tips.", "tutorial3_1", "tutorial3_2", "tutorial3_3");
+            JumpTheTrap();
+            ToResultAndLobby(2);
             TalkUntil("Tap Smithy.");
             Point("UITutorial/smityButton(Clone)", "Tap the Armor tab.");
             Point("UITutorial/createEquipmentArmor(Clone)", "Tap Create.");
