@@ -106,8 +106,8 @@ public class StageTests
             Play.Tap("stageSelectStartButton");
             Assert.Contains("\"Attack x2\"", Play.Line("StageItem002/ItemName") ?? EngineHost.Screen());
             Play.Until(() => Play.Logged("stage_friend_ranking", "\"stage_idx\":\"18000001\""), 5f, "friend ranking");
-            Play.Tap("StageItem002");
-            Assert.NotNull(EngineHost.FindActive("StageItem002/Selector"));
+            Play.Tap("StageItem001");
+            Assert.NotNull(EngineHost.FindActive("StageItem001/Selector"));
 
             // No mandu: the server refuses and the game offers the mandu shop.
             Play.Tap("stageSelectStartButton");
@@ -121,13 +121,15 @@ public class StageTests
             EngineHost.Run(3.1f);
             Play.Tap("stageSelectStartButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAPNAME, 5f, "map name");
-            Assert.True(Play.Logged("stage_start", "\"indexs\":{\"index1\":\"StageItem002\"}", "RET_OK"));
+            Assert.True(Play.Logged("stage_start", "\"indexs\":{\"index1\":\"StageItem001\"}", "RET_OK"));
             Assert.Equal(5, player.coin);
             Assert.Equal(4000, player.money);
-            Assert.Contains(LANVAREX.ThumBoosterType.StageItem002, UnitySingleton<InGamePlayManager>.instance.GETThumBoosterList);
+            Assert.Contains(LANVAREX.ThumBoosterType.StageItem001, UnitySingleton<InGamePlayManager>.instance.GETThumBoosterList);
 
-            // The map-name screen builds the run (map, player and weapon, the managers) and the game begins.
+            // The map-name screen builds the run (map, player and weapon, the managers) and the game begins; the horse start rides
+            // over the pit of 1-1 (on its HorseEventRoot's road) to the field's end, where the boss fields come.
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game");
+            Play.Until(() => Play.Shows("MapGroup/BossField_1"), 15f, "the field's end on the horse");
             Assert.Empty(EngineHost.Errors);
         }
         finally
