@@ -195,7 +195,7 @@ public class BossTests
     }
 
     // On stage select: scrolls to the chapter, selects the stage and starts it (Start on the stage, then on its boosters).
-    internal static void StartStage(int chapter, int stage)
+    internal static void StartStage(int chapter, int stage, string booster = null)
     {
         while (UnitySingleton<DataManager>.instance.Chapter != chapter)
         {
@@ -207,6 +207,8 @@ public class BossTests
         Play.Until(() => UnitySingleton<DataManager>.instance.Stage == stage, 10f, "stage selected");
         if (!Play.Shows("UIStageSelectBoosterPanel"))
             Play.Tap("stageSelectStartButton");
+        if (booster != null)
+            Play.Tap(booster);
         Play.Tap("stageSelectStartButton");
         Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_MAINGAME, 20f, "main game");
     }

@@ -198,8 +198,8 @@ public class FriendTests
     }
 
     // A won run during the event sends its pumpkins (event_hallow_game), and the lobby's gauge counts them. A crushed barrel drops its
-    // mandu (Table_BarricadeProbability, Table_ItemCount), a pumpkin during the event (ItemManager), which the player runs into and
-    // picks up (HPItemStatInfo).
+    // mandu (Table_BarricadeProbability, Table_ItemCount), a pumpkin during the event (ItemManager), which the player picks up
+    // (HPItemStatInfo).
     [Fact]
     public void HalloweenRunsPumpkinsRaiseTheGauge()
     {
@@ -207,7 +207,8 @@ public class FriendTests
         try
         {
             Play.Server.Record.event_switch["HalloweenEvent"] = "On";
-            RunTests.BreakTheBarrelOf1_3(ref prefs);
+            // With the Magnet booster (StageItem004) the drop gets no random launch (ItemManager.Force) and is pulled to the player.
+            RunTests.BreakTheBarrelOf1_3(ref prefs, p => p.money = 800, "StageItem004");
             Play.Until(() => Play.Label("halloweenPumpkinAmount") == "1", 60f, "the result's pumpkins");
             Play.Until(() => Play.Logged("event_hallow_game", "RET_OK"), 10f, "event_hallow_game");
             Play.MainToLobby();

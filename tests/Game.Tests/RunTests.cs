@@ -110,10 +110,10 @@ public class RunTests
     }
 
     // In the run of 1-3 (1-2 cleared, setup's changes to the record): over the pit, an attack as the barrel comes near breaks it.
-    internal static void BreakTheBarrelOf1_3(ref string prefs, Action<GameServer.Player> setup = null)
+    internal static void BreakTheBarrelOf1_3(ref string prefs, Action<GameServer.Player> setup = null, string booster = null)
     {
         StageTests.ReturningUserToStageSelect(ref prefs, p => { p.stage_list.Add(GameServer.Server.Strings("user_idx", p.user_idx, "stage_idx", "18000002", "star", "3")); setup?.Invoke(p); });
-        BossTests.StartStage(1, 3);
+        BossTests.StartStage(1, 3, booster);
         JumpThePit();
         Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
         Play.Until(() => Play.Shows("BARRICADEGroup/BarricadeBarrel") && EngineHost.FindActive("BarricadeBarrel").transform.position.x - player.position.x < 1.5f, 20f, "the barrel near");
