@@ -17,6 +17,13 @@ public class BossTests
         return player;
     }
 
+    // stage_end recorded the clear: the server dates the stage's entry (log_date). Its star may stay "0": a run that ends under
+    // four fifths of its HP (the RemainderHP mission) and meets no other star mission clears with none.
+    static bool ClearRecorded(GameServer.Player player, string stage)
+    {
+        return player.stage_list.Exists(e => e["stage_idx"] == stage && e.ContainsKey("log_date"));
+    }
+
     // Taps the dialog on (a tap ends the typing, the next one goes on) until it closes.
     static void TalkThrough()
     {
@@ -42,7 +49,7 @@ public class BossTests
             Play.Until(() => boss.DieConfirm(), 1f, "the boss dead");
             TalkThrough();
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 20f, "result");
-            Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == "18000005" && e["star"] != "0"), 10f, "stage_end recorded");
+            Play.Until(() => ClearRecorded(player, "18000005"), 10f, "stage_end recorded");
             Assert.Contains(Play.ServerLog, l => l.Contains("stage_end") && l.Contains("\"flag\":\"1\"") && l.Contains("RET_OK"));
             Play.MainToLobby();
         }
@@ -93,7 +100,7 @@ public class BossTests
             Play.Tap(panel + "/skipButton", 10f);
             Assert.False(Play.Shows(panel));
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 20f, "result");
-            Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == stage && e["star"] != "0"), 10f, "stage_end recorded");
+            Play.Until(() => ClearRecorded(player, stage), 10f, "stage_end recorded");
             Play.MainToLobby();
         }
         finally
@@ -183,7 +190,7 @@ public class BossTests
                 Play.Until(() => boss.DieConfirm(), 1f, b.boss + " dead");
                 TalkThrough();
                 Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 20f, b.boss + "'s result");
-                Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == stage && e["star"] != "0"), 10f, "stage_end recorded");
+                Play.Until(() => ClearRecorded(player, stage), 10f, "stage_end recorded");
                 Play.MainToLobby();
                 StageTests.LobbyToStageSelect();
             }
