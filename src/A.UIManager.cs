@@ -309,8 +309,8 @@ public class UIManager : UnitySingleton <UIManager>
     
     /// <summary>
     /// When the main game panel is hidden, its damage panel is hidden too. That assumes
-    /// DAMAGED_PANEL is tracked, because ShowPanel loads it with the main panel; otherwise the
-    /// indexer throws.
+    /// DAMAGED_PANEL is tracked, because ShowPanel loads it with the main panel; otherwise that
+    /// step is skipped.
     /// </summary>
     public void HidePanel(UI_PANEL panel)
     {
@@ -324,10 +324,11 @@ public class UIManager : UnitySingleton <UIManager>
                 {
                     case UI_PANEL.MAINGAME_PANEL:
 
-                        hidePanel = activePanel[UI_PANEL.DAMAGED_PANEL];
+                        activePanel.TryGetValue(UI_PANEL.DAMAGED_PANEL, out hidePanel);
                         
                         /// 예외처리.
-                        hidePanel.AnimationEndSuccess();
+                        if (hidePanel != null)
+                            hidePanel.AnimationEndSuccess();
                         
                         break;
                     // In the lobby and stage select, the shared goods bar under the camera is
