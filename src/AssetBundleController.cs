@@ -903,6 +903,7 @@ public class AssetBundleController : UnitySingleton<AssetBundleController>
             {
                 // The callback is kept so that RequestOk can pass it into the retry.
                 infinityWarErrorAfterCallBack = callBack;
+                callBack = null;
                 UnitySingleton<UIManager>.instance.LoadingPanelHide();
                 UnitySingleton<PopupController>.instance.ShowPopup(POPUP_BUTTON_TYPE.DOUBLE, RequestOk, null, 0,
                     13001570, string.Empty, string.Empty);
@@ -941,8 +942,8 @@ public class AssetBundleController : UnitySingleton<AssetBundleController>
             }
         }
 
-        // This also runs after a failed request, so the callback can fire once now and again after
-        // a retry.
+        // After a failed request the callback has been handed to the retry, so it does not run
+        // here.
         if (callBack != null)
         {
             callBack.Invoke();
