@@ -46,6 +46,8 @@ public class AudioManager : UnitySingleton<AudioManager>
 
     GameObject noAssetBundleBgmObject;
 
+    Coroutine titleIntroCheckRoutine;
+
     private AudioClip GetNoAssetClipsTitleIntro {
         get {
             if (noAssetClipsTitleIntro == null) {
@@ -225,7 +227,7 @@ public class AudioManager : UnitySingleton<AudioManager>
             if (soundTable.ContainsKey(soundName))
             {
                 // Delays of 0.1 seconds or less play at once; the delayed path always plays once
-                // at volume 1 and ignores isLoop.
+                // at the saved SFX volume and ignores isLoop.
                 if (delay > 0.1f)
                 {
                     DelayPlaySound(soundTable[soundName], delay);
@@ -313,9 +315,8 @@ public class AudioManager : UnitySingleton<AudioManager>
             {
                 AudioObject.gameObject.SetActive(true);
                 AudioObject.Stop();
-                // Forcing volume 1 overrides the saved SFX volume applied at init, and the source
-                // keeps that volume for later plays.
-                AudioObject.volume = 1f;
+                // The saved SFX volume is applied again before the delayed play.
+                AudioObject.volume = CustomPlayerPrefs.GetFloatData(LANVAREX.DataKey.SFXVOICE);
                 AudioObject.PlayDelayed(delayTime);
                 AudioObject.loop = false;
 
@@ -329,7 +330,7 @@ public class AudioManager : UnitySingleton<AudioManager>
         AudioObject.gameObject.SetActive(true);
         AudioObject.gameObject.name = NewAuidoClip.name;
         AudioObject.clip = NewAuidoClip;
-        AudioObject.volume = 1f;
+        AudioObject.volume = CustomPlayerPrefs.GetFloatData(LANVAREX.DataKey.SFXVOICE);
         AudioObject.PlayDelayed(delayTime);
         AudioObject.loop = false;
 
@@ -381,12 +382,16 @@ public class AudioManager : UnitySingleton<AudioManager>
 
         if (loopAudioClip != null) {
             loopBgmSoundClip = loopAudioClip;
-            StartCoroutine(TitleBGMIntroCompleteCheck(titleBgmSoundObj, loopAudioClip));
+            titleIntroCheckRoutine = StartCoroutine(TitleBGMIntroCompleteCheck(titleBgmSoundObj, loopAudioClip));
         }
     }
 
     public void StopNoAssetBundleBGM() {
         if (noAssetBundleBgmObject != null) {
+            if (titleIntroCheckRoutine != null) {
+                StopCoroutine(titleIntroCheckRoutine);
+                titleIntroCheckRoutine = null;
+            }
             noAssetBundleBgmObject.GetComponent<AudioSource>().Stop();
         }
     }
@@ -406,15 +411,14 @@ public class AudioManager : UnitySingleton<AudioManager>
         titleBgmSoundObj.volume = CustomPlayerPrefs.GetFloatData(LANVAREX.DataKey.BGM);
         titleBgmSoundObj.Play();
 
-        // Stops every coroutine on this component, including SFX end checks and fades, not only
-        // this one.
-        StopAllCoroutines();
+        // Ends only this coroutine.
+        yield break;
 
     }
 
     public void PlayBGM(string introBGM, string loopBGM = null, bool loop = false)
     {
-        // Stopping first also stops all coroutines, so a pending intro-to-loop hand-off from the
+        // Stopping first also stops the BGM coroutines, so a pending intro-to-loop hand-off from the
         // previous track is dropped.
         StopBGM();
         
@@ -442,7 +446,8 @@ public class AudioManager : UnitySingleton<AudioManager>
         // at the faded level.
         if (isFadeStopBGM)
         {
-            StopAllCoroutines();
+            StopCoroutine("BGMIntroCompleteCheck");
+            StopCoroutine("SlowSoundFadeOut");
             isFadeStopBGM = false;
             bgmSoundObj.volume = CustomPlayerPrefs.GetFloatData(LANVAREX.DataKey.BGM);
         }
@@ -459,8 +464,7 @@ public class AudioManager : UnitySingleton<AudioManager>
         if (NextLoopAudioClip != null)
         {
             loopBgmSoundClip = NextLoopAudioClip;
-            // Started by name so it can be stopped by name; StopAllCoroutines in StopBGM ends it
-            // too.
+            // Started by name so it can be stopped by name; StopBGM ends it that way.
             StartCoroutine("BGMIntroCompleteCheck", NextLoopAudioClip);            
         }
         else
@@ -481,7 +485,7 @@ public class AudioManager : UnitySingleton<AudioManager>
         bgmSoundObj.loop = true;
         bgmSoundObj.Play();
 
-        StopAllCoroutines();
+        yield break;
     }
 
     public void PlayBGM()
@@ -514,7 +518,8 @@ public class AudioManager : UnitySingleton<AudioManager>
             return;
         }
         
-        StopAllCoroutines();
+        StopCoroutine("BGMIntroCompleteCheck");
+        StopCoroutine("SlowSoundFadeOut");
         bgmSoundObj.Stop();
     }
 
@@ -573,9 +578,9 @@ public class AudioManager : UnitySingleton<AudioManager>
             yield return new WaitForSeconds(step * Time.deltaTime);
         }
 
-        // bgmVolume stays 0 after a fade, so a later fade starts from 0 unless init runs again.
-        bgmVolume = 0f;
-        bgmSoundObj.volume = bgmVolume;
+        // bgmVolume is reloaded from the saved level, so a later fade starts from it again.
+        bgmVolume = CustomPlayerPrefs.GetFloatData(LANVAREX.DataKey.BGM);
+        bgmSoundObj.volume = 0f;
 
         StopBGM();
 
