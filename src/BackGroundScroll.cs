@@ -71,6 +71,7 @@ public class BackGroundScroll : BackGroundScrollBase
 			ScrollSpeed = ScrollSpeed * 0.1f;
 		}
 
+    transform = gameObject.transform;
     if (isNotUseBackGroundScroll)
     {
       // A layer that does not scroll is only shifted once to the camera's position, after the
