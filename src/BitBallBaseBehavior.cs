@@ -56,9 +56,12 @@ public class BitBallBaseBehavior : MonoBehaviour {
 		}
 
 		// The tween is added disabled and only starts once the fade-in completes.
-		if ( bitBallMovePattern == BitBallMovePattern.UpDown && GetComponent<TweenPosition>() == null ) {
-			bitBallTweenPosition = gameObject.AddComponent<TweenPosition>();
-			bitBallTweenPosition.enabled = false;
+		if ( bitBallMovePattern == BitBallMovePattern.UpDown ) {
+			bitBallTweenPosition = GetComponent<TweenPosition>();
+			if ( bitBallTweenPosition == null ) {
+				bitBallTweenPosition = gameObject.AddComponent<TweenPosition>();
+				bitBallTweenPosition.enabled = false;
+			}
 		}
 	}
 
@@ -96,8 +99,8 @@ public class BitBallBaseBehavior : MonoBehaviour {
 		
 		GetComponent<CircleCollider2D> ().enabled = true;
 
-		// Reads bitBallTweenPosition, which SetInit only creates for UpDown when none existed
-		// before.
+		// Reads bitBallTweenPosition, which SetInit sets for UpDown, reusing an existing tween
+		// or adding one.
 		if ( bitBallMovePattern == BitBallMovePattern.UpDown && !bitBallTweenPosition.enabled ) {
 			bitBallTweenPosition.enabled = true;
 			bitBallTweenPosition.ignoreTimeScale = false;
