@@ -148,9 +148,8 @@ public sealed class CommandManager : Singleton<CommandManager> {
             return commandTable[key].Excute<T>(args);
         }
 
-        // Unknown key yields boxed false rather than default(T), so the caller's cast to T can
-        // fail.
-        return false;
+        // Unknown key yields default(T) boxed as object, matching the no-argument generic overload.
+        return default(T);
     }
 
     /// <summary>
