@@ -46,9 +46,9 @@ public class CustomColor  {
     public static readonly Color NguiAdsDeActiveBottomColor = new Color32(175, 151, 127, 255);
     public static readonly Color NguiAdsActiveGachaBaseColor = new Color32(255, 232, 071, 255);
     public static readonly Color NguiDeActive = new Color32(128, 128, 128, 255);
-    public static readonly Color NguiOrange = new Color(1f, 148f, 44f, 1f);
-    public static readonly Color NguiHalloweenGetPossibleTopColor =  new Color(1f, 243f, 203f, 1f);
-    public static readonly Color NguiHalloweenGetPossibleBottomColor = new Color(236f, 169f, 55f, 1f);
+    public static readonly Color NguiOrange = new Color32(255, 148, 44, 255);
+    public static readonly Color NguiHalloweenGetPossibleTopColor =  new Color32(255, 243, 203, 255);
+    public static readonly Color NguiHalloweenGetPossibleBottomColor = new Color32(236, 169, 55, 255);
     /// <summary>
     /// NGUI label colour tags in [RRGGBB] form. They prefix label text, and NGUI drops back to the
     /// earlier colour at [-].
