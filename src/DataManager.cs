@@ -2267,12 +2267,12 @@ public class DataManager : UnitySingleton<DataManager>
         }
 
         // The list order is taken as 20 Normal rows followed by Hard rows. Normal drops the 20
-        // entries starting at position 21, and Hard drops the first 20. Any other row count throws
+        // entries starting at index 20, and Hard drops the first 20. Any other row count throws
         // ArgumentException here.
         switch(DataManager.instance.GETInfinityDifficulty)
         {
             case 0:
-                getRankingRewards.RemoveRange(21, 20); // 하드 보상 제거
+                getRankingRewards.RemoveRange(20, 20); // 하드 보상 제거
                 break;
 
             case 1:
@@ -3438,9 +3438,9 @@ public class DataManager : UnitySingleton<DataManager>
     }
     public List<LANVAREX.TableWeaponMaterial> GetCreateWeaponStuffList(int itemId)
     {
-        List<LANVAREX.TableWeaponMaterial> originList = weaponMaterialTable[GetCreateWeaponSendKey(itemId)];
+        List<LANVAREX.TableWeaponMaterial> originList = new List<LANVAREX.TableWeaponMaterial>(weaponMaterialTable[GetCreateWeaponSendKey(itemId)]);
 
-        for(int i = 0; i < originList.Count; i++)
+        for(int i = originList.Count - 1; i >= 0; i--)
         {
             if(originList[i].id == 0)
             {
@@ -4126,9 +4126,9 @@ public class DataManager : UnitySingleton<DataManager>
 
     public List<LANVAREX.TableArmorMaterial> GetCreateArmorStuffList(int itemId)
     {
-        List<LANVAREX.TableArmorMaterial> originList = armorMaterialTable[GetCreateArmorSendKey(itemId)];
+        List<LANVAREX.TableArmorMaterial> originList = new List<LANVAREX.TableArmorMaterial>(armorMaterialTable[GetCreateArmorSendKey(itemId)]);
 
-        for(int i = 0; i < originList.Count; i++)
+        for(int i = originList.Count - 1; i >= 0; i--)
         {
             if(originList[i].id == 0)
             {
