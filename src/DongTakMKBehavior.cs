@@ -803,6 +803,8 @@ public class DongTakMKBehavior : BossBehavior
             UnitySingleton<AudioManager>.instance.PlaySound("BlueDragonFireBoom");
             PlayBossCameraShake(ServerEnums.CameraShakeType.Vertical);
             dongTakBigFist.SetActive(true);
+            dongTakBigFistAnimator.AnimationEventTriggered = null;
+            dongTakBigFistAnimator.AnimationCompleted = null;
             dongTakBigFistAnimator.PlayFromFrame(DONG_TAK_MK_BIF_FIST, 0);
         }
         else if (arg2.frames[arg3].eventInfo == FIST_OFF)
@@ -1010,6 +1012,8 @@ public class DongTakMKBehavior : BossBehavior
     /// </summary>
     protected override void RevertComplete()
     {
+        StopCoroutine(LEFT_STAND_MOVE);
+        StopCoroutine(RIGHT_STAND_MOVE);
         LeftBetweenRightMove();
         base.RevertComplete();
     }
