@@ -266,7 +266,22 @@ public class EffectManager : ObjectPoolBase<EffectManager>
 
     public void UpdateEffectPosition(string effectName, Vector3 position)
     {
-        GameObject obj = GetEffect(effectName, true);
+        GameObject obj = null;
+        if (!UtilManager.StringNullCheck(effectName) && Pool.ContainsKey(effectName) == true)
+        {
+            foreach (PoolItem pool in Pool[effectName])
+            {
+                if (pool.ActiveObject == true)
+                {
+                    obj = pool.gameObject;
+                    break;
+                }
+            }
+        }
+        if (obj == null)
+        {
+            obj = GetEffect(effectName, true);
+        }
         if (obj)
         {                    
             obj.transform.position = position;
