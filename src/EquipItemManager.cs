@@ -45,8 +45,12 @@ public class EquipItemManager : UnitySingleton<EquipItemManager>
         playerStatus = SetArmorStatus(playerStatus);
         playerStatus = SetSkillCardStatus(playerStatus);
         // AddArmorEffect also writes StartRushCount, AddSprintTime and the money and score fields
-        // on this manager. These keep their last value when the armor is removed or changed to
-        // another effect, because only AwakeInit resets the first two.
+        // on this manager. These are reset to their defaults first, so a removed or changed armor
+        // leaves no effect behind.
+        AddSprintTime = 0.0f;
+        MoreGetMoneyPercent = 1.0f;
+        MoreGetSocrePercent = 1.0f;
+        StartRushCount = 0;
         playerStatus = AddArmorEffect(playerStatus);
         playerStatus = SetElementsEffect(playerStatus);
         playerStatus = SetCharacterBoosterStatInfo(playerStatus);
