@@ -148,6 +148,9 @@ public class FacebookManager : UnitySingleton <FacebookManager>
         AutoOrientToLandScape();
         if (result.Error != null) {
             UnityEngine.Debug.Log("Facebook Login Error is = " + result.Error);
+            if(facebookLoginFailCallBack != null){
+                facebookLoginFailCallBack();
+            }
         } else if (!IsLoginState) {
            //ログインをキャンセル
             if(facebookLoginFailCallBack != null){
@@ -228,6 +231,9 @@ public class FacebookManager : UnitySingleton <FacebookManager>
     private void FacebookLoginFromInfinityComplete(FBResult result) {
         if (result.Error != null) {
             UnityEngine.Debug.Log("Facebook Login Error is = " + result.Error);
+            if(infinitySnsInfo.callBack != null){
+                infinitySnsInfo.callBack(false);
+            }
         } else {
             SendInfinityScore();
         }
