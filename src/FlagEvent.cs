@@ -134,7 +134,7 @@ public class FlagEvent : MonoBehaviour
             preClipFps = this.cutAnimator.ClipFps;//Fps를 기억해 놓고,
 
             // Plays the cut at 200 fps so the hit chain resolves quickly.
-            this.cutAnimator.CurrentClip.fps = 200f;//Fps를 올림.
+            this.cutAnimator.ClipFps = 200f;//Fps를 올림.
         }
 
     }
