@@ -16,6 +16,7 @@ public class FlowDownMove : MonoBehaviour
     public float shakeTime = 0.02f;
 
     Vector3 baseLocalPosition = Vector3.zero;
+    bool hasBaseLocalPosition = false;
 
     int count = 0;
 
@@ -27,11 +28,11 @@ public class FlowDownMove : MonoBehaviour
         // again.
         isDownMoveSwith = true;
 
-        // A zero vector doubles as "not yet recorded", so a platform authored exactly at the local
-        // origin would re-record its position on every enable.
-        if (baseLocalPosition == Vector3.zero)
+        // The base position is recorded once, on the first enable.
+        if (!hasBaseLocalPosition)
         {
             baseLocalPosition = transform.localPosition;
+            hasBaseLocalPosition = true;
         }
         else
         {
