@@ -194,7 +194,7 @@ public class InventoryItem : MonoBehaviour
                 {
                     CustomPlayerPrefs.SetIntData(string.Format(NewMarkController.NewMarkInventoryInfo.InventoryItemNewMarkConfirm, itemIdx), 1);
                     CustomPlayerPrefs.SetIntData(string.Format(NewMarkController.NewMarkInventoryInfo.InventoryItemNewMark, itemIdx), 0);
-                    itemNewMark.gameObject.SetActive(false);
+                    if (itemNewMark != null) itemNewMark.gameObject.SetActive(false);
                 }
 
                 inventoryEquipPanelOpen(gameObject, inventoryItemType, inventoryItemInfo);
@@ -340,7 +340,7 @@ public class InventoryItem : MonoBehaviour
                    CustomPlayerPrefs.GetIntData(string.Format(NewMarkController.NewMarkInventoryInfo.InventoryItemNewMarkConfirm, itemIdx)) == 0 &&
                    CustomPlayerPrefs.GetIntData(string.Format(NewMarkController.NewMarkInventoryInfo.InventoryItemNewMark, itemIdx)) == 1)
         {
-            itemNewMark.gameObject.SetActive(true);
+            if (itemNewMark != null) itemNewMark.gameObject.SetActive(true);
         }
 
         inventoryItemType = invenType;
