@@ -18,6 +18,7 @@ public class LockOnEffectInfo : UnitySingleton<LockOnEffectInfo>
     GameObject mON = null;
     GameObject mOut = null;
     GameObject mIN = null;
+    LockOnEffectObject lockOnFollower = null;
 
     #region Property
     public TweenPosition GETTweenPositionLockOut
@@ -237,7 +238,8 @@ public class LockOnEffectInfo : UnitySingleton<LockOnEffectInfo>
     {
         if (!go.GetComponent<LockOnEffectObject>())
         {
-            go.AddComponent<LockOnEffectObject>().ReceiveLockOnOutIn(lockIn, lockOut);
+            lockOnFollower = go.AddComponent<LockOnEffectObject>();
+            lockOnFollower.ReceiveLockOnOutIn(lockIn, lockOut);
         }
         else
         {
@@ -293,6 +295,12 @@ public class LockOnEffectInfo : UnitySingleton<LockOnEffectInfo>
         ToDeActiveFromActive(lockOut);
         ToDeActiveFromActive(lockIn);
         ToDeActiveFromActive(lockOn);
+
+        if (lockOnFollower != null)
+        {
+            Destroy(lockOnFollower);
+            lockOnFollower = null;
+        }
 
         StopAllCoroutines();
     }
