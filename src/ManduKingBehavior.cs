@@ -140,8 +140,8 @@ public class ManduKingBehavior : BossBehavior
             GETPatternList.Add(2);
         }
 
-        // The result of PatternTableMixed is appended after the ordered entries; it does not
-        // replace them.
+        // PatternTableMixed empties GETPatternList and returns the mixed order, so after AddRange
+        // the list holds only the mixed entries.
         GETPatternList.AddRange(PatternTableMixed(GETPatternList, 3));
     }
 
@@ -186,14 +186,15 @@ public class ManduKingBehavior : BossBehavior
         // A summonManduCount of zero or less throws nothing and goes straight to the summon end.
         while (startSummonCount < summonManduCount)
         {
-            string summonPath = TK2DResourcesPath.GuerrillaCharacterNpcForStagesPath + kindOfMandu[MathHelper.GetProbability(0, kindOfMandu.Length - 1)];
+            int manduKindIndex = MathHelper.GetProbability(0, kindOfMandu.Length - 1);
+            string summonPath = TK2DResourcesPath.GuerrillaCharacterNpcForStagesPath + kindOfMandu[manduKindIndex];
 
             Debug.Log("summonPath is = " + summonPath);
             bool isTakeNpcInPool = false;
             GameObject child = null;
             for (int i = 0; i < manduPoolList.Count; i++)
             {
-                if (manduPoolList[i].name == kindOfMandu[MathHelper.GetProbability(0, kindOfMandu.Length - 1)] && manduPoolList[i].activeSelf == false)
+                if (manduPoolList[i].name == kindOfMandu[manduKindIndex] && manduPoolList[i].activeSelf == false)
                 {
                     child = manduPoolList[i];
                     isTakeNpcInPool = true;
