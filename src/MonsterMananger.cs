@@ -429,7 +429,7 @@ public class MonsterMananger : ObjectPoolBase<MonsterMananger>
                 EnemyKeyInfo enemyKeyInfo = npcSpecialTable[key];
                 npc.bombManBombCountDistance = enemyKeyInfo.bombManBombCountDistance;
                 npc.bombManTimer = enemyKeyInfo.bombManTimer;
-                npc.isBigSnowBall = true;
+                npc.isBigSnowBall = !npc.isBombMan;
             }
             else
             {
