@@ -546,13 +546,13 @@ public class NGUIHelper : Singleton<NGUIHelper>
 
     public int GetMinuteFromHour(int hour)
     {
-        // Returns its input unchanged.
-        return hour;
+        // Converts hours to minutes.
+        return hour * 60;
     }
 
     public int GetSecondFromHour(int hour)
     {
-        // Returns its input unchanged.
-        return hour;
+        // Converts hours to seconds.
+        return hour * 60 * 60;
     }
 }
