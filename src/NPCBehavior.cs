@@ -1199,7 +1199,7 @@ public class NPCBehavior : EnemyBehavior
 		if (DisappearIfAttacked && !isDistanceEventSwitch && isGrounded && MathHelper.GetProbability(0, 99, 50))
 		{
 			GETColor = Color.white;
-			StopCoroutine("ResumeAnimation");
+			CancelInvoke("ResumeAnimation");
 			isDistanceEventSwitch = true;
 			isKinematic = true;
 			UnitySingleton<EffectManager>.instance.ShowEffect("Ninja_ActiveEffect", base.transform.position - Vector3.one * 0.5f, NinjaEffectTrigger, null);
