@@ -1409,9 +1409,13 @@ public class NetworkTableHelper : UnitySingleton<NetworkTableHelper>
 				// first.
 				invenStuffCalcInfoTable[stuffKey].RemoveAt(1);
 			}
+			else
+			{
+				isStuffPlusResult = true;
+			}
 			
-			// For an id with fewer than two stacks nothing sets isStuffPlusResult, so this wait
-			// does not end unless another path sets it.
+			// For an id with fewer than two stacks the wait ends at once; otherwise it lasts until
+			// the merge chain for this id finishes or a merge reply fails.
 			while(isStuffPlusResult == false)
 			{
 				yield return null;
@@ -1425,13 +1429,17 @@ public class NetworkTableHelper : UnitySingleton<NetworkTableHelper>
 	
 	/// <summary>
 	/// Starts the follow-up merges for the current id only when the server reply contains RET_OK.
-	/// On any other reply isStuffPlusResult stays false and InventoryStuffPlus keeps waiting.
+	/// On any other reply isStuffPlusResult is set so InventoryStuffPlus moves on.
 	/// </summary>
 	private void InventoryStuffPlusCallBack(string ret_code, string data)
 	{
 		if(ret_code.Contains("RET_OK"))
 		{
 			StartCoroutine("InventoryStuffThumPlus", stuffKey);
+		}
+		else
+		{
+			isStuffPlusResult = true;
 		}
 	}
 	
@@ -1458,7 +1466,7 @@ public class NetworkTableHelper : UnitySingleton<NetworkTableHelper>
 	
 	/// <summary>
 	/// Chains the next merge only after the previous one succeeded, so merges for one id never
-	/// overlap. A reply without RET_OK leaves isStuffPlusResult false.
+	/// overlap. A reply without RET_OK sets isStuffPlusResult so the outer loop moves on.
 	/// </summary>
 	private void InventoryStuffThumPlusCallBack(string ret_code, string data)
 	{
@@ -1473,6 +1481,10 @@ public class NetworkTableHelper : UnitySingleton<NetworkTableHelper>
 				StopCoroutine("InventoryStuffThumPlus");
 				isStuffPlusResult = true;
 			}
+		}
+		else
+		{
+			isStuffPlusResult = true;
 		}
 	}
 	
