@@ -486,9 +486,14 @@ public class ObjectPoolBase< T > : UnitySingleton<T>  where T : ObjectPoolBase<T
             // the inverted barricade offset; with it, once advance plus StartPosX reaches it.
             if ((isParentMove == false && vecKey.x <= (-DistanceX + StartPosX)) || (isParentMove && (((allObjectPosition + StartPosX) >= vecKey.x))))
             {
-                // GetBreaksObject may return null when no template exists, and the next assignment
-                // would then throw.
+                // GetBreaksObject may return null when no template exists; that position is then
+                // dropped without spawning.
                 PoolItem temp = GetBreaksObject(PosPool[vecKey]);       
+                if (temp == null)
+                {
+                    PosPool.Remove(vecKey);
+                    return;
+                }
                 Vector3 pos = vecKey;
                 if (isParentMove)
                 {
