@@ -206,13 +206,13 @@ public class ObjectShakeBase : MonoBehaviour
         {
             Debug.LogError(ex.Message);
 
-            StartShakeConfirm(shakeType, isShakeLoop);
+            isShake = false;
         }
     }
 
     public void StartShake(float shakeStopTime, bool isShakeLoop = false)
     {
-        if (isShakeLoop == true && shakeTime >= 0.01f)
+        if (isShakeLoop == true && (shakeStopTime >= 0.01f || shakeTime >= 0.01f))
             StopShake(shakeStopTime);
 
         StartShakeConfirm(this, isShakeLoop);
@@ -279,12 +279,14 @@ public class ObjectShakeBase : MonoBehaviour
         isLoopShake = false;
         if (isRevertBasePos)
         {
-            transform.position = m_basePosition;
+            (currentCameraShake != null ? currentCameraShake.transform : transform).position = m_basePosition;
         }
 
+        Delta = Vector3.zero;
         if (currentCameraShake != null)
         {
             currentCameraShake.StopAllCoroutines();
+            currentCameraShake.Delta = Vector3.zero;
         }
         else
         {
