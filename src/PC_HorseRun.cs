@@ -4,7 +4,7 @@ public class PC_HorseRun : CharacterStateRoot {
     // Starts the looping hoof sound when this condition holds, so staying in the run does not
     // restart it.
     if(!UnitySingleton<InGamePlayManager>.instance.GetPlayer.DieConfirm() &&
-      !UnitySingleton<AudioManager>.instance.IsPlaying("HorseHoofSound") ||
+      !UnitySingleton<AudioManager>.instance.IsPlaying("HorseHoofSound") &&
       !UnitySingleton<AudioManager>.instance.IsPlaying("HorseHoofNoWindSound")) {
       UnitySingleton<AudioManager>.instance.PlaySound("HorseHoofSound", true);
     }
