@@ -101,7 +101,7 @@ public class ParticleControllerBase : MonoBehaviour {
     {
         if(gameObject != null)
         {
-            while(target.gameObject.activeSelf)
+            while(target != null && target.gameObject.activeSelf)
             {
                 if(transform != null && target != null && target.gameObject.activeSelf)
                 {
