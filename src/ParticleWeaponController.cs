@@ -233,7 +233,7 @@ public class ParticleWeaponController : ParticleControllerBase
                 }
             }
 
-            StartCoroutine("ParticleSystemActive", targetObject);
+            StartCoroutine("ParticleSystemActive");
         }
     }
 
