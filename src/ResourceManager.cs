@@ -54,8 +54,8 @@ public class ResourceManager : UnitySingleton<ResourceManager>
     {
         try
         {
-            // scale is not passed on here, so scaling never applies to objects loaded this way.
-            return BasicLoasProcess(Instantiate(original) as GameObject, Group, pos, default(Vector3));
+            // scale is passed on here, so a non-zero scale applies to objects loaded this way.
+            return BasicLoasProcess(Instantiate(original) as GameObject, Group, pos, scale);
         }
         catch
         {
