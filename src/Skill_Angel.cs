@@ -64,8 +64,8 @@ public class Skill_Angel : Skill_SpecialMonsterBase
         transform.position = Vector3.Slerp(riseRelCenter, setRelCenter, fracComplete);
         transform.position += center;
 
-        // World x is compared against angelAttackEndXPos alone, with one unit of slack.
-        if(transform.position.x >= angelAttackEndXPos - 1f)
+        // World x is compared against the end point's x, with one unit of slack.
+        if(transform.position.x >= angelMoveEndPos.x - 1f)
         {
             CancelInvoke("AngelAttacking");
             AngelAttackActionEnd();
