@@ -44,6 +44,7 @@ public class Skill_BombMan : Skill_SpecialMonsterBase
         }
         if (other.gameObject.layer == LayerNumber.NPCBodyLayer)
         {
+            isBomb = true;
             // The explosion deals m_fMaxValue damage at this position; the hide follows right
             // after.
             EffectDamageBase go = UnitySingleton<EffectManager>.instance.ShowDamageEffect("Public_NewExplosion", Position);
