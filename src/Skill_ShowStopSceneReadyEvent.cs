@@ -110,7 +110,10 @@ public class Skill_ShowStopSceneReadyEvent : Skill_EffectBase
         }			
 		
 		SetDisable( ts ) ;
-		sprite.color = Color.white ;
+		if( sprite != null )
+		{
+			sprite.color = Color.white ;
+		}
 		
 		++mSwitch ;
 	} 
