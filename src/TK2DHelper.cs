@@ -460,7 +460,7 @@ public class TK2DHelper : UnitySingleton<TK2DHelper>
       return (tk2dSpriteAnimator) null;
     }
     // Builds a second animator with its own library holding copies of the "Weapon" clips only; the
-    // remaining array slots stay null.
+    // array is trimmed to those clips afterwards.
     tk2dSpriteAnimator animator = ((Component) spriteAnimator).gameObject.AddComponent<tk2dSpriteAnimator>();
     animator.Library = ((Component) animator).gameObject.AddComponent<tk2dSpriteAnimation>();
     animator.Library.clips = new tk2dSpriteAnimationClip[spriteAnimator.Library.clips.Length];
@@ -483,7 +483,7 @@ public class TK2DHelper : UnitySingleton<TK2DHelper>
           // new collection, the name is retried with the third-last character removed, then with
           // an underscore inserted.
           string name = frame1.spriteCollection.spriteDefinitions[frame1.spriteId].name;
-          string spriteName = string.Empty;
+          string spriteName = name;
           if (name.Contains(oldSpriteName))
             spriteName = name.Replace(oldSpriteName, newSpriteName);
           if (spriteCollectionData.GetSpriteDefinition(spriteName) == null)
@@ -509,6 +509,7 @@ public class TK2DHelper : UnitySingleton<TK2DHelper>
         }
       }
     }
+    System.Array.Resize<tk2dSpriteAnimationClip>(ref animator.Library.clips, index1);
     Shader shader1 = Resources.Load("BlendVertexColor", typeof (Shader)) as Shader;
     tk2dSprite component1 = ((Component) animator).gameObject.GetComponent<tk2dSprite>();
     if ((Object) component1 != (Object) null && component1.Collection.materialInsts != null)
