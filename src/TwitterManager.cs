@@ -102,10 +102,12 @@ public class TwitterManager : UnitySingleton<TwitterManager>
   {
     if (isInfinitySns)
     {
+      isInfinitySns = false;
       InfinityScoreSuccessfully();
     }
     else
     {
+      isTwitterFeeding = false;
       // "2" is the argument this component always passes for a Twitter share reward.
       Singleton<NetworkTableController>.instance.UserSnsReward("2", TwitterFeedComplete);
     }
@@ -115,10 +117,12 @@ public class TwitterManager : UnitySingleton<TwitterManager>
   {
     if (isInfinitySns)
     {
+      isInfinitySns = false;
       InfinityScoreFailed();
     }
     else
     {
+      isTwitterFeeding = false;
       UnitySingleton<PopupController>.instance.ShowPopup(POPUP_BUTTON_TYPE.SINGLE, RewardGetYes, null, 0, 13001460);
     }
   }
