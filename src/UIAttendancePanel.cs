@@ -43,9 +43,9 @@ public class UIAttendancePanel : UIPanelBase
 
         if (currentTime.Day > 15)
         {
-            // Moving one month ahead and then back by the day number lands on the last day of this
-            // month. For example, Jan 20 becomes Feb 20, then Jan 31.
-            System.DateTime endDate = currentTime.AddMonths(1).AddDays(0 - currentTime.Day);
+            // Moving to the first of this month, one month ahead and then back one day lands on the
+            // last day of this month. For example, Jan 20 becomes Jan 1, Feb 1, then Jan 31.
+            System.DateTime endDate = currentTime.AddDays(1 - currentTime.Day).AddMonths(1).AddDays(-1);
 
             titleLabel.text = string.Format(UnitySingleton<DataManager>.instance.GetText(13001323), currentTime.Month, 16, endDate.Day);
         }
