@@ -29,6 +29,7 @@ public class UICashShopPanel : UIPanelBase
     public UIScrollBar scrollBar;
     public UISprite jewelSaleSprite;
     private LANVAREX.MarketItemType openMarketType = LANVAREX.MarketItemType.NONE;
+    private float? cashGridStartX;
 
     public UICashShopPanel()
     {
@@ -332,9 +333,13 @@ public class UICashShopPanel : UIPanelBase
         this.cashGrid.repositionNow = true;
         if (this.cashGrid != null)
         {
-            // Moves the grid left by 60 and keeps its y. Example: x 100 becomes 40. Each call
-            // shifts it again, so repeated tab switches add up.
-            this.cashGrid.transform.localPosition = ((new Vector3(1f, 0f, 0f)) * (this.cashGrid.transform.localPosition.x - 60f)) + ((Vector3.up) * this.cashGrid.transform.localPosition.y);
+            // Places the grid 60 left of its first x and keeps its y. Example: x 100 becomes 40,
+            // and stays 40 on later calls.
+            if (this.cashGridStartX == null)
+            {
+                this.cashGridStartX = this.cashGrid.transform.localPosition.x;
+            }
+            this.cashGrid.transform.localPosition = ((new Vector3(1f, 0f, 0f)) * (this.cashGridStartX.Value - 60f)) + ((Vector3.up) * this.cashGrid.transform.localPosition.y);
         }
         if (this.scrollBar != null)
         {
