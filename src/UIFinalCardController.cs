@@ -22,6 +22,16 @@ public class UIFinalCardController : MonoBehaviour
 		isPosition = false;
 	}
 	
+	void OnDisable()
+	{
+		// A disable mid-move would skip the end-of-move reset in Update, so normal speed is restored here.
+		if (isPosition)
+		{
+			Time.timeScale = 1.0f;
+			isPosition = false;
+		}
+	}
+	
 	void OnTriggerEnter2D(Collider2D other)
     {
 		if (isCollision)
