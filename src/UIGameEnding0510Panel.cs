@@ -516,9 +516,9 @@ public class UIGameEnding0510Panel : UIPanelBase {
 							if(isRollingComic03_3_2) return;
 							isRollingComic03_3_2 = true;
 
-							// Moves the "comictext_02" panel under the same parent as this panel
+							// Moves the "5_10_comictext_02" panel under the same parent as this panel
 							// so both move together with it.
-							cartoonsSpriteTable["comictext_02"].transform.parent = cartoonsSpriteTable[target].transform.parent;
+							cartoonsSpriteTable["5_10_comictext_02"].transform.parent = cartoonsSpriteTable[target].transform.parent;
 						}
 						Singleton<NGUIHelper>.instance.Shake(LANVAREX.CameraShakeType.Roll, cartoonsSpriteTable[target].transform, null, true);
 						break;
