@@ -122,7 +122,7 @@ public class UIGamePausePanel : UIPanelBase
 		{
 			return;
 		}
-		if (UnitySingleton<InGamePlayManager>.instance.GetPlayerInfo.IsDie)
+		if (UnitySingleton<InGamePlayManager>.instance.GetPlayerInfo == null || UnitySingleton<InGamePlayManager>.instance.GetPlayerInfo.IsDie)
 		{
 			return;
 		}
@@ -205,8 +205,8 @@ public class UIGamePausePanel : UIPanelBase
 			pauseBackGround.gameObject.SetActive(false);
 			SetMenuButtonEnable(false, false);
 			SetPauseButtonEnable(true);
-			// Player info is cleared before the back action and release; IsDie is read through it
-			// on the next pause attempt.
+			// Player info is cleared before the back action and release; a later pause attempt
+			// finds it null and returns.
 			UnitySingleton<InGamePlayManager>.instance.GetPlayerInfo = null;
 			UnitySingleton<CustomTimeManager>.instance.SetGameSpeed(LANVAREX.GameSpeed.X1);
 			UnitySingleton<UIStateManager>.instance.ActionEvent(UIStateManager.UI_ACTION.ACTION_BACK);
