@@ -477,7 +477,9 @@ using System.Collections.Generic;
 			
 			///>단발성 Action 이전 화면에 맞는것을 한번만 실행
 			if(revertAction != null) {
-				revertAction();
+				Action action = revertAction;
+				revertAction = null;
+				action();
 			}
 		}
 		#endregion
