@@ -72,12 +72,13 @@ public class UIInventoryCharacterInfoPanel : UIPanelBase
         if (userCharacter.weapon_idx != "0" && userCharacter.weapon_idx != string.Empty)
 		{
 			Singleton<NGUIHelper>.instance.EquipmentEquip(LANVAREX.InventoryType.WEAPON, ref equipingWeapon, ref equipingWeaponGrade, ref equipingWeaponStarGrade, ref equipingWeaponLevel);
-            // Updated only when a weapon is equipped.
+            // Follows the weapon currently equipped.
             weaponIdx = userCharacter.weapon_idx;
         }
         else
         {
             Singleton<NGUIHelper>.instance.EquipmentNoEquip("icon_mini_weapon", ref equipingWeapon, ref equipingWeaponGrade, ref equipingWeaponStarGrade, ref equipingWeaponLevel);
+            weaponIdx = userCharacter.weapon_idx;
         }
 
 
