@@ -156,11 +156,17 @@ public class UIInventoryPopupPanel : UIPanelBase
         {
             if (CustomPlayerPrefs.GetBoolData(string.Format(LANVAREX.DataKey.UpgradeItemAdsConfirm, inventoryItemIndex)))
             {
-                // The stored per-item bonus is reduced by the 10 points added when the ad
-                // finished, so the boost is spent on this one upgrade attempt.
-                var upgradeProbability = CustomPlayerPrefs.GetIntData(string.Format(LANVAREX.DataKey.UpgradeItem, inventoryItemIndex));
-                upgradeProbability -= 10;
-                CustomPlayerPrefs.SetIntData(string.Format(LANVAREX.DataKey.UpgradeItem, inventoryItemIndex), upgradeProbability);
+                // The stored per-item bonus is reduced by the 10 points added when this popup's ad
+                // finished, so the boost is spent on this one upgrade attempt. A flag kept from an
+                // earlier, refused attempt had its 10 points taken back already.
+                if (isAdsShowed == true)
+                {
+                    var upgradeProbability = CustomPlayerPrefs.GetIntData(string.Format(LANVAREX.DataKey.UpgradeItem, inventoryItemIndex));
+                    upgradeProbability -= 10;
+                    CustomPlayerPrefs.SetIntData(string.Format(LANVAREX.DataKey.UpgradeItem, inventoryItemIndex), upgradeProbability);
+
+                    isAdsShowed = false;
+                }
 
                 // true tells the caller the ad bonus applied to this attempt; the flag itself
                 // stays set, so the ad button remains disabled for this item on the next open.
