@@ -285,9 +285,10 @@ public class UILobbyPanelNew : UIPanelBase
             // The "Feel" mark shows whenever any booster event exists, even when the boosted
             // character is not the one in use.
             characterButton.transform.FindChild("Feel").gameObject.SetActive(true);
-            // GetUseCharacter is not null-checked here, unlike in OnEnable; data.effect must parse
+            // GetUseCharacter may return null, as OnEnable allows; data.effect must parse
             // as an int or int.Parse throws.
-            if (NetworkTableHelper.instance.GetUseCharacter().char_id == data.char_id)
+            NetworkPacketProtocol.CUserCharList useCharacter = NetworkTableHelper.instance.GetUseCharacter();
+            if (useCharacter != null && useCharacter.char_id == data.char_id)
             {
                 characterBoosterController.SetBoosterActivate(true);
                 int buff = int.Parse(data.effect);
