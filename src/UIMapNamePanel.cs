@@ -282,7 +282,7 @@ public class UIMapNamePanel : UIPanelBase
                 switch(thumBoosterList[i]) {
                 case ThumBoosterType.StageItem001:
                     UnitySingleton<InGamePlayManager>.instance.GETThumBoosterHorseEvent = true;
-                    UnitySingleton<InGamePlayManager>.instance.GetPlayer.SendMessage("BeginHorseEvent", SendMessageOptions.DontRequireReceiver);
+                    player.SendMessage("BeginHorseEvent", SendMessageOptions.DontRequireReceiver);
                     break;
                 case ThumBoosterType.StageItem002:
                     UnitySingleton<InGamePlayManager>.instance.GETThumBoosterAttackX2 = true;
@@ -300,7 +300,7 @@ public class UIMapNamePanel : UIPanelBase
                     break;
                 case ThumBoosterType.StageItem004:
                     UnitySingleton<InGamePlayManager>.instance.GETIsThumBoosterMagnet = true;
-                    UnitySingleton<InGamePlayManager>.instance.GetPlayer.SendMessage("ExternalMagnetEventStart", SendMessageOptions.DontRequireReceiver);
+                    player.SendMessage("ExternalMagnetEventStart", SendMessageOptions.DontRequireReceiver);
                     break;
                 case ThumBoosterType.StageItem005:
                     UnitySingleton<InGamePlayManager>.instance.GETTIshumBoosterResurrection = true;
