@@ -242,8 +242,8 @@ public class UINoticePanel : UIPanelBase
 
 			closeButton.SetActive(true);
 			topSprite.SetActive(true);
-			// Buttons and view appear only on success; a failed load leaves only the close hidden
-			// and the loading panel gone.
+			// Buttons and view appear only on success; a failed load shows only the close button
+			// (except for the customer center, whose timeout closes it) and hides the loading panel.
 			webView.Show();
 
 
@@ -256,6 +256,11 @@ public class UINoticePanel : UIPanelBase
 		else
 		{
 			Debug.Log("Something wrong in webview loading: " + errorMessage);
+			if (noticeWindowType != NoticeWindowType.CustomerCenter)
+			{
+				closeButton.SetActive(true);
+				topSprite.SetActive(true);
+			}
 		}
 	}
 
