@@ -149,8 +149,8 @@ public class UIPopUpPanel : UIPanelBase
             ExplanationLabel.height = 120;
 
             // goodsValue.text may still hold the amount from an earlier popup when fewer than four
-            // entries are passed, and in that case the icon and value stay visible.
-            NetworkPopup(_type, popupPanelType == PopupPanelType.Network ? true : false, goodsValue.text);
+            // entries are passed, so in that case no amount is passed and the icon and value are hidden.
+            NetworkPopup(_type, popupPanelType == PopupPanelType.Network ? true : false, popupInfo.Length < 4 ? string.Empty : goodsValue.text);
 
             // Also set in NetworkPopup; both switches must agree on which buttons are active.
             switch (_type)
