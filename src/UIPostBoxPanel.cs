@@ -136,7 +136,12 @@ public class UIPostBoxPanel : UIPanelBase
         if (ret_code == "RET_OK")
         {
             // The table is cleared before rebuilding so Add does not throw on an id that was
-            // already in it.
+            // already in it; the old list items are destroyed so they are not shown twice.
+            for (int c = 0; c < postBoxGrid.transform.childCount; c++)
+            {
+                Destroy(postBoxGrid.transform.GetChild(c).gameObject);
+            }
+
             msgItemTable.Clear ();
 
             for (int i = 0; i < UnitySingleton<NetworkTableHelper>.instance.GetMessages().Count; i++)
