@@ -47,6 +47,15 @@ public class UISkillAttackButton : MonoBehaviour
 		m_InActiveSprite.fillAmount = 0;
 	}
 
+	void OnEnable()
+	{
+		if(!mIsAvailable)
+		{
+			StartCoroutine(WaitingCoolTime());
+			m_InActiveSprite.fillAmount = 1f;
+		}
+	}
+
 	void Update()
 	{
 		if(m_InActiveSprite.fillAmount > 0f)
