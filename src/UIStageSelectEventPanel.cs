@@ -329,13 +329,13 @@ public partial class UIStageSelectEventPanel : UIPanelBase
                         // current server timestamp plus that value.
                         var remainTime = serverTime + double.Parse(bossDungeonStage[i].remain_time);
                         var endTime = UtilManager.ConvertFromUnixTimestamp(remainTime);
-                        int now_Hour = (now.Hour == 0) ? 24 : now.Hour;
+                        int now_Hour = now.Hour;
 
                         var timeStateCompare = false;
 
                         // When the day is strictly earlier, the dungeon is open. On the same day,
                         // it stays open up to and including the end minute.
-                        if (now.Year <= endTime.Year && now.Month <= endTime.Month && now.Day < endTime.Day)
+                        if (now.Date < endTime.Date)
                         {
                             timeStateCompare = true;
                         }
@@ -351,8 +351,8 @@ public partial class UIStageSelectEventPanel : UIPanelBase
                             }
                         }
 
-                        // Each entry that is not open shows the exit popup. The loop stops at the
-                        // first entry that is open.
+                        // The exit popup shows only when the last entry is reached with none open.
+                        // The loop stops at the first entry that is open.
                         if(timeStateCompare == true)
                         {
                             int chapter = int.Parse(bossDungeonStage[i].dungeon_chapter);
@@ -427,7 +427,7 @@ public partial class UIStageSelectEventPanel : UIPanelBase
 
                             break;
                         }
-                        else
+                        else if (i == bossDungeonStage.Length - 1)
                         {
                             TimerExit(GameMode.Boss);
                         }
