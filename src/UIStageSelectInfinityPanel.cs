@@ -124,7 +124,7 @@ public class UIStageSelectInfinityPanel : UIPanelBase
 
     /// <summary>
     /// Works out the time left until the weekly reset from the server clock, and counts whole days
-    /// up to Sunday. Example: Wednesday 22:30:15 gives day 4, hour 2, minute 30, second 45.
+    /// up to Sunday. Example: Wednesday 22:30:15 gives day 4, hour 1, minute 29, second 45.
     /// </summary>
     private void NextRankRemainderInit()
     {
@@ -161,11 +161,12 @@ public class UIStageSelectInfinityPanel : UIPanelBase
                 break;
         }
 
-        // Each part is taken from its unit separately, with no borrowing between units, so the
-        // result is not an exact difference of times.
-        hour = (serverTime.Hour == 0) ? 0 : (24 - serverTime.Hour);
-        minute = (serverTime.Minute == 0) ? 0 : (60 - serverTime.Minute);
-        second = (serverTime.Second == 0) ? 0 : (60 - serverTime.Second);
+        // The remaining time is worked out in seconds and then split into units.
+        int remain = (day + 1) * 86400 - (serverTime.Hour * 3600 + serverTime.Minute * 60 + serverTime.Second);
+        day = remain / 86400;
+        hour = remain % 86400 / 3600;
+        minute = remain % 3600 / 60;
+        second = remain % 60;
     }
 
     /// <summary>
@@ -259,8 +260,8 @@ public class UIStageSelectInfinityPanel : UIPanelBase
 
     public void AllRankingClicked(GameObject go)
     {
-        // Switching tabs always sets the difficulty state to normal, even while hard is selected.
-        rankDifficultyState = LANVAREX.RankingDifficulty.ALL_NORMAL;
+        // Switching tabs keeps the selected difficulty.
+        rankDifficultyState = (infinityCurrentIndex == 0) ? LANVAREX.RankingDifficulty.ALL_NORMAL : LANVAREX.RankingDifficulty.ALL_HARD;
         ButtonOn(RankingButtonType.ALL);
 
         SetRankingShow();
@@ -268,7 +269,7 @@ public class UIStageSelectInfinityPanel : UIPanelBase
 
     public void FriendRankingClicked(GameObject go)
     {
-        rankDifficultyState = LANVAREX.RankingDifficulty.FRIEND_NORMAL;
+        rankDifficultyState = (infinityCurrentIndex == 0) ? LANVAREX.RankingDifficulty.FRIEND_NORMAL : LANVAREX.RankingDifficulty.FRIEND_HARD;
         ButtonOn(RankingButtonType.FRIEND);
 
         SetRankingShow();
