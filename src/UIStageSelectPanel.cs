@@ -198,45 +198,14 @@ public class UIStageSelectPanel : UIPanelBase {
 					StartNormalGame(null);
 				} else {
 					StageNextPlay();
-				
-					if(isChildLock) {
-						lockStageClickPanel = UnitySingleton<UIManager>.instance.ShowPanel(UI_PANEL.MINIPOPUP_PANEL, false);
-						if(lockStageClickPanel) {
-							lockStageClickPanel.SendMessage("SetText", 13100097, SendMessageOptions.DontRequireReceiver);
-						}
-
-						if(IsInvoking("LockStagePopupDelayHide")) {
-							CancelInvoke("LockStagePopupDelayHide");
-						}
-						Invoke("LockStagePopupDelayHide", 1.0f);
-
-						selectedChapter = UnitySingleton<DataManager>.instance.GetChangedChapter(UnitySingleton<DataManager>.instance.GETStageClearIndex);
-						UnitySingleton<DataManager>.instance.Stage = UnitySingleton<DataManager>.instance.GetChangedStage(UnitySingleton<DataManager>.instance.GETStageClearIndex);
-						Invoke("FirstSelect", 0.0f);
-					} else {
-						StartNormalGame(null);
-					}
+					CancelInvoke("FirstSelect");
+					Invoke("NextPlayLockCheck", 0.0f);
 				}
 				break;
 			case DataManager.SelectResultButtonState.StuffGetPlay:
 				StageGetStuffPlay();
-				if(isChildLock) {
-					lockStageClickPanel = UnitySingleton<UIManager>.instance.ShowPanel(UI_PANEL.MINIPOPUP_PANEL, false);
-					if(lockStageClickPanel) {
-						lockStageClickPanel.SendMessage("SetText", 13100097, SendMessageOptions.DontRequireReceiver);
-					}
-
-					if(IsInvoking("LockStagePopupDelayHide")) {
-						CancelInvoke("LockStagePopupDelayHide");
-					}
-					Invoke("LockStagePopupDelayHide", 1.0f);
-
-					selectedChapter = UnitySingleton<DataManager>.instance.GetChangedChapter(UnitySingleton<DataManager>.instance.GETStageClearIndex);
-					UnitySingleton<DataManager>.instance.Stage = UnitySingleton<DataManager>.instance.GetChangedStage(UnitySingleton<DataManager>.instance.GETStageClearIndex);
-					Invoke("FirstSelect", 0.0f);
-				} else {
-					StartNormalGame(null);
-				}
+				CancelInvoke("FirstSelect");
+				Invoke("NextPlayLockCheck", 0.0f);
 				break;
 			default:
 				StageBasePlay(CustomPlayerPrefs.GetIntData(DataKey.FinalClearStage));
@@ -348,15 +317,15 @@ public class UIStageSelectPanel : UIPanelBase {
                 double current = UtilManager.ReturnServerTimeStamp();
                 double endTime = current + double.Parse(bossDungeonTimes[i].remain_time);
                 DateTime epochEndTime = UtilManager.ConvertFromUnixTimestamp(endTime);
-                int checkServerTime = serverTime.Hour == 0 ? 24 : serverTime.Hour;
+                int checkServerTime = serverTime.Hour;
 				bool check = false;
 				// The event is still open if it ends on a later calendar date, or on the same date
 				// at a later hour, or within the same hour up to and including the end minute.
 				if(serverTime.Date < epochEndTime.Date) {
 					check = true;
 				} else if(serverTime.Year == epochEndTime.Year && serverTime.Month == epochEndTime.Month && serverTime.Day == epochEndTime.Day) {
-					// checkServerTime uses the 24-for-midnight mapping while epochEndTime.Hour is
-					// 0..23, so on the end date the 0 o'clock hour is compared as 24.
+					// checkServerTime and epochEndTime.Hour are both on the 0..23 scale, so on the
+					// end date the 0 o'clock hour is compared as 0.
 					if(checkServerTime < epochEndTime.Hour) {
 						check = true;
 					} else if(checkServerTime == epochEndTime.Hour && serverTime.Minute <= epochEndTime.Minute) {
@@ -651,6 +620,28 @@ public class UIStageSelectPanel : UIPanelBase {
 		UnitySingleton<StageSelectBGController>.instance.SelectBG(data.Chapter, data.Stage);
 	}
 
+	private void NextPlayLockCheck() {
+		FirstSelect();
+
+		if(isChildLock) {
+			lockStageClickPanel = UnitySingleton<UIManager>.instance.ShowPanel(UI_PANEL.MINIPOPUP_PANEL, false);
+			if(lockStageClickPanel) {
+				lockStageClickPanel.SendMessage("SetText", 13100097, SendMessageOptions.DontRequireReceiver);
+			}
+
+			if(IsInvoking("LockStagePopupDelayHide")) {
+				CancelInvoke("LockStagePopupDelayHide");
+			}
+			Invoke("LockStagePopupDelayHide", 1.0f);
+
+			selectedChapter = UnitySingleton<DataManager>.instance.GetChangedChapter(UnitySingleton<DataManager>.instance.GETStageClearIndex);
+			UnitySingleton<DataManager>.instance.Stage = UnitySingleton<DataManager>.instance.GetChangedStage(UnitySingleton<DataManager>.instance.GETStageClearIndex);
+			Invoke("FirstSelect", 0.0f);
+		} else {
+			StartNormalGame(null);
+		}
+	}
+
 	private void LockStagePopupDelayHide() {
 		CancelInvoke("LockStagePopupDelayHide");
 		if(lockStageClickPanel != null && lockStageClickPanel.gameObject != null && lockStageClickPanel.gameObject.activeSelf) {
@@ -762,6 +753,7 @@ public class UIStageSelectPanel : UIPanelBase {
 	}
 
 	private void SupportPanelClose() {
+		UnitySingleton<DataManager>.instance.resultButtonState = DataManager.SelectResultButtonState.None;
 		goodsPanel.UpdateExternalGoods(GoodsFlushComplete);
 		UIEventListener.Get(stageSelectStartButton).onClick = StartNormalGame;
 		stageSelectDisplayPanel.SetPanelActive(true);
@@ -818,6 +810,7 @@ public class UIStageSelectPanel : UIPanelBase {
 			// settles. The arrow stays disabled until MoveScroll re-enables it, which blocks taps
 			// while the page is moving.
 			if(selectedChapter > 0) {
+				rightArrowBtn.enabled = false;
 				currentSelectedChapter -= 1;
 				ArrowButtonEvent(ArrowSelectDirection.LEFT_ARROW_CLK);
 			}
@@ -828,6 +821,7 @@ public class UIStageSelectPanel : UIPanelBase {
 		if(rightArrowBtn.enabled) {
 			rightArrowBtn.enabled = false;
 			if(selectedChapter < Common.MaxChapter) {
+				leftArrowBtn.enabled = false;
 				currentSelectedChapter += 1;
 				ArrowButtonEvent(ArrowSelectDirection.RIGHT_ARROW_CLK);
 			}
