@@ -39,6 +39,7 @@ public class UIStateBase : FSM.BaseState<UIStateManager>
 			if(www.error != null)
 			{
 				UnitySingleton<UIManager>.instance.LoadingPanelHide();
+				retryCallBack = callBack;
 				// On error a two-button popup is shown; RequestOk retries the download.
 				UnitySingleton<PopupController>.instance.ShowPopup( POPUP_BUTTON_TYPE.DOUBLE, RequestOk,  null, 0, 13001570, string.Empty, string.Empty );	
 				// Raised depth keeps the popup above the loading panel; RequestOk sets it back to
@@ -117,8 +118,7 @@ public class UIStateBase : FSM.BaseState<UIStateManager>
 				// 모든 로직 처리 완료 
 				if(callBack != null)
 				{
-					// Runs only on success. A retry from the popup is started without a callback,
-					// so after an error it never runs.
+					// Runs only on success. A retry from the popup carries the same callback.
 					callBack();
 					callBack = null;
 				}
@@ -130,8 +130,10 @@ public class UIStateBase : FSM.BaseState<UIStateManager>
 	void RequestOk(GameObject go)
 	{		
 		UnitySingleton<PopupController>.instance.SetDepth(10000);
-		RequestEventSwitchState();
+		RequestEventSwitchState(retryCallBack);
 	}
+	
+	System.Action retryCallBack;
 	
 	/// <summary>
 	/// UI 메모리 리셋
