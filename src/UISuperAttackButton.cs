@@ -114,6 +114,7 @@ public class UISuperAttackButton : MonoBehaviour
 
     void InitializeCoolTime()
     {
+        StopAllCoroutines();
         mGraySprite.fillAmount = 0;
         mIsAvailable = true;
     }
