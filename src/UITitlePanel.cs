@@ -1010,8 +1010,8 @@ public class UITitlePanel : UIPanelBase
             }
         }
 
-        // Removing from keyList while indexing forward skips the element that slides into the
-        // removed slot.
+        // Removing from keyList steps the index back so the element that slides into the
+        // removed slot is still checked.
         for (int remainderQuestIndex = 0; remainderQuestIndex < keyList.Count; remainderQuestIndex++)
         {
             int optainItemID = CustomPlayerPrefs.GetIntData(string.Format(LANVAREX.DataKey.QuestCompleteObtainedItem, keyList[remainderQuestIndex]));
@@ -1021,9 +1021,10 @@ public class UITitlePanel : UIPanelBase
             {
                 CustomPlayerPrefs.SetBool(LANVAREX.DataKey.QuestNew, true);
 
-                CustomPlayerPrefs.DeleteRegistKey(string.Format(LANVAREX.DataKey.QuestWaitID, optainItemID));
+                CustomPlayerPrefs.DeleteRegistKey(string.Format(LANVAREX.DataKey.QuestWaitID, keyList[remainderQuestIndex]));
 
-                keyList.Remove(optainItemID);
+                keyList.RemoveAt(remainderQuestIndex);
+                remainderQuestIndex--;
             }
         }
 
