@@ -150,13 +150,12 @@ public class UnityAdsController : UnitySingleton<UnityAdsController>
         }
         else
         {
-            // adsRemainSecond is kept only to work out the hour part while ticking; it is not
-            // lowered per tick.
+            // adsRemainSecond keeps the value the timer was set with; it is not lowered per tick.
             adsRemainSecond = remainSecond;
             adsTargetMinute = Singleton<NGUIHelper>.instance.GetMinuteFromSecond(remainSecond);
             int oneMinuteSecond = Singleton<NGUIHelper>.instance.GetSecondFromMinute(adsTargetMinute);
             // For example 3725 s gives 62 minutes and 5 seconds, and the label block below then
-            // takes off 1 hour, leaving 02 minutes.
+            // shows 1 hour and 02 minutes.
             adsTargetSecond = remainSecond - oneMinuteSecond;
         }
 
@@ -165,10 +164,10 @@ public class UnityAdsController : UnitySingleton<UnityAdsController>
             int hour = Singleton<NGUIHelper>.instance.GetHourFromSecond(remainSecond);
             if (hour > 0)
             {
-                adsTargetMinute -= (hour * 60);
+                int labelMinute = adsTargetMinute - (hour * 60);
                 // The hour gets only a single leading zero, so it reads correctly only below 10
                 // hours.
-                adsTargetRemainLabel.text = string.Format("0{0}:" + (adsTargetMinute >= 10 ? "{1}" : "0{1}") + ":" + (adsTargetSecond >= 10 ? "{2}" : "0{2}"), hour, adsTargetMinute, adsTargetSecond);
+                adsTargetRemainLabel.text = string.Format("0{0}:" + (labelMinute >= 10 ? "{1}" : "0{1}") + ":" + (adsTargetSecond >= 10 ? "{2}" : "0{2}"), hour, labelMinute, adsTargetSecond);
             }
             else
             {
@@ -265,12 +264,12 @@ public class UnityAdsController : UnitySingleton<UnityAdsController>
 
         if (adsTargetRemainLabel != null)
         {
-            // The hour comes from the value when the timer was set and does not count down with
-            // the ticks.
-            int hour = Singleton<NGUIHelper>.instance.GetHourFromSecond(adsRemainSecond);
+            // The hour comes from the remaining minutes, so it counts down with the ticks.
+            int hour = adsTargetMinute / 60;
             if (hour > 0)
             {
-                adsTargetRemainLabel.text = string.Format("0{0}:" + (adsTargetMinute >= 10 ? "{1}" : "0{1}") + ":" + (adsTargetSecond >= 10 ? "{2}" : "0{2}"), hour, adsTargetMinute, adsTargetSecond); 
+                int labelMinute = adsTargetMinute - (hour * 60);
+                adsTargetRemainLabel.text = string.Format("0{0}:" + (labelMinute >= 10 ? "{1}" : "0{1}") + ":" + (adsTargetSecond >= 10 ? "{2}" : "0{2}"), hour, labelMinute, adsTargetSecond); 
             }
             else
             {
