@@ -59,12 +59,12 @@ public class UnitySingleton<T> : MonoBehaviour where T : UnitySingleton<T>
   }
 
   /// <summary>
-  /// InstanceID of zero marks a component not yet registered, letting it claim the slot even when
-  /// one is set.
+  /// A component registers when the slot is empty or already holds it; any other is a duplicate
+  /// and is destroyed.
   /// </summary>
   protected virtual void Init()
   {
-    if ((UnityEngine.Object) UnitySingleton<T>.m_Instance == (UnityEngine.Object) null || this.InstanceID == 0)
+    if ((UnityEngine.Object) UnitySingleton<T>.m_Instance == (UnityEngine.Object) null || (UnityEngine.Object) UnitySingleton<T>.m_Instance == (UnityEngine.Object) this)
     {
       this.transform = ((Component) this).transform;
       this.gameObject = ((Component) this).gameObject;
