@@ -69,6 +69,27 @@ public class QuestTests
         }
     }
 
+    // Two quests completed and not yet claimed when the game starts again: the title's check of the waiting quests closes both,
+    // so neither becomes current again and the one after them is.
+    [Fact]
+    public void TwoUnclaimedQuestsStayClearedAfterARestart()
+    {
+        string prefs = ToLobby("Quin");
+        try
+        {
+            RunCompleted(24000001);
+            RunCompleted(24000002);
+            Play.Restart(prefs);
+            Play.LoginToLobby();
+            Play.Tap("qeustButton");
+            ShowsBars("In progress|Land full charge", "Cleared!|Hit monsters with jump", "Cleared!|double-jump");
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
     // With no banners on the server (the record's default) the banner panel takes itself away; Quest still opens the board and
     // the goods bar's Back closes it to the lobby.
     [Fact]
