@@ -198,6 +198,40 @@ public class InventoryTests
         }
     }
 
+    // An ad watched before a refusal stays banked for the next try: each retry is free_weapon_levelup again, and the chance
+    // shown stays at the level-2 row's 50 instead of losing the ad's 10 once more at each OK.
+    [Fact]
+    public void AdBonusOutlastsARefusal()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            Player account = Account(money: 50);
+            account.user_inven_list[1]["level"] = "2";
+            ToInventory(account);
+            Play.Tap(Slot("2"));
+            Play.Tap("upGradeButton");
+            Play.Tap("adsButton");
+            Play.Tap("UIPopUpPanel/OKButton");
+            Play.Until(() => EngineHost.Screen().Contains("labelSuccessProbability [label \"60%\"]"), 5f, "the chance after the ad");
+            Play.Tap("UIPopUpPanel/OKButton");
+            for (int i = 0; i < 2; i++)
+            {
+                Play.Tap("okButton");
+                Play.Until(() => EngineHost.Screen().Contains("Not enough gold"), 5f, "the refusal");
+                Play.Tap("UIPopUpPanel/CancelButton");
+                Play.Tap("upGradeButton");
+                Play.Until(() => EngineHost.Screen().Contains("labelSuccessProbability [label \"50%\"]"), 5f, "the chance kept");
+            }
+            lock (Play.ServerLog)
+                Assert.Equal(2, Play.ServerLog.Count(l => l.StartsWith("GameServer free_weapon_levelup ")));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
     // Without the gold the row asks, the server refuses and the game offers the gold shop; nothing changes.
     [Fact]
     public void LevelUpWithoutGoldIsRefused()
