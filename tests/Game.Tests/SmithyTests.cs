@@ -110,6 +110,30 @@ public class SmithyTests
         }
     }
 
+    // The leather's Get names stage 1-6 (its Reward1), which the account has not reached: stage select shows the stage as
+    // locked and starts nothing.
+    [Fact]
+    public void GetForALockedStageShowsTheLock()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            ToSmithy(Account(goldOre: 0));
+            Play.Tap("createEquipmentArmor");
+            Play.Until(() => Play.Label("equipmentInfoPanel/itemName") == "Armor", 5f, "the armor recipe");
+            Play.Tap("stuffItem2");
+            Play.Tap("getItemButton");
+            Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_STAGESELECT && Play.Shows("UIStageSelectPanel"), 30f, "stage select");
+            Play.Until(() => EngineHost.Screen().Contains("This stage is locked."), 5f, "the lock popup");
+            EngineHost.Run(1f);
+            Assert.False(Play.Shows("UIStageSelectBoosterPanel"));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
     // The armor's recipe asks 150 gold: with 100 the server refuses (E_MONEY_LACK) after the game pours the two leather
     // stacks together, and the game offers the gold shop; the cloth, leather and thread stay.
     [Fact]
