@@ -2,7 +2,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: a new account is made on the title and reaches the lobby; the same device starts again straight into the lobby;
+// A new account is made on the title and reaches the lobby; the same device starts again straight into the lobby;
 // the game's own nickname check and the server's E_PLAY_USER keep the nickname panel up.
 public class AccountTests
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 19: device transfer, banners, the back key and network errors, through taps as a user makes them.
+// Device transfer, banners, the back key and network errors, through taps as a user makes them.
 public class AccountTransferTests
 {
     // Option > device transfer gives a one-time code (copied to the clipboard); a fresh install enters it on the title

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Issue 16: stage 1-5 ends with the summoned boss (DTank): warning, dialogs, the fight, the clear and its result.
+// Stage 1-5 ends with the summoned boss (DTank): warning, dialogs, the fight, the clear and its result.
 public class BossTests
 {
     // A returning player with stage 1-5 open (stage_list) selects it and starts it.
@@ -109,7 +109,7 @@ public class BossTests
         }
     }
 
-    // Issue 23: the bosses that no other test meets, each in its stage (chapter, stage), and how the player kills it once it fights.
+    // The bosses that no other test meets, each in its stage (chapter, stage), and how the player kills it once it fights.
     static readonly (int chapter, int stage, string boss, Action<BossBehavior> kill)[] AddedBosses =
     {
         (1, 10, "HwaUng", KillWhenNear),

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 17: infinity mode and the event (guerrilla and boss) dungeons, from stage select as a post-tutorial player.
+// Infinity mode and the event (guerrilla and boss) dungeons, from stage select as a post-tutorial player.
 public class EventDungeonTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 14: friends, the social reward and the Halloween event, through taps as players past the tutorial make them.
+// Friends, the social reward and the Halloween event, through taps as players past the tutorial make them.
 public class FriendTests
 {
     // A second device making its own account, the first device's account kept in the server's record.

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 17: the infinity run (today's map 1, stage 1-1's bandit), from stage select to the result and the share panel.
+// The infinity run (today's map 1, stage 1-1's bandit), from stage select to the result and the share panel.
 public class InfinityTests
 {
     static string Sprite(string path)

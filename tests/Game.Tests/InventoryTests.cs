@@ -4,7 +4,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// Issue 10: the bag. The account is one made on another device (its record holds the items below), moved here with its
+// The bag. The account is one made on another device (its record holds the items below), moved here with its
 // transfer code, so the lobby opens with the tutorial passed; then the Inventory button and taps as a user makes them.
 public class InventoryTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: the lobby of a player past the tutorial: the goods bar, the character shop, the skill list and the options.
+// The lobby of a player past the tutorial: the goods bar, the character shop, the skill list and the options.
 public class LobbyTests
 {
     // Buy: the shop's Buy, its jewel popup, market_buy_character; the bought hero shows owned; closing the shop sends

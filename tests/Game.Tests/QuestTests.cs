@@ -3,7 +3,7 @@ using LANVAREX;
 using UnityEngine;
 using Xunit;
 
-// Issue 13: achievement quests, daily quests, attendance and the mailbox, through taps as a player past the tutorial makes them.
+// Achievement quests, daily quests, attendance and the mailbox, through taps as a player past the tutorial makes them.
 public class QuestTests
 {
     static string ToLobby(string nick)
@@ -14,7 +14,7 @@ public class QuestTests
         return prefs;
     }
 
-    // What GlobalQuestBase.QuestClearConfirm writes when a won run completed the current quest (a run is issue 16's job): the
+    // What GlobalQuestBase.QuestClearConfirm writes when a won run completed the current quest: the
     // quest waits for its prize and the next waiting one becomes current.
     static void RunCompleted(int questId)
     {

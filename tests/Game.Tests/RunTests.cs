@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 16: the run of stage 1-1, from the start to the result.
+// The run of stage 1-1, from the start to the result.
 public class RunTests
 {
     // A returning player with mandu (and setup's changes to the record) starts stage 1-1 with no booster and waits for the main game.

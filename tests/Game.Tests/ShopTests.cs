@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 12: the gacha and the cash shop, paid in jewels or gold on the server stand-in, the ad stand-in's free rewards,
+// The gacha and the cash shop, paid in jewels or gold on the server stand-in, the ad stand-in's free rewards,
 // and jewels for real money over the billing stand-in, which answers unpaid unless the test itself approves a purchase.
 public class ShopTests
 {

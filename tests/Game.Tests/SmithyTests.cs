@@ -4,7 +4,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
-// Issue 11: the smithy. The account is moved here by its transfer code (tutorial passed), with the stuff below in its bag;
+// The smithy. The account is moved here by its transfer code (tutorial passed), with the stuff below in its bag;
 // then the lobby's Smithy button and taps as a user makes them. The sword's recipe (Table_WeaponMaterial) asks 3 stones,
 // 2 iron ore and 1 gold ore, and 100 gold (Table_Weapon MakeCoin).
 public class SmithyTests

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 15: stage select and the start of a normal stage. A normal stage needs a player past the tutorial; the way
+// Stage select and the start of a normal stage. A normal stage needs a player past the tutorial; the way
 // the title offers is a returning Facebook account (user_chk "1" for its oauth id marks every tutorial passed), so the
 // player signs up with Facebook, then starts on a new device and signs in again.
 public class StageTests

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 7: scene 0 (the intro panel) fades its logos, then creates UIManager and UIStateManager, whose FSM opens the
+// Scene 0 (the intro panel) fades its logos, then creates UIManager and UIStateManager, whose FSM opens the
 // title; a new user's first tap on the title shows the terms box.
 public class StartTests
 {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 17: the character trial (Try) from the character panel: stage 1-5 with an unowned hero, then the game's buy offer.
+// The character trial (Try) from the character panel: stage 1-5 with an unowned hero, then the game's buy offer.
 public class TrialTests
 {
     // Jangbi (not owned) is tried: no stage_start, the run with Jangbi to its boss, one attack kills it; the clear asks the goods

@@ -3,8 +3,8 @@ using LANVAREX;
 using UnityEngine;
 using Xunit;
 
-// Issue 18: the tutorial (chapter-0 stages with UITutorialInGamePanel's tip cards, UITutorialPanel's finger guide over
-// Table_Tutorial), the first-start cartoon and the mini game during the patch download; issue 14: the promotion.
+// The tutorial (chapter-0 stages with UITutorialInGamePanel's tip cards, UITutorialPanel's finger guide over
+// Table_Tutorial), the first-start cartoon and the mini game during the patch download; the promotion.
 public class TutorialTests
 {
     static string Words()
@@ -325,7 +325,7 @@ public class TutorialTests
         }
     }
 
-    // Issue 14: the promotion user_login hands out opens as the tutorial ends. The device was left at the tutorial's last
+    // The promotion user_login hands out opens as the tutorial ends. The device was left at the tutorial's last
     // line (act 6's steps done), so the next start resumes there and ends it; the serial goes to the clipboard and the
     // page to the browser.
     [Fact]

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: UIStateManager's screen FSM moves along the events Init_FSM registers, leaving one
+// UIStateManager's screen FSM moves along the events Init_FSM registers, leaving one
 // state (OnLeave) before entering the next (OnEnter). Uses the local resources UIRoot, UINoticePanel,
 // UITitlePanel and UILittleLoadingPanel (Assets/Resources).
 public class UIStateManagerTests
