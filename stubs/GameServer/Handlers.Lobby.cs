@@ -36,7 +36,7 @@ namespace GameServer
             if (p.user_char_list.Exists(c => c["char_id"] == id))
                 throw new Fail("E_HAVE_CHARACTER");
             Spend(p, Int(row, "cash"));
-            string weapon = p.AddItem("10", "4" + id.Substring(1), "1");
+            string weapon = p.AddItem(BagWeapon, "4" + id.Substring(1), "1");
             p.user_char_list.Add(Strings("user_idx", p.user_idx, "char_id", id, "weapon_idx", weapon, "armor_idx", "0", "card_idx", "0",
                 "level", "1", "exp", "0", "use_chk", "0"));
             return Fields("resources", Goods(p), "user_inven_list", new JArray(JObject.FromObject(p.user_inven_list[p.user_inven_list.Count - 1])),

@@ -157,7 +157,7 @@ namespace GameServer
             while (roll >= weights[i])
                 roll -= weights[i++];
             string item = pool[i]["Id"];
-            p.AddItem(card ? "12" : "13", item, "0");
+            p.AddItem(card ? BagCard : BagStuff, item, "0");
             return Fields("item_id", item, "amount", 1);
         }
 

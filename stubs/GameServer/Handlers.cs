@@ -54,7 +54,7 @@ namespace GameServer
 
     public partial class Server
     {
-        /// Keyed by the name the game posts as {key}.php; later keys are added here.
+        /// Keyed by the name the game posts as {key}.php.
         public static readonly Dictionary<string, Handler> Handlers = new Dictionary<string, Handler>
         {
             { "user_chk", UserChk },
@@ -149,7 +149,7 @@ namespace GameServer
                 throw new Fail("E_PLAY_USER");
             Player player = new Player { user_idx = (s.Record.next_idx++).ToString(), user_key = NewKey(), tb_token = NewKey(), nick_name = nick,
                 devices_id = Str(req, "devices_id"), facebook_oauth = Str(req, "facebook_oauth"), coin_charge_time = Now() };
-            string weapon = player.AddItem("10", "4010001", "1");
+            string weapon = player.AddItem(BagWeapon, "4010001", "1");
             player.user_char_list.Add(Strings("user_idx", player.user_idx, "char_id", "3010001", "weapon_idx", weapon, "armor_idx", "0", "card_idx", "0",
                 "level", "1", "exp", "0", "use_chk", "1"));
             s.Record.players.Add(player);

@@ -128,13 +128,13 @@ public class SpringPanel : MonoBehaviour
     public OnFinished onFinished;
     void Update()
     {
-        UIPanel mPanel = GetComponent<UIPanel>();
+        UIPanel panel = GetComponent<UIPanel>();
         Vector3 before = transform.localPosition;
         float k = 1f - (float)System.Math.Exp(-strength * Time.unscaledDeltaTime);
         Vector3 after = before + (target - before) * k;
         if ((target - after).sqrMagnitude < 0.0001f) after = target;
         transform.localPosition = after;
-        if (mPanel != null) mPanel.clipOffset = new Vector2(mPanel.clipOffset.x - (after.x - before.x), mPanel.clipOffset.y - (after.y - before.y));
+        if (panel != null) panel.clipOffset = new Vector2(panel.clipOffset.x - (after.x - before.x), panel.clipOffset.y - (after.y - before.y));
         if (after == target)
         {
             enabled = false;

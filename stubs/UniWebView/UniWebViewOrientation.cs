@@ -1,4 +1,4 @@
-// UniWebView's own enum (the plug-in is not available), moved here from src/ because the UniWebView stand-in's delegate needs it.
+// UniWebView's own enum (the plug-in is not available); it sits with the UniWebView stand-in, whose delegate needs it.
 using UnityEngine;
 
 #if UNITY_IPHONE

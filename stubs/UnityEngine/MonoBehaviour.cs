@@ -96,8 +96,7 @@ namespace UnityEngine
             if (wait is WaitForSeconds w) resumeAt = Time.time + w.seconds;
             else if (wait is IEnumerator nested)
             {
-                Coroutine child = owner.StartCoroutine(nested);
-                wait = child;
+                wait = owner.StartCoroutine(nested);
             }
         }
 

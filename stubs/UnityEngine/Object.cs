@@ -43,8 +43,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate(original, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            Object o = Instantiate(original, null, position, rotation);
-            return o;
+            return Instantiate(original, null, position, rotation);
         }
         internal static Object Instantiate(Object original, Transform parent, Vector3? position = null, Quaternion? rotation = null)
         {
