@@ -28,8 +28,8 @@ public class RunTests
     internal static void JumpThePit()
     {
         Transform player = EngineHost.FindActive("PCGroup/Joun").transform;
-        Transform far = EngineHost.FindActive("Stage1_1_FieldInfo/Ground").transform;
-        Play.Until(() => far.position.x + 9.5f - player.position.x < 0.6f, 20f, "the pit ahead");
+        Transform ground = EngineHost.FindActive("Stage1_1_FieldInfo/Ground").transform;
+        Play.Until(() => ground.position.x + 9.5f - player.position.x < 0.6f, 20f, "the pit ahead");
         Play.Hold("jumpButton", 0.1f);
     }
 
