@@ -57,13 +57,13 @@ public class BOSSStatInfo : CharacterStatInfo
 	/// <returns>
 	/// The attack damage.
 	/// </returns>
-	/// <param name='attackDamage'>
-	/// Attack damage.
+	/// <param name='attackIndex'>
+	/// Index into the attack damage table.
 	/// </param>
-	public int GETAttackDamage(int attackDamage)
+	public int GETAttackDamage(int attackIndex)
 	{
 		// Not guarded; an index outside the table throws.
-		return attacksDamageTable[attackDamage];
+		return attacksDamageTable[attackIndex];
 	}
 	
 	/// <summary>

@@ -639,9 +639,9 @@ public class DataManager : UnitySingleton<DataManager>
             int currentStage = dm.Stage;
             // Uses the current Chapter and Stage. Any missing chapter, stage or key falls to the
             // catch and yields 0 damage.
-            Dictionary<string, int> chapter = BarricadeInfoDictionary[currentChapter][currentStage];
+            Dictionary<string, int> stageBarricadeDamage = BarricadeInfoDictionary[currentChapter][currentStage];
 
-            return chapter[key];
+            return stageBarricadeDamage[key];
         }
         catch
         {
@@ -3559,19 +3559,19 @@ public class DataManager : UnitySingleton<DataManager>
             // Collects the first level row of every weapon that shares this weapon's name. Returns
             // null for an unknown ID.
             itemName = weaponTable[weaponID][0].name;
-            List<LANVAREX.TableWeapon> targetArmorList = new List<LANVAREX.TableWeapon>();
+            List<LANVAREX.TableWeapon> targetWeaponList = new List<LANVAREX.TableWeapon>();
 
-            targetArmorList.Clear();
+            targetWeaponList.Clear();
 
             foreach(int id in weaponTable.Keys)
             {
                 if(weaponTable[id][0].name == itemName)
                 {
-                    targetArmorList.Add(weaponTable[id][0]);
+                    targetWeaponList.Add(weaponTable[id][0]);
                 }
             }
 
-            return targetArmorList.ToArray();
+            return targetWeaponList.ToArray();
         }
 
         return null;

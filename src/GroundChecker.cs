@@ -18,15 +18,15 @@ public class GroundChecker : MonoBehaviour {
 				return true ;
 			}
 			
-			Vector3 lastGroundPosition			= GroundPosition ;
+			Vector3 leftGroundPosition			= GroundPosition ;
 			Vector3 rightGroundPosition			= GroundPosition ;	
 			// Half width, e.g. a renderer 2.0 wide probes at x-1.0 and x+1.0 at the ground probe's
 			// height.
-			float	iRenderRightGroundSize 		= renderer.bounds.size.x * 0.5f ;
-			lastGroundPosition.x		 		= transform.position.x - iRenderRightGroundSize ;
-			rightGroundPosition.x 				= transform.position.x + iRenderRightGroundSize ;	
+			float	halfWidth 		= renderer.bounds.size.x * 0.5f ;
+			leftGroundPosition.x		 		= transform.position.x - halfWidth ;
+			rightGroundPosition.x 				= transform.position.x + halfWidth ;	
 			
-			return GroundCheck(lastGroundPosition) || GroundCheck(rightGroundPosition) ;
+			return GroundCheck(leftGroundPosition) || GroundCheck(rightGroundPosition) ;
 		}
     }
     

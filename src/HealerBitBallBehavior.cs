@@ -12,11 +12,11 @@ public class HealerBitBallBehavior : BitBallBaseBehavior {
 	/// boss's own position is used.
 	/// </summary>
 	void OnEnable() {
-		tk2dSpriteAttachPoint tk2dSpriteatad =  InGamePlayManager.instance.GETBoss.GetComponent<tk2dSpriteAttachPoint>();
-		if( tk2dSpriteatad ) {
-			for( int i = 0 ; i < tk2dSpriteatad.attachPoints.Count ; ++i ) {
-				if( tk2dSpriteatad.attachPoints[i].name == "Body" ) {
-					attachPointBody = tk2dSpriteatad.attachPoints[i];
+		tk2dSpriteAttachPoint bossAttachPoint =  InGamePlayManager.instance.GETBoss.GetComponent<tk2dSpriteAttachPoint>();
+		if( bossAttachPoint ) {
+			for( int i = 0 ; i < bossAttachPoint.attachPoints.Count ; ++i ) {
+				if( bossAttachPoint.attachPoints[i].name == "Body" ) {
+					attachPointBody = bossAttachPoint.attachPoints[i];
 					break;
 				}
 			}
@@ -27,8 +27,8 @@ public class HealerBitBallBehavior : BitBallBaseBehavior {
 	/// Heals the boss by 20% of max health, truncated; e.g. max 1234 gives 246.
 	/// </summary>
 	protected override void Action () {
-		float hpPercent = bossBehavior.GETStatInfo.GetMaxHealth;
-		float recoveryHPValue = hpPercent * 0.2f;
+		float maxHealth = bossBehavior.GETStatInfo.GetMaxHealth;
+		float recoveryHPValue = maxHealth * 0.2f;
 		int recoveryHPValueInt = (int)recoveryHPValue;
 		bossBehavior.GETStatInfo.RecoveryHPInfo ( recoveryHPValueInt );
 		// Shows the amount healed above the boss in green.

@@ -148,8 +148,8 @@ public sealed class InfinityManager : UnitySingleton<InfinityManager>
 
         string mapPath          = infinityPath + "Field/InfinityStage1_{0}_FieldInfo";
         string monsterPath      = infinityPath + "Monster/InfinityStage1_{0}_MonsterInfo";
-        string NotMoveBarricadePath = infinityPath + "Barricade/Move/InfinityStage1_{0}_BarricadeInfo2";
-        string MoveBarricadePath = infinityPath + "Barricade/NotMove/InfinityStage1_{0}_BarricadeInfo1";
+        string MoveBarricadePath = infinityPath + "Barricade/Move/InfinityStage1_{0}_BarricadeInfo2";
+        string NotMoveBarricadePath = infinityPath + "Barricade/NotMove/InfinityStage1_{0}_BarricadeInfo1";
         string mapFlowPath      = infinityPath + "Flow/InfinityStage1_{0}_FieldFlowInfo";
         string meshPath         = TK2DResourcesPath.BackGroundPath + "BackGround" + selectProb + "_1";
 
@@ -176,8 +176,8 @@ public sealed class InfinityManager : UnitySingleton<InfinityManager>
         // The Move path fills infinityBarricadeMoveList and the NotMove path fills
         // infinityBarricadeNotMoveList, as the variables are passed; the names here point the
         // other way.
-        ObjectSetting(NotMoveBarricadePath,      ref infinityBarricadeMoveList, true);
-        ObjectSetting(MoveBarricadePath,      ref infinityBarricadeNotMoveList, true);
+        ObjectSetting(MoveBarricadePath,      ref infinityBarricadeMoveList, true);
+        ObjectSetting(NotMoveBarricadePath,      ref infinityBarricadeNotMoveList, true);
 
        
         if (null == mapEndPositionX)

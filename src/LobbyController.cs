@@ -355,10 +355,10 @@ public class LobbyController : Singleton<LobbyController>
             // running rather than failing.
             try
             {
-                int MaxManduCount = int.Parse(_mandu);
+                int manduCount = int.Parse(_mandu);
                 // At 6 or more mandu the refill timer stops. With "5" it keeps running, and with
                 // "6" or "12" it stops.
-                if (MaxManduCount >= 6)
+                if (manduCount >= 6)
                 {
                     uiGoodsPanel.StopManduTimer();
                 }
