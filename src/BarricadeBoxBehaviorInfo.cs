@@ -67,7 +67,7 @@ public class BarricadeBoxBehaviorInfo : BarricadeBaseInfo
     base.ShowObject();
     itemInfo = UnitySingleton<DataManager>.instance.GetItemByDestroyBarricade(gameObject.name);
 
-    ((Collider2D)collider2D).enabled = true;
+    collider2D.enabled = true;
 
     // A box with no move speed is standing; a moving box is a trigger so it passes through while
     // rolling.
@@ -198,7 +198,7 @@ public class BarricadeBoxBehaviorInfo : BarricadeBaseInfo
 
     isGetItem = true;
 
-    ((Collider2D)collider2D).enabled = false;
+    collider2D.enabled = false;
 
 
     UnitySingleton<AudioManager>.instance.PlaySound("BarrelCrash", false, 0.0f);

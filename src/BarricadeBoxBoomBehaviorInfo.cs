@@ -97,7 +97,7 @@ public class BarricadeBoxBoomBehaviorInfo : BarricadeBoxBehaviorInfo
     Singleton<QuestManager>.instance.GlobalQueckCheck(QuestManager.QuestKey.item_BarricadeCrush__PMM, 1);
 
 
-    ((Collider2D)collider2D).enabled = false;
+    collider2D.enabled = false;
 
 
     UnitySingleton<AudioManager>.instance.PlaySound("BarrelCrash", false, 0.0f);

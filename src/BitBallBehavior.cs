@@ -324,7 +324,7 @@ public class BitBallBehavior : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.layer == (int)LANVAREX.LayerNumber.PCBodyLayer)
+        if (other.gameObject.layer == LANVAREX.LayerNumber.PCBodyLayer)
         {
             // The flags make hits exclusive: once countered the player can't be hit, and once it
             // hits the player no counter is possible.
@@ -336,7 +336,7 @@ public class BitBallBehavior : MonoBehaviour
                 SendDamage();
             }
         }
-        else if (other.gameObject.layer == (int)LANVAREX.LayerNumber.PCWeapoLayer)
+        else if (other.gameObject.layer == LANVAREX.LayerNumber.PCWeapoLayer)
         {
             // The cut effect shows once per ball, reset by SendDamage, at a random rotation.
             if (!isShowCutEffect)

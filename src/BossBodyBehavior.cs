@@ -17,10 +17,10 @@ public class BossBodyBehavior : MonoBehaviour {
         if (other != null)
         {
             // Only these four layers draw the barrier; other layers pass through silently.
-            if (other.gameObject.layer == (int)LANVAREX.LayerNumber.PCWeapoLayer ||
-                other.gameObject.layer == (int)LANVAREX.LayerNumber.PCGEffectLayer ||
-                other.gameObject.layer == (int)LANVAREX.LayerNumber.NPCBodyLayer ||
-                other.gameObject.layer == (int)LANVAREX.LayerNumber.NPCGEffectLayer)
+            if (other.gameObject.layer == LANVAREX.LayerNumber.PCWeapoLayer ||
+                other.gameObject.layer == LANVAREX.LayerNumber.PCGEffectLayer ||
+                other.gameObject.layer == LANVAREX.LayerNumber.NPCBodyLayer ||
+                other.gameObject.layer == LANVAREX.LayerNumber.NPCGEffectLayer)
             {
                 ShowBarrierEffect();
             }

@@ -78,7 +78,7 @@ public class DTankDieState : BossDieState
         PlayBossBombEvent(gameObject.transform.position, 200, 0.2f, 0.16f);
 
         // Coins are thrown in every chapter except 0.
-        if ((int)UnitySingleton<DataManager>.instance.Chapter != 0)
+        if (UnitySingleton<DataManager>.instance.Chapter != 0)
             StartCoroutine("ThrowCoins");
 
         StartCoroutine("AlphaEventBegin");
@@ -88,7 +88,7 @@ public class DTankDieState : BossDieState
     protected override void AlphaEventEnd()
     {
         // Only chapter 0 moves on to the next stage once the fade ends.
-        if ((int)UnitySingleton<DataManager>.instance.Chapter == 0)
+        if (UnitySingleton<DataManager>.instance.Chapter == 0)
             NextStageMove();
     }
 }

@@ -103,7 +103,7 @@ public class DongTakBehavior : BossBehavior
 
         // Bit balls appear only in the last chapter, and the flag stops the manager being started
         // again on later game starts.
-        if ((int)UnitySingleton<DataManager>.instance.Chapter == Common.MaxChapter)
+        if (UnitySingleton<DataManager>.instance.Chapter == Common.MaxChapter)
         {
             if (!isOnlyOnceInitBitBall)
             {
