@@ -11,8 +11,7 @@ public class BossRevertState : CharacterStateRoot
     {
         base.OnEnter(callback);
 
-        string sTemp = "Revert";
-        TK2DHelper.PlayAnimation(gameObject, sTemp);
+        TK2DHelper.PlayAnimation(gameObject, "Revert");
     }
 
     public override void OnLeave(System.Action callback)

@@ -324,10 +324,8 @@ public class EquipItemManager : UnitySingleton<EquipItemManager>
 
     public ItemElementsType GetElement(int elementNumber)
     {
-        int element_number = elementNumber;
-
         ItemElementsType element = ItemElementsType.None;
-        switch ((ItemElementsType)element_number)
+        switch ((ItemElementsType)elementNumber)
         {
             case ItemElementsType.Fire:
                 element = ItemElementsType.Fire;

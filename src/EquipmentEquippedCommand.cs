@@ -40,8 +40,7 @@ public class EquipmentEquippedCommand : Command
             {
                 if (args[i] is string)
                 {
-                    LANVAREX.InventoryType convertTypeTemp = UtilManager.StringToEnum<LANVAREX.InventoryType>(args[i] as string);
-                    convertType = convertTypeTemp;
+                    convertType = UtilManager.StringToEnum<LANVAREX.InventoryType>(args[i] as string);
                 }
 
                 if (args[i] is UISprite)
