@@ -504,14 +504,14 @@ public class NGUIHelper : Singleton<NGUIHelper>
     public int GetDayFromSecond(int totalSecond)
     {
         // Integer division truncates: 90000 seconds gives 1 day.
-        int day = (int)(totalSecond / (60 * 60 * 24));
+        int day = totalSecond / (60 * 60 * 24);
         return day;
     }
 
     public int GetHourFromSecondFriend(int totalSecond)
     {
         // Hours left after whole days: 90000 seconds gives 1 (90000 - 86400 = 3600).
-        int hour = (int)((totalSecond - GetDayFromSecond(totalSecond) * 60 * 60 * 24) / (60 * 60));
+        int hour = (totalSecond - GetDayFromSecond(totalSecond) * 60 * 60 * 24) / (60 * 60);
         return hour;
     }
     
@@ -528,19 +528,19 @@ public class NGUIHelper : Singleton<NGUIHelper>
     public int GetMinuteFromSecondFriend(int totalSecond)
     {
         // Minutes left after days and hours: 90061 seconds gives 1.
-        int min = (int)((totalSecond - GetDayFromSecond(totalSecond) * 60 * 60 * 24 - GetHourFromSecondFriend(totalSecond) * 60 * 60) / 60);
+        int min = (totalSecond - GetDayFromSecond(totalSecond) * 60 * 60 * 24 - GetHourFromSecondFriend(totalSecond) * 60 * 60) / 60;
         return min;
     }
 
     public int GetMinuteFromSecond(int totalSecond)
     {
-        int min = (int)(totalSecond / 60);
+        int min = totalSecond / 60;
         return min;
     }
 
     public int GetSecondFromMinute(int totalMinute)
     {
-        int sec = (int)(totalMinute * 60);
+        int sec = totalMinute * 60;
         return sec;
     }
 

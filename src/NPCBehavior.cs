@@ -1052,8 +1052,8 @@ public class NPCBehavior : EnemyBehavior
 
 	private void AngelDieAfterMoveDown()
 	{
-		// -3 matches ANGEL_DIE_LOWER_LINE; the angel is cleared only after falling below it.
-		if (base.transform.position.y <= -3f)
+		// The angel is cleared only after falling below ANGEL_DIE_LOWER_LINE.
+		if (base.transform.position.y <= ANGEL_DIE_LOWER_LINE)
 		{
 			CancelInvoke("AngelDieAfterMoveDown");
 			DieAfterNpcClear();

@@ -137,8 +137,7 @@ public class PlayerAccountManager : Singleton<PlayerAccountManager>
     {
         get
         {
-            int stone = Convert.ToInt32(UnitySingleton<NetworkTableHelper>.instance.GetGoods().up_stone);
-            mUpstone = stone;
+            mUpstone = Convert.ToInt32(UnitySingleton<NetworkTableHelper>.instance.GetGoods().up_stone);
 
             if (mUpstone <= 0)
             {

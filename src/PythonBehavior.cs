@@ -315,9 +315,7 @@ public class PythonBehavior : BossBehavior
 
     private void PythonFireAttack()
     {
-        System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> fireAttackComplete = PythonFireAttackComplete;
-
-        Action(LANVAREX.CharacterAction.ACTION_PYTHON_FIREATTACK, fireAttackComplete, PythonFireAttackTrigger);
+        Action(LANVAREX.CharacterAction.ACTION_PYTHON_FIREATTACK, PythonFireAttackComplete, PythonFireAttackTrigger);
     }
     private void PythonFireAttackTrigger(tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip arg2, int arg3)
     {

@@ -27,7 +27,7 @@ public class Skill_BronzeGiant : Skill_Invincibility
         // The giant is moved out to the skill's parent so it keeps moving after this object is
         // hidden.
         m_Giant.transform.parent = transform.parent;
-        m_iBaseValue = (int)m_StartGo;
+        m_iBaseValue = m_StartGo;
     }
 
     public override void ShowEffect()

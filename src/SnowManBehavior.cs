@@ -18,7 +18,7 @@ public class SnowManBehavior : BossBehavior
 	private const string SNOW_BALL_DIE_EVENT = "SetSnowBallMustDie";
 
 	/// <summary>
-	/// Matches the literal 2 in Update: after two hold damage ticks the grab ends.
+	/// After this many hold damage ticks the grab ends (checked in Update).
 	/// </summary>
 	private const int HOLDING_MAX_COUNT = 2;
 
@@ -428,8 +428,8 @@ public class SnowManBehavior : BossBehavior
 			GETIsHoldSuccess = false;
 			return;
 		}
-		// Grab ends after two damage ticks, the cap in HOLDING_MAX_COUNT.
-		if (holdingCounter == 2)
+		// Grab ends after HOLDING_MAX_COUNT damage ticks.
+		if (holdingCounter == HOLDING_MAX_COUNT)
 		{
 			holdingCounter = 0;
 			if ((bool)GETPushButton && GETPushButton.activeSelf)

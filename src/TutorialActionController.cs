@@ -46,13 +46,11 @@ public class TutorialActionController : UnitySingleton<TutorialActionController>
     }
     public string[] GetTutorialInGameTexture(int id)
     {
-        string[] tmp = UnitySingleton<DataManager>.instance.GetTutorialInGameTextures(id);
-        return tmp;
+        return UnitySingleton<DataManager>.instance.GetTutorialInGameTextures(id);
     }
     public string[] GetTutorialInGameTextureInfos(int id)
     {
-        string[] tmp = UnitySingleton<DataManager>.instance.GetTutorialInfoText(id);
-        return tmp;
+        return UnitySingleton<DataManager>.instance.GetTutorialInfoText(id);
     }
     public string GetTutorialSavePoint(int id)
     {

@@ -67,8 +67,7 @@ public class UIAssetBundlePanel : UIPanelBase
         float maxFloat = max;
 
         // Float division gives 0.75 for 3 of 4, where integer division would give 0.
-        float temp = minFloat / maxFloat;
-        downloadingState.value = temp;
+        downloadingState.value = minFloat / maxFloat;
     }
 
     public void SetLoadingCount(int currentCount, int maxCount)

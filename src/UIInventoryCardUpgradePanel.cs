@@ -19,8 +19,7 @@ public class CardUpgradePanelSrcCardStarGradeCommand : Command
 
 	public override object Excute<T> ()
 	{
-		int starGrade = cardUpGradePanel.invenItemSrc.GETItemGradeStarNumber;
-		return starGrade;
+		return cardUpGradePanel.invenItemSrc.GETItemGradeStarNumber;
 	}
 }
 

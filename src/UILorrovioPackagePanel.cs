@@ -23,11 +23,11 @@ public class UILorrovioPackagePanel : UIPanelBase
 	{
 		Singleton<LobbyController>.instance.SetLorrovioPackagePanelCache(this);
 		LANVAREX.TableMarket[] marketTablesInfo = UnitySingleton<DataManager>.instance.GetMarketTablesInfo(LANVAREX.MarketyType.CharacterPackage, false);
-		for (int i = 0; i < (int)this.lorrovioPackages.Length; i++)
+		for (int i = 0; i < this.lorrovioPackages.Length; i++)
 		{
 			// Turns the literal two-character "\n" from the table into a real line break.
-			string str = marketTablesInfo[i].product_name.Replace("\\n", "\n");
-			this.lorrovioPackages[i].SetItem(marketTablesInfo[i].product_code, marketTablesInfo[i].product_icon, str, marketTablesInfo[i].cash);
+			string productName = marketTablesInfo[i].product_name.Replace("\\n", "\n");
+			this.lorrovioPackages[i].SetItem(marketTablesInfo[i].product_code, marketTablesInfo[i].product_icon, productName, marketTablesInfo[i].cash);
 		}
 		
 		// Packages show as bought when the player owns character 3040001 or the local bought flag
@@ -49,8 +49,7 @@ public class UILorrovioPackagePanel : UIPanelBase
 	public override void Awake_Init()
 	{
 		base.Awake_Init();
-		UIEventListener uIEventListener = UIEventListener.Get(this.closeButton);
-		uIEventListener.onClick = new UIEventListener.VoidDelegate(this.CloseClicked);
+		UIEventListener.Get(this.closeButton).onClick = new UIEventListener.VoidDelegate(this.CloseClicked);
 	}
 
 	public override void Init()
@@ -65,7 +64,7 @@ public class UILorrovioPackagePanel : UIPanelBase
 
 	public void LorrovioPackageItemBuyComplete(bool isBuy)
 	{
-		for (int i = 0; i < (int)this.lorrovioPackages.Length; i++)
+		for (int i = 0; i < this.lorrovioPackages.Length; i++)
 		{
 			this.lorrovioPackages[i].BuyComplete(isBuy);
 		}

@@ -92,10 +92,9 @@ public class UIStageButton : MonoBehaviour
 		}
 
 		// 라벨 변경 및 오브젝트 이름 변경
-		GameObject obj = gameObject;
 		string labelString = string.Format("{0} - {1}" , chapter , stage);
 		m_StageLabel.text = labelString;
-		obj.name = labelString;
+		gameObject.name = labelString;
 
 		// 이벤트 셋팅
 		m_Event = _event;
