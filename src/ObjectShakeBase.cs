@@ -150,14 +150,14 @@ public class ObjectShakeBase : MonoBehaviour
     }
 
     /// <summary> 초기화 이후에 셰이킹 배열을 만든다. </summary>
-    /// <param name='deltasY'> x 축에 들어가는 값 </param>
-    /// <param name='deltasX'> y 축에 들어가는 값 </param>
-    public void SetStartShakeDelta(float[] deltasY, float[] deltasX)
+    /// <param name='deltasX'> x 축에 들어가는 값 </param>
+    /// <param name='deltasY'> y 축에 들어가는 값 </param>
+    public void SetStartShakeDelta(float[] deltasX, float[] deltasY)
     {
         GETShakeDeltasX.Clear();
-        SetShakeDeltas(GETShakeDeltasX, deltasY);
+        SetShakeDeltas(GETShakeDeltasX, deltasX);
         GETShakeDeltasY.Clear();
-        SetShakeDeltas(GETShakeDeltasY, deltasX);
+        SetShakeDeltas(GETShakeDeltasY, deltasY);
     }
 
     /// <summary> 셰이킹 배열을 끝낸다.  </summary>

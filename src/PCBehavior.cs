@@ -1528,8 +1528,8 @@ public class PCBehavior : CharacterBehavior
 
         if (UnitySingleton<DataManager>.instance.GETGameMode == GameMode.Infinity)
         {
-            var finalnw = UnitySingleton<DataManager>.instance.GetText(13001499);
-            ResurrectionPopup(UnitySingleton<DataManager>.instance.GetText(13000060), string.Format(finalnw, CustomPlayerPrefs.GetIntData(DataKey.InfinityContinueNeedJewel)), ContinuewFinalConfirmOk, ContinuewFinalConfirmCancel, AdvertisingShow);
+            var continueCostFormat = UnitySingleton<DataManager>.instance.GetText(13001499);
+            ResurrectionPopup(UnitySingleton<DataManager>.instance.GetText(13000060), string.Format(continueCostFormat, CustomPlayerPrefs.GetIntData(DataKey.InfinityContinueNeedJewel)), ContinuewFinalConfirmOk, ContinuewFinalConfirmCancel, AdvertisingShow);
 
         }
         else
@@ -1653,15 +1653,15 @@ public class PCBehavior : CharacterBehavior
             return;
         }
 
-        bool chuck = Position.y < deathBoundaryY;
+        bool isFallen = Position.y < deathBoundaryY;
         // Being pushed past the left edge or falling below the bottom boundary kills at once. Only
         // falls are counted in the per-character fall statistic.
-        if (Position.x < deathBoundaryX || chuck)
+        if (Position.x < deathBoundaryX || isFallen)
         {
             StopSuperAttack();
             InstanDeath();
 
-            if (chuck && UnitySingleton<DataManager>.instance.GETGameMode != GameMode.Experience)
+            if (isFallen && UnitySingleton<DataManager>.instance.GETGameMode != GameMode.Experience)
             {
                 CustomPlayerPrefs.AddIntData(string.Format(DataKey.FallDeathCount, Singleton<PlayerAccountManager>.instance.selectChar), 1);
             }
@@ -1724,8 +1724,7 @@ public class PCBehavior : CharacterBehavior
             case CharacterState.STATE_JUMP2:
             case CharacterState.STATE_JUMPDOWN:
                 {
-                    bool jump2 = isJump2;
-                    if (jump2)
+                    if (isJump2)
                     {
                         if (isDoNotJumpAttack2)
                             return;
@@ -1784,7 +1783,7 @@ public class PCBehavior : CharacterBehavior
     {
         // The clip frame's eventInt holds a sound index. Values outside SoundList are ignored, so
         // a frame event with -1 or too large a value plays nothing.
-        int soundIndex = (int)arg2.frames[arg3].eventInt;
+        int soundIndex = arg2.frames[arg3].eventInt;
         if (soundIndex >= 0 && soundIndex < SoundList.Length)
         {
             currentPlaySoundIndex = soundIndex;
@@ -2040,7 +2039,7 @@ public class PCBehavior : CharacterBehavior
     /// <summary> 각각의 캐릭터마다 들어가는 효과 클래스를 자식에서 오버라이드 해주면 됨 </summary>
     protected virtual void ShowSkillEffectAttackTrigger(tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip arg2, int arg3)
     {
-        int soundIndex = (int)arg2.frames[arg3].eventInt;
+        int soundIndex = arg2.frames[arg3].eventInt;
         if (soundIndex >= 0 && soundIndex < SoundList.Length)
         {
             currentPlaySoundIndex = soundIndex;
@@ -2087,14 +2086,14 @@ public class PCBehavior : CharacterBehavior
                 // allowed state.
                 if (GETCurrentState == CharacterState.STATE_RUN || !skillCardInfo.cutin)
                 {
-                    int fireValue = skillCardInfo.use_SP;
+                    int useSP = skillCardInfo.use_SP;
 
-                    if (GETStatInfo.GetMANA < fireValue)
+                    if (GETStatInfo.GetMANA < useSP)
                         return;
                     Singleton<QuestManager>.instance.GlobalQueckCheck(24000005,1);
                     Singleton<QuestManager>.instance.GlobalQueckCheck(24000018,1);
                     
-                    GETStatInfo.GetMANA -= fireValue;
+                    GETStatInfo.GetMANA -= useSP;
 
                     if (skillCardInfo.cutin)
                     {

@@ -285,9 +285,9 @@ public class PCWeaponBehavior : MonoBehaviour {
           if(boss is DTankBehavior || boss is PythonBehavior) {
             if(isSkill) {
               boss.HitRegion = "Head";
-              Transform Panel = other.transform.parent.FindChild("Head");
-              if(Panel) {
-                effectCommand.Pos = Panel.position;
+              Transform head = other.transform.parent.FindChild("Head");
+              if(head) {
+                effectCommand.Pos = head.position;
               }
             } else {
               boss.HitRegion = other.name;

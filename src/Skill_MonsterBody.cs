@@ -236,11 +236,11 @@ public class Skill_MonsterBody : MonoBehaviour
 	/// </summary>
 	private IEnumerator SpriteScaleShow(Action callBack = null, Action action = null)
 	{
-		float count = 0f;
+		float rightScale = 0f;
 		while (base.transform.localScale.x < 1f)
 		{
-			count += 0.1f;
-			base.transform.localScale = Vector3.right * count + Vector3.up * 1f;
+			rightScale += 0.1f;
+			base.transform.localScale = Vector3.right * rightScale + Vector3.up * 1f;
 			yield return null;
 		}
 		if (callBack != null)

@@ -238,10 +238,10 @@ public class SnowFlake : EffectDamageBase
 	/// </summary>
 	private Vector3 GetMovePos(float r)
 	{
-		float num = (90f - r) * 3.14159274f / 180f;
+		float radians = (90f - r) * Mathf.PI / 180f;
 		Vector3 result = Vector3.zero;
-		result.x = Mathf.Cos(num);
-		result.y = Mathf.Sin(num);
+		result.x = Mathf.Cos(radians);
+		result.y = Mathf.Sin(radians);
 		return result;
 	}
 }

@@ -101,18 +101,18 @@ public class UICashShopPanel : UIPanelBase
         // Stored before the rows exist because the tab is chosen later, from SortComplete, once
         // the grid has laid out the new rows.
         this.openMarketType = itemType;
-        // First open only: creates 10 rows. The hard-coded 10 matches maxShopItem; SetItemType
+        // First open only: creates maxShopItem rows. SetItemType
         // indexes rows by position and fails if a tab has more visible products than rows.
         if ((this.cashShopItemList == null  || this.cashShopItemList.Count <= 0))
         {
             this.cashShopItemList.Clear();
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < maxShopItem; i++)
             {
-                GameObject gameObject = UnitySingleton<ResourceManager>.instance.LoadPrefap(this.cashShopItemPath, this.cashGrid.gameObject, new Vector3(), new Vector3());
-                CashShopItem component = gameObject.GetComponent<CashShopItem>();
-                if (component)
+                GameObject row = UnitySingleton<ResourceManager>.instance.LoadPrefap(this.cashShopItemPath, this.cashGrid.gameObject, new Vector3(), new Vector3());
+                CashShopItem shopItem = row.GetComponent<CashShopItem>();
+                if (shopItem)
                 {
-                    this.cashShopItemList.Add(component);
+                    this.cashShopItemList.Add(shopItem);
                 }
             }
 
@@ -130,7 +130,7 @@ public class UICashShopPanel : UIPanelBase
         {
             // Tab buttons and selector buttons are paired by array index, so both arrays must be
             // the same length and order.
-            for (int j = 0; j < (int)this.cashShopTapButtons.Length; j++)
+            for (int j = 0; j < this.cashShopTapButtons.Length; j++)
             {
                 if (this.cashShopTapButtons[j].name == "JewelTap")
                 {
@@ -255,7 +255,7 @@ public class UICashShopPanel : UIPanelBase
     private void SetItemType(LANVAREX.MarketyType itemType)
     {
         LANVAREX.TableMarket[] marketTablesInfo = null;
-        int num = 0;
+        int rowIndex = 0;
         if (itemType != LANVAREX.MarketyType.Jewel)
         {
             marketTablesInfo = UnitySingleton<DataManager>.instance.GetMarketTablesInfo(itemType, false);
@@ -270,17 +270,17 @@ public class UICashShopPanel : UIPanelBase
         }
         // The "stage_coin_005" product, if present, always takes the first row and is shown as an
         // Advertising item; only the first match is used.
-        for (int i = 0; i < (int)marketTablesInfo.Length; i++)
+        for (int i = 0; i < marketTablesInfo.Length; i++)
         {
             if (marketTablesInfo[i].product_code == "stage_coin_005")
             {
-                this.cashShopItemList[num].gameObject.SetActive(true);
-                this.cashShopItemList[num].SetCashShopItem(LANVAREX.MarketyType.Advertising, marketTablesInfo[i].product_icon, marketTablesInfo[i].product_name, marketTablesInfo[i].amount, marketTablesInfo[i].bonus, marketTablesInfo[i].cash, marketTablesInfo[i].product_code, false);
-                num++;
+                this.cashShopItemList[rowIndex].gameObject.SetActive(true);
+                this.cashShopItemList[rowIndex].SetCashShopItem(LANVAREX.MarketyType.Advertising, marketTablesInfo[i].product_icon, marketTablesInfo[i].product_name, marketTablesInfo[i].amount, marketTablesInfo[i].bonus, marketTablesInfo[i].cash, marketTablesInfo[i].product_code, false);
+                rowIndex++;
                 break;
             }
         }
-        for (int j = 0; j < (int)marketTablesInfo.Length; j++)
+        for (int j = 0; j < marketTablesInfo.Length; j++)
         {
             // Skips the advertising product and the character004 to 006 codes, which never get a
             // row here.
@@ -288,8 +288,8 @@ public class UICashShopPanel : UIPanelBase
             {
                 // Yen price wins when positive; otherwise the cash price is shown. Example: yen 0
                 // and cash 300 shows 300.
-                int num1 = (marketTablesInfo[j].yen > 0 ? marketTablesInfo[j].yen : marketTablesInfo[j].cash);
-                bool flag = false;
+                int price = (marketTablesInfo[j].yen > 0 ? marketTablesInfo[j].yen : marketTablesInfo[j].cash);
+                bool isCharacterBuy = false;
                 string productCode = marketTablesInfo[j].product_code;
                 // Marks character001, 002 and 003 as owned when the player already has character
                 // 3020001, 3030001 or 3040001.
@@ -299,31 +299,31 @@ public class UICashShopPanel : UIPanelBase
                     {
                         if (UnitySingleton<NetworkTableHelper>.instance.GetUserCharacterCheck("3020001"))
                         {
-                            flag = true;
+                            isCharacterBuy = true;
                         }
                     }
                     else if (productCode == "character002")
                     {
                         if (UnitySingleton<NetworkTableHelper>.instance.GetUserCharacterCheck("3030001"))
                         {
-                            flag = true;
+                            isCharacterBuy = true;
                         }
                     }
                     else if (productCode == "character003")
                     {
                         if (UnitySingleton<NetworkTableHelper>.instance.GetUserCharacterCheck("3040001"))
                         {
-                            flag = true;
+                            isCharacterBuy = true;
                         }
                     }
                 }
-                this.cashShopItemList[num].gameObject.SetActive(true);
-                this.cashShopItemList[num].SetCashShopItem(itemType, marketTablesInfo[j].product_icon, marketTablesInfo[j].product_name, marketTablesInfo[j].amount, marketTablesInfo[j].bonus, num1, marketTablesInfo[j].product_code, flag);
-                num++;
+                this.cashShopItemList[rowIndex].gameObject.SetActive(true);
+                this.cashShopItemList[rowIndex].SetCashShopItem(itemType, marketTablesInfo[j].product_icon, marketTablesInfo[j].product_name, marketTablesInfo[j].amount, marketTablesInfo[j].bonus, price, marketTablesInfo[j].product_code, isCharacterBuy);
+                rowIndex++;
             }
         }
         // Hides rows left over from a tab with more products.
-        for (int k = num; k < this.cashShopItemList.Count; k++)
+        for (int k = rowIndex; k < this.cashShopItemList.Count; k++)
         {
             this.cashShopItemList[k].gameObject.SetActive(false);
         }
@@ -352,7 +352,7 @@ public class UICashShopPanel : UIPanelBase
     /// </summary>
     private void CashShopSelectorActivate(Transform activeSelector)
     {
-        for (int i = 0; i < (int)this.cashShopTapButtons.Length; i++)
+        for (int i = 0; i < this.cashShopTapButtons.Length; i++)
         {
             if (this.cashShopTapButtons[i].transform == activeSelector)
             {

@@ -166,9 +166,9 @@ public class UICharacterControllPanel : UIPanelBase
 		{
 			case LANVAREX.CharacterLobbyState.STATE_IDLE:
 			{
-				string gETCharacterID = Singleton<PlayerAccountManager>.instance.GETCharacterID;
+				string characterID = Singleton<PlayerAccountManager>.instance.GETCharacterID;
 				// Character 3030001 idles at 3 frames per second, all others at 10.
-				if (gETCharacterID == "3030001")
+				if (characterID == "3030001")
 				{
 					this.characterBody.SetFramesPerSecond(3);
 					this.characterWeapon.SetFramesPerSecond(3);
@@ -232,8 +232,7 @@ public class UICharacterControllPanel : UIPanelBase
         }
         // The old weapon texture is unloaded before the new atlas is loaded and assigned.
         UnityEngine.Resources.UnloadAsset(this.characterWeapon.GetComponent<UISprite>().mainTexture);
-		UnityEngine.Object obj = UnitySingleton<ResourceManager>.instance.LoadPrefabSpecial<UIAtlas>(string.Format("{0}{1}/{2}", LANVAREX.NGUIResourcesPath.NGUICharAtlasPath, userUsedCharacter.char_id, weaponInfo.name), null, new Vector3(), new Vector3());
-		this.playerWeaponAtlas = obj as UIAtlas;
+		this.playerWeaponAtlas = UnitySingleton<ResourceManager>.instance.LoadPrefabSpecial<UIAtlas>(string.Format("{0}{1}/{2}", LANVAREX.NGUIResourcesPath.NGUICharAtlasPath, userUsedCharacter.char_id, weaponInfo.name), null, new Vector3(), new Vector3()) as UIAtlas;
 		this.characterWeapon.GetComponent<UISprite>().atlas = this.playerWeaponAtlas;
 		this.ChangeAnimation(animationType, weaponInfo);
 	}

@@ -69,18 +69,18 @@ public class UICodeInputPanel : UIPanelBase
 	private string GetUrl(UICodeInputPanel.UrlType urlType)
 	{
 		string checkSum = this.GetCheckSum();
-		string empty = string.Empty;
-        string str = string.Empty;
+		string baseUrl = string.Empty;
+        string url = string.Empty;
 		switch (urlType)
 		{
 			case UICodeInputPanel.UrlType.CouponCodeInput:
 			{
-                empty = LANVAREX.NetworkEventUrl.CouponInputUrl;
+                baseUrl = LANVAREX.NetworkEventUrl.CouponInputUrl;
                 break;
 			}
 		    case UICodeInputPanel.UrlType.InviteCodeInput:
 		    {
-				empty = LANVAREX.NetworkEventUrl.InviteCodeInputUrl;
+				baseUrl = LANVAREX.NetworkEventUrl.InviteCodeInputUrl;
 				break;
 			}
 			default:
@@ -88,12 +88,11 @@ public class UICodeInputPanel : UIPanelBase
                 break;
 			}
 		}
-		string stringData = CustomPlayerPrefs.GetStringData(LANVAREX.NetworkDataKey.user_idx);
-		string stringData1 = CustomPlayerPrefs.GetStringData(LANVAREX.NetworkDataKey.session_key);
-		string str1 = CustomPlayerPrefs.GetStringData(LANVAREX.NetworkDataKey.tb_token);
-		string[] strArrays = new string[] { empty, "?user_idx=", stringData, "&session_key=", stringData1, "&t=", str1, "&c=", checkSum };
-		str = string.Concat(strArrays);
-		return str;
+		string userIdx = CustomPlayerPrefs.GetStringData(LANVAREX.NetworkDataKey.user_idx);
+		string sessionKey = CustomPlayerPrefs.GetStringData(LANVAREX.NetworkDataKey.session_key);
+		string token = CustomPlayerPrefs.GetStringData(LANVAREX.NetworkDataKey.tb_token);
+		url = string.Concat(new string[] { baseUrl, "?user_idx=", userIdx, "&session_key=", sessionKey, "&t=", token, "&c=", checkSum });
+		return url;
 	}
 
 	private void ShowUrl(UICodeInputPanel.UrlType urlType)
@@ -101,13 +100,13 @@ public class UICodeInputPanel : UIPanelBase
 		string url = this.GetUrl(urlType);
 		// Set so that returning focus to the app after the page closes refreshes the message list.
 		this.isCodeInputPageOpen = true;
-		UIPanelBase uIPanelBase = UnitySingleton<UIManager>.instance.ShowPanel(UI_PANEL.NOTICE_PANEL, false);
-		if (uIPanelBase)
+		UIPanelBase panel = UnitySingleton<UIManager>.instance.ShowPanel(UI_PANEL.NOTICE_PANEL, false);
+		if (panel)
 		{
-			UINoticePanel component = uIPanelBase as UINoticePanel;
-			if (component)
+			UINoticePanel noticePanel = panel as UINoticePanel;
+			if (noticePanel)
 			{
-				component.ShowWebView(UINoticePanel.NoticeWindowType.CodeInput, url, new Action(this.NoticePanelClosed), null);
+				noticePanel.ShowWebView(UINoticePanel.NoticeWindowType.CodeInput, url, new Action(this.NoticePanelClosed), null);
 			}
 		}
 	}

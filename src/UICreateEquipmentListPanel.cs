@@ -207,26 +207,26 @@ public class UICreateEquipmentListPanel : MonoBehaviour {
                         // Only weapons whose charterType equals the current character's char_id
                         // are listed.
                         if ( returnTable[info][0].charterType == Convert.ToInt32(UnitySingleton<NetworkTableHelper>.instance.GetUseCharacter().char_id) ) {
-                            bool type = false;
+                            bool isDuplicate = false;
                             // Entries are deduplicated by name: the first table entry with a given
                             // name is kept and later ones with the same name are skipped.
                             for ( int i = 0; i < weaponTableList.Count; i++ ) {
                                 if ( weaponTableList[i].name == returnTable[info][0].name ) {
-                                    type = true;
+                                    isDuplicate = true;
                                     break;
                                 }
                             }
-                            if( type == false ) {
+                            if( isDuplicate == false ) {
                                 weaponTableList.Add( returnTable[info][0] );
                             } else {
-                                type = false;
+                                isDuplicate = false;
                                 for ( int j = 0; j < weaponTableList.Count; j++ ) {
                                     if ( weaponTableList[j].name == returnTable[info][0].name ) {
-                                        type = true;
+                                        isDuplicate = true;
                                         break;
                                     }
                                 }
-                                if ( type == false ) {
+                                if ( isDuplicate == false ) {
                                     weaponTableList.Add(returnTable[info][0]);
                                 }
                             }
@@ -261,15 +261,15 @@ public class UICreateEquipmentListPanel : MonoBehaviour {
                     // entry id; the two can differ.
                     if (info != 5000000)
                     {
-                        bool type = false;
+                        bool isDuplicate = false;
                         for (int i = 0; i < armorTableList.Count; i++)
                         {
                             if (armorTableList[i].name == returnArmorTable[info][0].name)
                             {
-                                type = true;
+                                isDuplicate = true;
                             }
                         }
-                        if (type == false)
+                        if (isDuplicate == false)
                         {
                             armorTableList.Add(returnArmorTable[info][0]);
                         }

@@ -66,11 +66,11 @@ public class UIFriendItemController : MonoBehaviour
 			// Elapsed time is measured against the goods record's coin_charge_time, so both values
 			// must be on the same clock.
 			int currentTime = System.Convert.ToInt32 (UnitySingleton<NetworkTableHelper>.instance.GetGoods ().coin_charge_time);
-			int testTime = currentTime - latestLoginTimeInt;
+			int elapsedSeconds = currentTime - latestLoginTimeInt;
 
-			int latestLoginTimeFromDay = Singleton<NGUIHelper>.instance.GetDayFromSecond (testTime);
-			int latestLoginTimeFromHour = Singleton<NGUIHelper>.instance.GetHourFromSecondFriend (testTime);
-			int latestLoginTimeFromMinute = Singleton<NGUIHelper>.instance.GetMinuteFromSecondFriend (testTime);
+			int latestLoginTimeFromDay = Singleton<NGUIHelper>.instance.GetDayFromSecond (elapsedSeconds);
+			int latestLoginTimeFromHour = Singleton<NGUIHelper>.instance.GetHourFromSecondFriend (elapsedSeconds);
+			int latestLoginTimeFromMinute = Singleton<NGUIHelper>.instance.GetMinuteFromSecondFriend (elapsedSeconds);
 
 			// The largest non-zero unit picks the text format: days show day, hour and minute;
 			// hours show hour and minute; otherwise only minutes show, including zero.

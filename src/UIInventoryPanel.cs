@@ -1896,9 +1896,9 @@ public class UIInventoryPanel : UIPanelBase
 			if(invenItem != null && invenItem.GETItemInventoryType == LANVAREX.InventoryType.CARD 
 			   && invenItem.GETItemIndex == itemIndex)
 			{
-                InventoryItem test = GetInventoryPanelItem(itemIndex);
+                InventoryItem desCard = GetInventoryPanelItem(itemIndex);
 				
-				inventoryCardUpgradePanel.GetComponent<UIInventoryCardUpgradePanel>().SetCardIcon(UIInventoryCardUpgradePanel.CardUpgradeType.DES_CARD , test);
+				inventoryCardUpgradePanel.GetComponent<UIInventoryCardUpgradePanel>().SetCardIcon(UIInventoryCardUpgradePanel.CardUpgradeType.DES_CARD , desCard);
 			}
 		}	
 	}

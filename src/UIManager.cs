@@ -209,27 +209,27 @@ public class UIManager : UnitySingleton <UIManager>
     /// Throws KeyNotFoundException if the key has no entry in panelTable. Every call creates a new
     /// instance, and tracking is replaced by the newest one.
     /// </summary>
-    private void LoadPanel(UI_PANEL args)
+    private void LoadPanel(UI_PANEL panelType)
     {
         GameObject loadObject = null;
         
         /// 예외 처리..
-        if (args == UI_PANEL.INTRO_PANEL     || 
-            args == UI_PANEL.TITLE_PANEL     ||
-            args == UI_PANEL.LITTLE_LOADING_PANEL || 
-            args == UI_PANEL.POPUP_PANEL || 
-            args == UI_PANEL.ASSETBUNDLE_PANEL||
-            args == UI_PANEL.NOTICE_PANEL ||
-            args == UI_PANEL.BLACK_BACKGROUND_PANEL ||
-            args == UI_PANEL.MINIGAME_PANEL)
+        if (panelType == UI_PANEL.INTRO_PANEL     || 
+            panelType == UI_PANEL.TITLE_PANEL     ||
+            panelType == UI_PANEL.LITTLE_LOADING_PANEL || 
+            panelType == UI_PANEL.POPUP_PANEL || 
+            panelType == UI_PANEL.ASSETBUNDLE_PANEL||
+            panelType == UI_PANEL.NOTICE_PANEL ||
+            panelType == UI_PANEL.BLACK_BACKGROUND_PANEL ||
+            panelType == UI_PANEL.MINIGAME_PANEL)
         {   
             
-            GameObject loadFiles = Resources.Load(panelTable[args],typeof(GameObject))as GameObject;
+            GameObject loadFiles = Resources.Load(panelTable[panelType],typeof(GameObject))as GameObject;
             loadObject = Instantiate(loadFiles) as GameObject;
         }
         else
         {
-            loadObject = UnitySingleton<ResourceManager>.instance.LoadPrefap(panelTable[args],null);
+            loadObject = UnitySingleton<ResourceManager>.instance.LoadPrefap(panelTable[panelType],null);
         }
    
         
@@ -249,13 +249,13 @@ public class UIManager : UnitySingleton <UIManager>
                 return;
             }
 
-            if (activePanel.ContainsKey(args))
+            if (activePanel.ContainsKey(panelType))
             {
-                activePanel[args] = uiPanel;
+                activePanel[panelType] = uiPanel;
             }
             else
             {
-                activePanel.Add(args,uiPanel);
+                activePanel.Add(panelType,uiPanel);
             }
 
             Transform loadTransform = loadObject.transform;
@@ -275,7 +275,7 @@ public class UIManager : UnitySingleton <UIManager>
             loadTransform.localScale = Vector3.one;
 
             // Both branches set the origin. The listed panels currently get no special placement.
-            switch (args)
+            switch (panelType)
             {
                 case UI_PANEL.DAMAGED_PANEL:
                 case UI_PANEL.MAINGAME_PANEL:
@@ -415,9 +415,9 @@ public class UIManager : UnitySingleton <UIManager>
         activePanel.Clear();
         
 
-        foreach (UI_PANEL dict in dictionaryPanel.Keys)
+        foreach (UI_PANEL panelKey in dictionaryPanel.Keys)
         {
-            activePanel.Add(dict,dictionaryPanel[dict]);
+            activePanel.Add(panelKey,dictionaryPanel[panelKey]);
         }
 
         dictionaryPanel.Clear();

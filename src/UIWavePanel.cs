@@ -75,15 +75,15 @@ public class UIWavePanel : UIPanelBase
 	{
 		// The count is read again here, so it must not change between this read and the one in
 		// WaveCounterAction.
-		int gETCurrentInfinityWaveCount = UnitySingleton<InGamePlayManager>.instance.GETCurrentInfinityWaveCount;
-		string text = gETCurrentInfinityWaveCount.ToString();
+		int waveCount = UnitySingleton<InGamePlayManager>.instance.GETCurrentInfinityWaveCount;
+		string text = waveCount.ToString();
 		switch (type)
 		{
 		case WaveCountType.WaveCount_1:
 			waveCount01.gameObject.SetActive(true);
 			waveCount01.transform.localPosition = Vector3.zero;
 			// A single digit maps straight to a sprite name; for example, wave 7 gives "wave_07".
-			waveCount01.spriteName = "wave_0" + gETCurrentInfinityWaveCount;
+			waveCount01.spriteName = "wave_0" + waveCount;
 			waveCount01.MakePixelPerfect();
 			// The third digit sprite is not deactivated here, so after a three-digit wave it stays
 			// in whatever state it was left.
@@ -167,17 +167,17 @@ public class UIWavePanel : UIPanelBase
 
 	private void WaveCounterAction(System.Action<WaveCountType> callBack = null)
 	{
-		int gETCurrentInfinityWaveCount = UnitySingleton<InGamePlayManager>.instance.GETCurrentInfinityWaveCount;
+		int waveCount = UnitySingleton<InGamePlayManager>.instance.GETCurrentInfinityWaveCount;
 		// Buckets the count by digit count: below 10 is one digit, 10 to 99 is two, and anything
 		// larger is treated as three.
-		if (gETCurrentInfinityWaveCount < 10)
+		if (waveCount < 10)
 		{
 			if (callBack != null)
 			{
 				callBack(WaveCountType.WaveCount_1);
 			}
 		}
-		else if (gETCurrentInfinityWaveCount >= 10 && gETCurrentInfinityWaveCount <= 99)
+		else if (waveCount >= 10 && waveCount <= 99)
 		{
 			if (callBack != null)
 			{
