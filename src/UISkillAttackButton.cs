@@ -51,8 +51,7 @@ public class UISkillAttackButton : MonoBehaviour
 	{
 		if(!mIsAvailable)
 		{
-			StartCoroutine(WaitingCoolTime());
-			m_InActiveSprite.fillAmount = 1f;
+			CoolDownEventStart();
 		}
 	}
 
