@@ -28,7 +28,6 @@ public class UIFinalCardController : MonoBehaviour
 		if (isPosition)
 		{
 			Time.timeScale = 1.0f;
-			isPosition = false;
 		}
 	}
 	
