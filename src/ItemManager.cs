@@ -275,13 +275,13 @@ public class ItemManager : ObjectPoolBase<ItemManager>
     }
 
 	/// <summary>
-	/// The timer is set before the aura is shown. SetAttackX2OnlyEffectShow may call SetBaseValue,
-	/// which clears the flags, so the new flags are in place only after that call.
+	/// The aura is shown before the timer is set. SetAttackX2OnlyEffectShow may call SetBaseValue,
+	/// which clears the flags, so the new flags are set only after that call.
 	/// </summary>
 	public void AttackX2(bool isSkill, float setTime)
 	{
-		SetAttackX2Time (isSkill, setTime);
 		SetAttackX2OnlyEffectShow ();
+		SetAttackX2Time (isSkill, setTime);
 	}
 
 	public void SetAttackX2OnlyEffectShow()

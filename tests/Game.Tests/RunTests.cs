@@ -236,6 +236,27 @@ public class RunTests
         }
     }
 
+    // The Attack x2 booster (StageItem002) doubles the attack from the map name on; a second doubling meanwhile (a rush bonus
+    // calls ItemManager.AttackX2 too) restarts its time and keeps the attack doubled.
+    [Fact]
+    public void ASecondAttackX2KeepsTheAttackDoubled()
+    {
+        string prefs = Play.Start();
+        try
+        {
+            StageTests.ReturningUserToStageSelect(ref prefs, p => { p.coin = 5; p.money = 5000; });
+            BossTests.StartStage(1, 1, "StageItem002");
+            Play.Until(() => UnitySingleton<InGamePlayManager>.instance.GETThumBoosterAttackX2, 10f, "attack x2");
+            UnitySingleton<ItemManager>.instance.AttackX2(false, 5f);
+            Assert.True(UnitySingleton<InGamePlayManager>.instance.GETThumBoosterAttackX2);
+            Assert.NotNull(EngineHost.FindActive("PCGroup/Joun/Red_Aura"));
+        }
+        finally
+        {
+            Play.End(prefs);
+        }
+    }
+
     // Pause stops the world (time scale 0); Replay counts down and play goes on; Exit leaves for the lobby with nothing sent.
     [Fact]
     public void PauseResumesAfterTheCountdownAndExitGoesToTheLobby()
