@@ -627,9 +627,8 @@ public class UIManager : UnitySingleton <UIManager>
             return activePanel[panel];
         }
 
-        // On the fallback path, the enum name is matched against child object names. It must
-        // appear inside the child name in the same letter case, so an enum name like NOTICE_PANEL
-        // only finds children whose names contain that text.
+        // On the fallback path, the enum name is matched against child object names in any letter
+        // case and without its underscores, so MAINGAME_PAUSE_PANEL finds UIMainGamePausePanel.
         string panelName = panel.ToString();
 
         string[] getName = new string[] {"_PANEL","_Panel","_panel"};
@@ -649,7 +648,7 @@ public class UIManager : UnitySingleton <UIManager>
             {
                 Transform child = UICamera.transform.GetChild(i);
             
-                if (child != null && child.name.Contains(panelName))
+                if (child != null && child.name.ToUpperInvariant().Contains(panelName.Replace("_", string.Empty)))
                 {
                     if (child.gameObject.GetComponent<UIPanelBase>())
                     {

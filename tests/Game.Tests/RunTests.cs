@@ -176,6 +176,10 @@ public class RunTests
             Play.Tap("UIPopUpPanel/OKButton");
             Play.Until(() => Play.ServerLog.Exists(l => l.Contains("stage_resurrection") && l.Contains("RET_OK")), 10f, "stage_resurrection");
             Assert.Equal(0, player.cash);
+            // The player comes back under the game's one pause menu, with Replay alone, and play goes on through it.
+            Play.Until(() => Play.Takes("UIMainGamePausePanel/rePlayButton"), 10f, "replay");
+            Assert.False(Play.Shows("exitButton"));
+            Play.Tap("UIMainGamePausePanel/rePlayButton");
             Play.Until(() => Play.State == UIStateManager.UI_STATE.STATE_RESULT, 60f, "result");
             Play.Until(() => player.stage_list.Exists(e => e["stage_idx"] == "18000001"), 10f, "stage_end recorded");
             Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
