@@ -106,11 +106,10 @@ public class UITutorialPanel : UIPanelBase {
 		tutorialBackGround.SetActive(true);
 
         string conversTxt = UnitySingleton<DataManager>.instance.GetTutorialText(id);
-        // Text that is empty, contains "0" or contains "blank" means no dialogue for this step, so
-        // the guide and the box are hidden; any real line containing the digit 0 is hidden as
-        // well.
+        // Text that is empty, is "0" or contains "blank" means no dialogue for this step, so the
+        // guide and the box are hidden.
         if (UtilManager.StringNullCheck(conversTxt)
-			|| conversTxt.Contains("0")
+			|| conversTxt == "0"
 			|| conversTxt.Contains("blank"))
         {
             lorrovio.SetActive(false);

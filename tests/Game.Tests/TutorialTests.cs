@@ -258,7 +258,8 @@ public class TutorialTests
             OverThePitAndTheBandit();
             ToResultAndLobby(1);
             GameStart();
-            TutorialStage(2, "Tap Start.", "Here are the tips.", "tutorial2_1", "tutorial2_2");
+            // A line with the digit 0 in it is shown like any other (only the text "0" marks a step with no line).
+            TutorialStage(2, "Tap Start.", "Here are the tips for stage 0-2.", "tutorial2_1", "tutorial2_2");
             GameStart();
             TutorialRun("Tap Start.", "Here are the tips.", "tutorial3_1", "tutorial3_2", "tutorial3_3");
             JumpTheTrap();
