@@ -185,11 +185,13 @@ public class PlayerPrefsSecure
 			
 			char[] delimiterChars = {':'};
 			
-			string[] words = decrypt.Split(delimiterChars, System.StringSplitOptions.RemoveEmptyEntries);
+			// Every element, empty ones too, ends with the separator, so the last split entry is not an
+			// element.
+			string[] words = decrypt.Split(delimiterChars);
 			
-			string[] str = new string[words.Length];
+			string[] str = new string[words.Length - 1];
 			
-			for(int i = 0; i < words.Length; i++)
+			for(int i = 0; i < str.Length; i++)
 			{
 				str[i] = words[i];
 			}
